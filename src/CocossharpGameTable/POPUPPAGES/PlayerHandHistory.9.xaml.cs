@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Rg.Plugins.Popup.Extensions;
+using System.Net.Http;
+using Newtonsoft.Json;
+
+namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
+{
+	public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
+	{
+	}
+	public class HandHistoryDetails
+	{
+		public HandLevelDetails ObjGamestatus { get; set; }
+	}
+
+	/// <summary>
+	/// Deriving from List lets Newtonsoft.Json read a JSON array of stages into this type.
+	/// </summary>
+	public class HandLevelDetails : List<HandHDetails>
+	{
+
+	}
+
+	public class HandHDetails
+	{
+		public string GameStatus { get; set; }
+		public string ActionValues { get; set; }
+		public double ActionAmount { get; set; }
+        public string TransDate { get; set; }
+		/// <summary>
+		/// Stays null when the stage's JSON omits it, so check before iterating the players.
+		/// </summary>
+		public List<HandPlayerDetails> GHH { get; set; }
+	}
+
+	public class HandPlayerDetails
+	{
+		public string Userid { get; set; }
+		public string Nickname { get; set; }
+		public string PlayerPosition { get; set; }
+		public double PlayerCurrentCredit { get; set; }
+		public string ActionType { get; set;}
+		public double ActionAmount { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
+{
+    /// <summary>
+    /// One row of a tournament details list: a heading with its displayed value.
+    /// </summary>
+    public class TourneyListClass
+    {
+        public string HeaderName { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,91 @@
+using VelbeTo.UtilityClasses;
+using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelbeTo.Views.CommanPages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DepositWebView : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        UrlWebViewSource liveSource;
+        HtmlWebViewSource htmlSource;
+        public bool IsPageOpen = false;
+        public DepositWebView(string CallFrom, string WebUrl = "")
+        {
+            InitializeComponent();
+
+            liveSource = new UrlWebViewSource();
+            htmlSource = new HtmlWebViewSource();
+            htmlSource.Html = "<html><body bgcolor=\"#0A0A0A\"></body></html>";
+
+            LoadContent(CallFrom, WebUrl);
+        }
+        /// <summary>
+        /// async void, so callers cannot await it; errors are caught here and written to the trace
+        /// log.
+        /// </summary>
+        public async void LoadContent(string CallFrom, string WebUrl = "")
+        {
+            try
+            {
+                // Only "DepositMoney" loads WebUrl; any other CallFrom is stored as the URL but
+                // only the dark placeholder is shown.
+                if (CallFrom == "DepositMoney")
+                {
+                    lblHeader.Text = "Deposit"; 
+                    liveSource.Url = WebUrl;
+                    Browser.Source = htmlSource;
+                    // The dark placeholder page stays up for one second before the live page
+                    // replaces it; this wait is the only gap between the two sources.
+                    await Task.Delay(1000);
+                    Browser.Source = liveSource;
+                }
+                else
+                {
+                    lblHeader.Text = "Deposit"; 
+                    liveSource.Url = CallFrom;
+                    Browser.Source = htmlSource;
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error  ProfileWebView LoadContent " + ex.Message + ex.StackTrace);
+            }
+        }
+        private void OnBtnClosePopup(object sender, EventArgs args)
+        {
+            try
+            {
+                // Popping only when the stack is non-empty avoids popping with nothing open.
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                {
+                    PopupNavigation.Instance.PopAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error  ProfileWebView OnBtnClosePopup " + ex.Message + ex.StackTrace);
+            }
+        }
+        /// <summary>
+        /// Returning false leaves hardware back handling to the base navigation.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Clearing Content drops the layout and browser, so this instance cannot be shown
+            // again.
+            Content = null;
+            IsPageOpen = false;
+        }
+    }
+}

@@ -1,0 +1,116 @@
+namespace VelbeTo.Views.Lobby
+{
+    using System;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    
+    
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PasswordProtectedPanel : global::Rg.Plugins.Popup.Pages.PopupPage
+    {
+        
+        public event ProtectedTableCommandDelegate ProtectedTableCommand;
+        
+        private VelbeTo.ViewModels.Lobby.GameLobbyViewModel vm = new VelbeTo.ViewModels.Lobby.GameLobbyViewModel();
+
+        private string _Password;
+
+        public PasswordProtectedPanel(object ObjLobbyData)
+        {
+            _Password = (dynamic)ObjLobbyData;
+            this.BindingContext = vm;
+            InitializeComponent();
+        }
+
+        private void OnBtnClosePopup(object sender, EventArgs args)
+        {
+            try
+            {
+                ProtectedTableCommand?.Invoke(false);
+
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                {
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void OnTapPass(object sender, EventArgs args)
+        {
+            try
+            {
+                if(EyeOn.Opacity == 0)
+                {
+                    EyeOn.Opacity = 1;
+                    EyeOff.Opacity = 0;
+                    Password.IsPassword = true;
+                }
+                else
+                {
+                    EyeOn.Opacity = 0;
+                    EyeOff.Opacity = 1;
+                    Password.IsPassword = false;
+                }
+                if(_Password != null)
+                {
+                    Password.CursorPosition = _Password.Length + 1;
+                }
+               
+            }
+            catch (Exception ex)
+            {
+                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnTapPass" + ex.Message);
+            }
+        }
+
+         async void OnBtnCanclePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        {
+            try
+            {
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                {
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                }
+                ProtectedTableCommand?.Invoke(false);
+
+            }
+            catch (Exception ex)
+            {
+                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnFoldPopup" + ex.Message);
+            }
+        }
+
+         async void OnBtnOK(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        {
+            try
+            {
+                if (vm.Password == _Password)
+                {
+                    if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                    {
+                        await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                    }
+                    ProtectedTableCommand?.Invoke(true);
+                }
+                else
+                {
+                    vm.Password = "";
+                    UtilityClasses.CustomToast.ShortMessage("Invalid Password !!!");
+                }
+
+            }
+            catch (Exception ex)
+            {
+                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnFoldPopup" + ex.Message);
+            }
+        }
+
+        protected override  bool OnBackButtonPressed()
+        {
+            return true;
+        }
+	}
+}
