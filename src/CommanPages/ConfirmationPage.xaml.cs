@@ -1,15 +1,12 @@
 using System;
 using System.Linq;
 using VelbeTo.UtilityClasses;
-using VelbeTo.Views.ActionButton;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
-using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static VelbeTo.UtilityClasses.ModCommon;
 
 namespace VelbeTo.Views.CommanPages {
     [XamlCompilation(XamlCompilationOptions.Compile)]

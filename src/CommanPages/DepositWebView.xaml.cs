@@ -1,5 +1,4 @@
 using VelbeTo.UtilityClasses;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Threading.Tasks;
@@ -32,8 +31,7 @@ namespace VelbeTo.Views.CommanPages
         {
             try
             {
-                // Only "DepositMoney" loads WebUrl; any other CallFrom is stored as the URL but
-                // only the dark placeholder is shown.
+                // "DepositMoney" loads WebUrl; any other CallFrom is itself the URL to load.
                 if (CallFrom == "DepositMoney")
                 {
                     lblHeader.Text = "Deposit"; 
@@ -49,6 +47,8 @@ namespace VelbeTo.Views.CommanPages
                     lblHeader.Text = "Deposit"; 
                     liveSource.Url = CallFrom;
                     Browser.Source = htmlSource;
+                    await Task.Delay(1000);
+                    Browser.Source = liveSource;
                 }
             }
             catch (Exception ex)

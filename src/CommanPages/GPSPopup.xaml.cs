@@ -4,14 +4,8 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Plugin.Geolocator;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Animations;
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
-using VelbeTo.Views.ActionButton;
-using TouchEffect;
-using VelbeTo.Resources;
 
 namespace VelbeTo.Views.CommanPages
 {

@@ -1,13 +1,9 @@
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Threading.Tasks;
 using VelbeTo.UtilityClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.Settings;
-using System.Net.Http;
-using Plugin.Settings.Abstractions;
 
 namespace VelbeTo.Views.CommanPages
 {

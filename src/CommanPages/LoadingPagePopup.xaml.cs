@@ -1,6 +1,4 @@
 using VelbeTo.UtilityClasses;
-using Rg.Plugins.Popup.Animations;
-using Rg.Plugins.Popup.Enums;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

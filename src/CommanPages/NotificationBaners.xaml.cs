@@ -1,4 +1,3 @@
-using VelbeTo.LanguageHelpers;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.CommanPages;
 using Rg.Plugins.Popup.Services;

@@ -1,8 +1,6 @@
-using Plugin.CurrentActivity;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
-using TouchEffect;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -56,7 +54,7 @@ namespace VelbeTo.Views.CommanPages
                 ImgMaintanance.IsVisible = true;
             }
         }
-        private void OnBtnUpdatePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        private async void OnBtnUpdatePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
         {
             try
             {
@@ -74,7 +72,7 @@ namespace VelbeTo.Views.CommanPages
                     // Logout failures are only logged, so the close below still runs.
                     try
                     {
-                        App.objMainUserViewModel.SendLogout();
+                        await App.objMainUserViewModel.SendLogout();
                         ModCommon.UnsubscribeMessage();
                     }
                     catch (System.Exception Ex)
@@ -110,8 +108,7 @@ namespace VelbeTo.Views.CommanPages
             {
                 try
                 {
-                    // The logout is awaited here, unlike the update path, so the close is only
-                    // queued after it finishes.
+                    // The logout is awaited, so the close is only queued after it finishes.
                     await App.objMainUserViewModel.SendLogout();
                     ModCommon.UnsubscribeMessage();
                 }

@@ -1,6 +1,5 @@
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.GameTables;
-using Plugin.Badge.Abstractions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -23,6 +22,12 @@ namespace VelbeTo.Views.Lobby
 			{
 				OpenTableFromActive(TableInfo);
 			});
+		}
+
+		/// <summary>Back is handled by the page the tabs show.</summary>
+		protected override bool OnBackButtonPressed()
+		{
+			return CurrentPage.SendBackButtonPressed();
 		}
 
 		private void OpenTableFromActive(bool isGameTable)

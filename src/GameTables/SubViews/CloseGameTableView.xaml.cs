@@ -1,7 +1,6 @@
 using System;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.UtilityClasses;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

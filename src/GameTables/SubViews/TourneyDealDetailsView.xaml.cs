@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using TouchEffect.EventArgs;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -57,11 +56,14 @@ namespace VelbeTo.Views.GameTables.SubViews
                         {
                             for (int i = 0; i < DealDataList.Length; i++)
                             {
-                                // Each entry is split on both ']' and '-'. Piece 0 is taken as the
-                                // serial number, piece 1 as the player, piece 2 as the payout. An
-                                // entry with fewer than three pieces throws, and the catch below
-                                // ends the load with only the rows added so far.
-                                string[] MyDealData = DealDataList[i].Split(new char[] { ']', '-' });
+                                // Each entry is "serial]player-payout": piece 0 is the serial
+                                // number, piece 1 the player, piece 2 the payout after the last
+                                // '-', so a '-' in the name stays in the name. An entry without
+                                // ']' or '-' throws, and the catch below ends the load with only
+                                // the rows added so far.
+                                string[] MyDealData = DealDataList[i].Split(new char[] { ']' }, 2);
+                                int iPayoutAt = MyDealData[1].LastIndexOf('-');
+                                MyDealData = new string[] { MyDealData[0], MyDealData[1].Substring(0, iPayoutAt), MyDealData[1].Substring(iPayoutAt + 1) };
                                 // The current user's row is drawn yellow and every other row
                                 // white. The match is an exact comparison of the trimmed name
                                 // piece against the user's email.
@@ -106,6 +108,7 @@ namespace VelbeTo.Views.GameTables.SubViews
 
 
                     DealPopupOpenTimer.Interval = 1000;
+                    DealPopupOpenTimer.Elapsed -= UpdateTime;
                     DealPopupOpenTimer.Elapsed += UpdateTime;
                     DealPopupOpenTimer.Start();
                 }
@@ -118,24 +121,28 @@ namespace VelbeTo.Views.GameTables.SubViews
 
         private void UpdateTime(object sender, EventArgs e)
         {
-            try
+            // Elapsed comes on a pool thread, so the countdown is updated on the main thread.
+            Device.BeginInvokeOnMainThread(() =>
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
-                // The label starts as plain "{n} sec" and switches to "mm:ss sec" on the first
-                // tick. For example, 75 shows as "75 sec", then "01:14 sec".
-                TimerCount = tint.ToString(@"mm\:ss") + " sec";
-
-                // Only minutes and seconds are checked, so the hours part of the span plays no
-                // part in closing.
-                if (tint.Minutes == 0 && tint.Seconds == 0)
+                try
                 {
-                    ClosePopup();
+                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                    // The label starts as plain "{n} sec" and switches to "mm:ss sec" on the first
+                    // tick. For example, 75 shows as "75 sec", then "01:14 sec".
+                    TimerCount = tint.ToString(@"mm\:ss") + " sec";
+
+                    // Only minutes and seconds are checked, so the hours part of the span plays no
+                    // part in closing.
+                    if (tint.Minutes == 0 && tint.Seconds == 0)
+                    {
+                        ClosePopup();
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString());
-            }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString());
+                }
+            });
         }
 
         private void OnBtnAccept(VisualElement sender, TouchCompletedEventArgs args)

@@ -1,0 +1,37 @@
+using VelbeTo.ViewModels;
+using VelbeTo.Views.LOGIN;
+using VelbeTo.Views.Lobby;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelbeTo
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class App : Application
+    {
+        public static MainUserViewModel objMainUserViewModel;
+
+        public static double DefaultFontSize8 = 8;
+        public static double DefaultFontSize10 = 10;
+        public static double DefaultFontSize11 = 11;
+        public static double DefaultFontSize12 = 12;
+        public static double DefaultFontSize13 = 13;
+        public static double DefaultFontSize14 = 14;
+        public static double DefaultFontSize15 = 15;
+        public static double DefaultFontSize16 = 16;
+        public static double DefaultFontSize17 = 17;
+        public static double DefaultFontSize18 = 18;
+        public static double DefaultFontSize19 = 19;
+        public static double DefaultFontSize20 = 20;
+        public static double DefaultFontSize22 = 22;
+        public static double DefaultFontSize25 = 25;
+
+        /// <summary>The phone starts the app here: the login page, which then shows the main tabs.</summary>
+        public App()
+        {
+            InitializeComponent();
+            objMainUserViewModel = new MainUserViewModel();
+            MainPage = new LoginPage(new MainTabPage());
+        }
+    }
+}

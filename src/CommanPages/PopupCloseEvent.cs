@@ -1,0 +1,4 @@
+namespace VelbeTo.Views.CommanPages
+{
+    public delegate void PopupCloseEvent();
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace VelbeTo.NativeControls
+{
+    public class NativeViewCell : ViewCell
+    {
+    }
+
+    public class NativeProfileImage : Image
+    {
+    }
+}
