@@ -18,6 +18,16 @@ namespace VelbeTo.Models
         void ShowToast(string message, bool isLong);
     }
 
+    /// <summary>
+    /// The phone's gallery and camera: gives the chosen photo's file path, or null when the player
+    /// cancels. Registered by the phone head.
+    /// </summary>
+    public interface IMediaPicker
+    {
+        System.Threading.Tasks.Task<string> PickPhotoAsync();
+        System.Threading.Tasks.Task<string> TakePhotoAsync();
+    }
+
     /// <summary>Downloads the app update; registered by the phone head where it can.</summary>
     public interface IDownloader
     {

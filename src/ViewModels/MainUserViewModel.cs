@@ -19,6 +19,8 @@ namespace VelbeTo.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
         public event Action<string> DisplayAdminMessages;
+        /// <summary>Every line from the server, split on tabs, for the pages that follow the game.</summary>
+        public event Action<string[]> CommandReceived;
 
         public AsyncSocketClient objAsyncSocketClient { get; } = new AsyncSocketClient();
 
@@ -159,6 +161,7 @@ namespace VelbeTo.ViewModels
                         DisplayAdminMessages?.Invoke(fields[1]);
                         break;
                 }
+                CommandReceived?.Invoke(fields);
             }
             catch (Exception ex)
             {

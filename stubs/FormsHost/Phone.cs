@@ -573,11 +573,14 @@ namespace FormsHost
                     case "back":
                         Back();
                         break;
+                    case "photo":
+                        Photos.Enqueue(rest);
+                        break;
                     case "quit":
                     case "exit":
                         return false;
                     default:
-                        Console.WriteLine("commands: tap <name or text> | type <name> <text> | back | screen | quit");
+                        Console.WriteLine("commands: tap <name or text> | type <name> <text> | back | photo <file path> | screen | quit");
                         return true;
                 }
             }
