@@ -1,11 +1,5 @@
-using System;
 using System.Reflection;
-using System.Windows.Input;
-using Xamarin.Forms;
-using VelbeTo.ViewModels.MicochartModel;
 using VelbeTo.UtilityClasses;
-using VelbeTo.LanguageHelpers;
-using VelbeTo.NativeControls;
 
 namespace VelbeTo.Views.Career
 {

@@ -1,7 +1,6 @@
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace VelbeTo.Views.Career

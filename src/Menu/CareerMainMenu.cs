@@ -1,17 +1,12 @@
 using System;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using VelbeTo.SqliteTable;
-using MinePackage1.Helpers;
-using VelbeTo.Classes;
-using VelbeTo.Helpers;
-using Microcharts;
-using Newtonsoft.Json;
-using VelbeTo.Views.CashGame;
 
 namespace VelbeTo.Views.Menu
 {
+	/// <summary>The game a career filter option stands for, as its handler names it.</summary>
+	public delegate void CareerMenuDelegate(string GameType);
+
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CareerMainMenu : ContentView
 	{
@@ -493,5 +488,67 @@ namespace VelbeTo.Views.Menu
 			// Like the other handlers, this one notifies the host even when no redraw happened.
 			ClubItemClicked("CashGameOmaha7Card");
 		}		
+
+		void OnCashGameOmahaRIT7CardClick(object sender, EventArgs args)
+		{
+			if(RB_ORIT7Card1.Opacity==0)
+			{
+				Highlight(RB_ORIT7Card, RB_ORIT7Card1);
+			}
+			ClubItemClicked("CashGameOmahaRIT7Card");
+		}
+
+		void OnGlobalSNGClick(object sender, EventArgs args)
+		{
+			if(RB_SNGGTImage1.Opacity==0)
+			{
+				Highlight(RB_SNGGTImage, RB_SNGGTImage1);
+			}
+			ClubItemClicked("GlobalSNG");
+		}
+
+		void OnGlobalMTTClick(object sender, EventArgs args)
+		{
+			if(RB_MTTGTImage1.Opacity==0)
+			{
+				Highlight(RB_MTTGTImage, RB_MTTGTImage1);
+			}
+			ClubItemClicked("GlobalMTT");
+		}
+
+		/// <summary>
+		/// Shows every option plain, then the given pair highlighted.
+		/// </summary>
+		void Highlight(Image plain, Image highlighted)
+		{
+			foreach (Image image in new[] { RB_TexasImageLB, RB_OmahaImageLB, RB_TRIT, RB_ORIT, RB_O5Card, RB_ORIT5Card, RB_O6Card, RB_ORIT6Card, RB_O7Card, RB_ORIT7Card, RB_SNGGTImage, RB_MTTGTImage })
+			{
+				image.Opacity = 1;
+			}
+			foreach (Image image in new[] { RB_TexasImageLB1, RB_OmahaImageLB1, RB_TRIT1, RB_ORIT1, RB_O5Card1, RB_ORIT5Card1, RB_O6Card1, RB_ORIT6Card1, RB_O7Card1, RB_ORIT7Card1, RB_SNGGTImage1, RB_MTTGTImage1 })
+			{
+				image.Opacity = 0;
+			}
+			plain.Opacity = 0;
+			highlighted.Opacity = 1;
+		}
+
+		/// <summary>
+		/// The section headers open and close their options; the down arrow shows while open.
+		/// </summary>
+		void OnLobbyClick(object sender, EventArgs args)
+		{
+			LobbyMenu.IsVisible = !LobbyMenu.IsVisible;
+			DownLG.Opacity = LobbyMenu.IsVisible ? 1 : 0;
+			UpLG.Opacity = LobbyMenu.IsVisible ? 0 : 1;
+		}
+
+		void OnGlobalClick(object sender, EventArgs args)
+		{
+			GlobalMenu.IsVisible = !GlobalMenu.IsVisible;
+			DownGT.Opacity = GlobalMenu.IsVisible ? 1 : 0;
+			UpGT.Opacity = GlobalMenu.IsVisible ? 0 : 1;
+			tornament.IsVisible = GlobalMenu.IsVisible;
+		}
 	}
 }

@@ -1,4 +1,3 @@
-using VelbeTo.Models;
 using System;
 using Xamarin.Forms;
 using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
@@ -9,6 +8,13 @@ namespace VelbeTo.Views.Menu
     {
         private static readonly Color PanelColor = Color.FromRgb(49, 49, 49);
         private static readonly Color SeparatorColor = Color.FromRgb(39, 39, 39);
+
+        private Grid CareerAllMainMenu, LobbyMenu, GlobalMenu;
+        private Image DownLG, UpLG, DownGT, UpGT;
+        private Image RB_TexasImageLB, RB_TexasImageLB1, RB_OmahaImageLB, RB_OmahaImageLB1, RB_TRIT, RB_TRIT1, RB_ORIT, RB_ORIT1;
+        private Image RB_O5Card, RB_O5Card1, RB_ORIT5Card, RB_ORIT5Card1, RB_O6Card, RB_O6Card1, RB_ORIT6Card, RB_ORIT6Card1;
+        private Image RB_O7Card, RB_O7Card1, RB_ORIT7Card, RB_ORIT7Card1, RB_SNGGTImage, RB_SNGGTImage1, RB_MTTGTImage, RB_MTTGTImage1;
+        private RoundedBox tornament;
 
         /// <summary>
         /// Children added later draw above earlier ones, so each transparent tap area is added
@@ -110,7 +116,7 @@ namespace VelbeTo.Views.Menu
                 Margin = new Thickness(0, -10, 0, 10)
             };
             Place(LobbyMenu, 2, 1, 1, 2);
-            for (int row = 0; row < 6; row++)
+            for (int row = 0; row < 10; row++)
             {
                 LobbyMenu.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             }

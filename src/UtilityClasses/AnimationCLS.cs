@@ -11,6 +11,7 @@ namespace VelbeTo.UtilityClasses
         public static double BtnBlankWidth = 110;
         public static double BtnBlankHeight = 40;
         public static double RowHeight70PX = 70;
+        public static double CareerRepoRowHeight = 40;
 
         public static ImageSource Icon_PopupBackground = ImageSource.FromFile("Icon_PopupBackground");
         public static ImageSource Icon_PopupHeader = ImageSource.FromFile("Icon_PopupHeader");

@@ -436,13 +436,13 @@ namespace FormsHost
                     return;
                 }
                 Page page = LaidOutTop(out _);
-                Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(p) != null);
+                Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(ScreenTree.Under(page, p)) != null);
                 if (path == null)
                     throw new InvalidOperationException("Nothing visible and enabled to tap is named or reads \"" + nameOrText + "\" on " + page.GetType().Name + ".");
                 if (path[path.Length - 1] is InputView input)
                     Focus(input);
                 else
-                    ScreenTree.TapAction(path)();
+                    ScreenTree.TapAction(ScreenTree.Under(page, path))();
             });
             Settle();
         }

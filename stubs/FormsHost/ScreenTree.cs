@@ -276,6 +276,44 @@ namespace FormsHost
             return null;
         }
 
+        /// <summary>
+        /// A finger on a view with no tap of its own lands on the topmost tappable view drawn over
+        /// its centre (a transparent tap area laid over a row's text), if there is one.
+        /// </summary>
+        public static Element[] Under(Page page, Element[] path)
+        {
+            Element target = path[path.Length - 1];
+            if (Tappable(target) || !Area(path, out Rectangle area))
+                return path;
+            Point centre = area.Center;
+            List<Element[]> paths = Paths(page);
+            for (int i = paths.Count - 1; i >= 0 && paths[i][paths[i].Length - 1] != target; i--)
+            {
+                Element[] above = paths[i];
+                if (Tappable(above[above.Length - 1]) && !above.Contains(target)
+                    && !above.OfType<VisualElement>().Any(e => e.InputTransparent)
+                    && Area(above, out Rectangle tapArea) && tapArea.Contains(centre))
+                    return above;
+            }
+            return path;
+        }
+
+        /// <summary>The view's place on the page; false inside a list row, which has no place of its own.</summary>
+        static bool Area(Element[] path, out Rectangle area)
+        {
+            area = Rectangle.Zero;
+            double x = 0, y = 0;
+            for (int i = 1; i < path.Length; i++)
+            {
+                if (!(path[i] is VisualElement visual))
+                    return false;
+                x += visual.X + visual.TranslationX;
+                y += visual.Y + visual.TranslationY;
+                area = new Rectangle(x, y, visual.Width, visual.Height);
+            }
+            return path.Length > 1;
+        }
+
         /// <summary>The tap a finger gives: the nearest button, tap gesture or list row on the path, from its end up.</summary>
         public static Action TapAction(Element[] path)
         {
