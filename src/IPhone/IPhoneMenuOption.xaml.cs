@@ -1,9 +1,7 @@
 namespace VelbeTo.Views.IPhone
 {
-    using VelbeTo.LanguageHelpers;
     using VelbeTo.UtilityClasses;
     using VelbeTo.Views.Menu;
-    using VelbeTo.Views.Profile;
 
     using Rg.Plugins.Popup.Services;
 
@@ -53,7 +51,7 @@ namespace VelbeTo.Views.IPhone
                 {
                     // The refill command is tab-separated fields (command, user email, skin ID),
                     // ended by a newline that marks the end of the command.
-                    App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("REFILLPLAYMONEY" + "\t" + App.objMainUserViewModel.UserEmail + "\t" + App.objMainUserViewModel.SkinID.ToString() + "\n"));
+                    App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("REFILLPLAYMONEY" + "\t" + App.objMainUserViewModel.UserEmail + "\t" + App.objMainUserViewModel.SkinID.ToString() + "\n");
                     // Sent after the refill on the same socket so the credit query follows the
                     // top-up request.
                     App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("CREDITINFO" + "\n"));

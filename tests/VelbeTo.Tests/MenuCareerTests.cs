@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using GameServer;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Views.Career;
+using VelbeTo.Views.IPhone;
+using VelbeTo.Views.Profile;
 using Xamarin.Forms;
 using Xunit;
 
@@ -41,6 +44,36 @@ namespace VelbeTo.Tests
             Assert.True(Phone.WaitFor(() => Sessions().SequenceEqual(new[] { "05/05/2024 T-2210 45 -100" })), Phone.Screen());
             Phone.Tap("Ring Game");
             Assert.DoesNotContain("Texas Holdem", Phone.Screen());
+        }
+
+        /// <summary>Shows a side menu on a page of its own that hides it when the menu asks.</summary>
+        void Host(View menu)
+        {
+            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = menu }));
+        }
+
+        [Fact]
+        public void PlayMoneyMenuReloadsChipsOnTheServerAndLogsOut()
+        {
+            Player play = Server.Room.Players.Single(p => p.IsPlayMoneyUser);
+            play.PlayerChip = 120;
+            Login(play.UserEmail, play.Password);
+            IPhoneMenuOption menu = Phone.Run(() => new IPhoneMenuOption());
+            menu.OnMenuClicked += open => menu.IsVisible = open;
+            Host(menu);
+
+            Phone.Tap("Reload Chips");
+            Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.PlayerChip == 10000), Phone.Screen());
+            Assert.Equal(10000, play.PlayerChip);
+            Assert.Equal("Chips reload successfully", Phone.Toasts.Last());
+            Assert.False(menu.IsVisible);
+
+            Phone.Run(() => menu.IsVisible = true);
+            Phone.Tap("Logout");
+            Assert.IsType<SwitchAccountPopup>(Phone.Top);
+            Assert.False(menu.IsVisible);
+            Phone.Tap("ImgYes");
+            Assert.True(Phone.WaitFor(() => Phone.IsClosed && !Server.IsSignedIn(play.UserEmail)));
         }
 
         [Fact]
