@@ -1,3 +1,6 @@
+using System.Globalization;
+using Plugin.Multilingual;
+using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels;
 using VelbeTo.Views.LOGIN;
 using VelbeTo.Views.Lobby;
@@ -26,10 +29,20 @@ namespace VelbeTo
         public static double DefaultFontSize22 = 22;
         public static double DefaultFontSize25 = 25;
 
+        /// <summary>The screen's size, density, scale and status-bar height, as the phone head reports them.</summary>
+        public static double DisplayScreenHeight = 640;
+        public static double DisplayScreenWidth = 360;
+        public static double DSF = 1;
+        public static double DisplayScaleX = 1;
+        public static double DisplayScaleY = 1;
+        public static double BarHeight = 0;
+
         /// <summary>The phone starts the app here: the login page, which then shows the main tabs.</summary>
         public App()
         {
             InitializeComponent();
+            // The texts show in the language the player last saved.
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             objMainUserViewModel = new MainUserViewModel();
             MainPage = new LoginPage(new MainTabPage());
         }

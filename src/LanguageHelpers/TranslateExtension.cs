@@ -1,12 +1,12 @@
 using System;
-using System.Globalization;
 using System.Resources;
+using Plugin.Multilingual;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace VelbeTo.LanguageHelpers
 {
-    /// <summary>Gives the text of a key from AppResources in the current culture, or the key itself.</summary>
+    /// <summary>Gives the text of a key from AppResources in the culture the player chose, or the key itself.</summary>
     [ContentProperty("Text")]
     public class TranslateExtension : IMarkupExtension
     {
@@ -18,7 +18,7 @@ namespace VelbeTo.LanguageHelpers
         {
             if (Text == null)
                 return string.Empty;
-            return ResMgr.GetString(Text, CultureInfo.CurrentUICulture) ?? Text;
+            return ResMgr.GetString(Text, CrossMultilingual.Current.CurrentCultureInfo) ?? Text;
         }
     }
 }

@@ -74,8 +74,8 @@ namespace VelbeTo.Views.Menu
                 if (selectedImage.Count > 0)
                 {
                     string imgName = selectedImage[0];
-                    vm.SelectedThemeColor = selectedValues[0];
-                    PlayerColorCommand?.Invoke(vm.SelectedThemeColor);
+                    vm.SelectedPlayerColor = selectedValues[0];
+                    PlayerColorCommand?.Invoke(vm.SelectedPlayerColor);
                 }
             }
 

@@ -55,8 +55,8 @@ namespace VelbeTo.Views.Menu {
                 if (SelectedPoints.Count > 0)
                 {
                     var SelectedPointsInt = SelectedPoints[0];
-                    vm.SelectedThemeColor = SelectedColor[0];
-                    WinningColorCommand?.Invoke(vm.SelectedThemeColor);
+                    vm.SelectedWinningTextColor = SelectedColor[0];
+                    WinningColorCommand?.Invoke(vm.SelectedWinningTextColor);
                 }
             }
             catch (Exception ex)

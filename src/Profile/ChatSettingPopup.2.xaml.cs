@@ -14,6 +14,15 @@ namespace VelbeTo.Views.Profile
 {
     public partial class ChatSettingPopup : Rg.Plugins.Popup.Pages.PopupPage
     {
+        private Label lblchatheader, lblDealerchat, lblPlayerchat, lblWinText, lblfontsize, lblDisableEmo;
+        private Image ImgClosePopup, Uncheck, Check, ImgFooterBG;
+        private RoundedBox DealerChatPicker, PlayerChatPicker, WinningTextPicker, FontSizePicker;
+        private DealerColorPicker ColorPickerSlide1;
+        private PlayerColorPicker ColorPickerSlide2;
+        private WinningTextColorPicker ColorPickerSlide3;
+        private FontSizeSlide FontSizeSLide;
+        private SubmitImage LblBack, lblSaveButton;
+
         /// <summary>
         /// Builds the popup in code. Each row of the settings grid is 30 or 50 units high and the
         /// slides span several rows, so a slide sits over the setting rows beneath its picker; rows
@@ -191,7 +200,7 @@ namespace VelbeTo.Views.Profile
             popupGrid.Children.Add(lblSaveButton);
 
             outerGrid.Children.Add(popupGrid);
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
             Content = mainLayout;
         }
 

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Profile;
-using TouchEffect.Effects;
 
 namespace VelbeTo.Views.Profile
 {
@@ -35,6 +34,7 @@ namespace VelbeTo.Views.Profile
             vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor;
             vm.SelectedFontColor = SettingsImplementationChanges.FColor;
             vm.ChatFontSizeText = SettingsImplementationChanges.ChatFontSizeText;
+            vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;
             vm.DisableEmo = SettingsImplementationChanges.DisableEmoticons;
             // Every slide starts hidden each time the popup is shown.
             ColorPickerSlide1.IsVisible = false;
@@ -80,6 +80,8 @@ namespace VelbeTo.Views.Profile
                 else
                 {
                     ColorPickerSlide1.IsVisible = true;
+                    // Taken off first, so opening the slide again does not add the handler twice.
+                    ColorPickerSlide1.DealerColorCommand -= LoadColorSlide1;
                     ColorPickerSlide1.DealerColorCommand += LoadColorSlide1;
                     ColorPickerSlide2.IsVisible = false;
                     ColorPickerSlide3.IsVisible = false;
@@ -107,6 +109,7 @@ namespace VelbeTo.Views.Profile
                 else
                 {
                     ColorPickerSlide2.IsVisible = true;
+                    ColorPickerSlide2.PlayerColorCommand -= LoadColorSlide2;
                     ColorPickerSlide2.PlayerColorCommand += LoadColorSlide2;
                     ColorPickerSlide1.IsVisible = false;
                     ColorPickerSlide3.IsVisible = false;
@@ -134,6 +137,7 @@ namespace VelbeTo.Views.Profile
                 else
                 {
                     ColorPickerSlide3.IsVisible = true;
+                    ColorPickerSlide3.WinningColorCommand -= LoadColorSlide3;
                     ColorPickerSlide3.WinningColorCommand += LoadColorSlide3;
                     ColorPickerSlide1.IsVisible = false;
                     ColorPickerSlide2.IsVisible = false;
@@ -173,72 +177,6 @@ namespace VelbeTo.Views.Profile
             }
         }
 
-        public async void LoadColorSlide4(object objCommandParameter)
-        {
-            try
-            {
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    // This refreshes the bound font colour from the stored setting, on the UI
-                    // thread.
-                    vm.SelectedFontColor = SettingsImplementationChanges.FColor;
-                });
-
-            }
-            catch (Exception Ex)
-            {
-                ModCommon.TraceLog("Error in LoadColorSlide4  " + Ex.StackTrace);
-            }
-        }
-        public async void LoadColorSlide3(object objCommandParameter)
-        {
-            try
-            {
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    WinningTextPicker.Color = Color.FromHex(SettingsImplementationChanges.WColor);
-                });
-
-            }
-            catch (Exception Ex)
-            {
-                ModCommon.TraceLog("Error in LoadColorSlide3  " + Ex.StackTrace);
-            }
-        }
-        public async void LoadColorSlide2(object objCommandParameter)
-        {
-            try
-            {
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    PlayerChatPicker.Color = Color.FromHex(SettingsImplementationChanges.PColor);
-                });
-
-            }
-            catch (Exception Ex)
-            {
-                ModCommon.TraceLog("Error in LoadColorSlide2  " + Ex.StackTrace);
-            }
-        }
-        public async void LoadColorSlide1(object objCommandParameter)
-        {
-            try
-            {
-                // View properties are set on the UI thread, so the update is queued there.
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    // The swatch is read from the stored setting rather than from the view model.
-                    // The hex string must be in a form Color.FromHex accepts, such as "#00ffff".
-                    DealerChatPicker.Color = Color.FromHex(SettingsImplementationChanges.DColor);
-                });
-
-            }
-            catch (Exception Ex)
-            {
-                ModCommon.TraceLog("Error in LoadColorSlide1  " + Ex.StackTrace);
-            }
-        }
-
         /// <summary>
         /// This maps the size name to a point size: "Small" to 12, "Medium" to 15, "Large" to 18.
         /// Any other value leaves both fields unchanged, but the slide is still hidden.
@@ -251,6 +189,7 @@ namespace VelbeTo.Views.Profile
                 {
                     vm.ChatFontSize = "12";
                     vm.ChatFontSizeText = "Small";
+                vm.ChatFontSize = "12";
                 }
                 else if (ObjParameter == "Medium")
                 {
@@ -400,6 +339,7 @@ namespace VelbeTo.Views.Profile
                 vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor = "#FFFFFF";
                 ColorPickerSlide3.GetWTColorList();
                 vm.ChatFontSizeText = "Small";
+                vm.ChatFontSize = "12";
                 // The checkbox is flipped only when it is currently checked. When it is already
                 // unchecked, it already shows the default.
                 if (Check.Opacity == 1)

@@ -6,8 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Converters.TypeConverters;
 using VelbeTo.Models;
 
 namespace VelbeTo.Views.Profile

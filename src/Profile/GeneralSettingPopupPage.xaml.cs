@@ -6,10 +6,7 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
-using VelbeTo.ViewModels.ClubLeague;
-using VelbeTo.DAL;
 using System.Runtime;
 using Newtonsoft.Json;
 using VelbeTo.Models;
@@ -22,6 +19,125 @@ namespace VelbeTo.Views.Profile
 {
     public partial class GeneralSettingPopupPage : PopupPage
     {
+        public bool IsPageOpen = false;
+        ProfilePageViewModel vm = new ProfilePageViewModel();
+
+        public GeneralSettingPopupPage()
+        {
+            BindingContext = vm;
+            InitializeComponent();
+        }
+
+        /// <summary>The saved options are shown each time the popup appears; taps not saved are dropped.</summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            vm.LogoutOnExit = SettingsImplementationChanges.LogoutOnExit;
+            vm.DisablePopups = SettingsImplementationChanges.DisablePopups;
+            vm.EnableSponsorLink = SettingsImplementationChanges.EnableSponsorLink;
+            vm.BlockInvitations = SettingsImplementationChanges.BlockInvitations;
+            ShowOptions();
+        }
+
+        /// <summary>Each option shows its "CheckBox2" image when on and its "CheckBox1" image when off.</summary>
+        private void ShowOptions()
+        {
+            ShowOption(ExitBtn, ExitBtn1, vm.LogoutOnExit);
+            ShowOption(DisableBtn, DisableBtn1, vm.DisablePopups);
+            ShowOption(EnableSponsorBtn, EnableSponsorBtn1, vm.EnableSponsorLink);
+            ShowOption(BinvitationBtn, BinvitationBtn1, vm.BlockInvitations);
+        }
+
+        private static void ShowOption(Image off, Image on, bool isOn)
+        {
+            off.Opacity = isOn ? 0 : 1;
+            on.Opacity = isOn ? 1 : 0;
+        }
+
+        private void OnExitBtnClick(object sender, EventArgs args)
+        {
+            vm.LogoutOnExit = !vm.LogoutOnExit;
+            ShowOptions();
+        }
+
+        private void OnDisableBtnClick(object sender, EventArgs args)
+        {
+            vm.DisablePopups = !vm.DisablePopups;
+            ShowOptions();
+        }
+
+        private void OnEnableSponsorBtnClick(object sender, EventArgs args)
+        {
+            vm.EnableSponsorLink = !vm.EnableSponsorLink;
+            ShowOptions();
+        }
+
+        private void OnBinvitationBtnClick(object sender, EventArgs args)
+        {
+            vm.BlockInvitations = !vm.BlockInvitations;
+            ShowOptions();
+        }
+
+        public void SaveGeneralSetting()
+        {
+            SettingsImplementationChanges.LogoutOnExit = vm.LogoutOnExit;
+            SettingsImplementationChanges.DisablePopups = vm.DisablePopups;
+            SettingsImplementationChanges.EnableSponsorLink = vm.EnableSponsorLink;
+            SettingsImplementationChanges.BlockInvitations = vm.BlockInvitations;
+        }
+
+        /// <summary>Reset turns every option off and saves at once, like the other settings popups.</summary>
+        private void OnResetButton(object sender, EventArgs args)
+        {
+            try
+            {
+                vm.LogoutOnExit = vm.DisablePopups = vm.EnableSponsorLink = vm.BlockInvitations = false;
+                ShowOptions();
+                SaveGeneralSetting();
+                CustomToast.ShortMessage("General settings Reset successfully!!!");
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error General Settings-OnResetButton " + ex.Message);
+            }
+        }
+
+        private void Handle_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        {
+            try
+            {
+                SaveGeneralSetting();
+                CustomToast.ShortMessage("General settings saved successfully!!!");
+                ClosePopup();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error General Settings-Handle_TouchCompleted " + ex.Message);
+            }
+        }
+
+        private void CancelHandle_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        {
+            ClosePopup();
+        }
+
+        private void OnBtnClosePopup(object sender, EventArgs args)
+        {
+            ClosePopup();
+        }
+
+        private void ClosePopup()
+        {
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            IsPageOpen = false;
+        }
+
         #region styling_purpose
         /// <summary>
         /// These are static, so they point at the controls of the most recently built instance.

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Profile;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using VelbeTo.Views.LOGIN;
 using VelbeTo.Views.Lobby;
 using Newtonsoft.Json;
@@ -13,7 +12,7 @@ using Plugin.Settings.Abstractions;
 namespace VelbeTo.Views.Profile
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class LanguagePageIOS : ContentPage
+    public partial class LanguagePageIOS : Rg.Plugins.Popup.Pages.PopupPage
     {
         ProfilePageViewModel vm = new ProfilePageViewModel();
         string callFrom;
@@ -141,9 +140,10 @@ namespace VelbeTo.Views.Profile
             {
                 SaveLanguageSetting();
 
-                // The main page is replaced, not pushed, so the new culture is used when every
-                // page is rebuilt. This only works after SaveLanguageSetting has switched the
-                // culture.
+                // The settings popups go with the pages beneath them. The main page is replaced,
+                // not pushed, so the new culture is used when every page is rebuilt. This only
+                // works after SaveLanguageSetting has switched the culture.
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
                 Application.Current.MainPage = new LoginPage(new MainTabPage());
 
             }

@@ -3,12 +3,8 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Services;
-using Rg.Plugins.Popup.Events;
 using Xamarin.Forms;
-using Plugin.CurrentActivity;
-using VelbeTo.CustomControl;
 using VelbeTo.UtilityClasses;
-using VelbeTo.Model;
 using Xamarin.Forms.PlatformConfiguration;
 using VelbeTo.ViewModels;
 using VelbeTo.NativeControls;
@@ -30,7 +26,7 @@ namespace VelbeTo.Views.Profile
         SoundSettingPopupPage ObjSoundSettingPopupPage = new SoundSettingPopupPage();
         ThemeSettingPopupPage ObjThemeSettingPopupPage = new ThemeSettingPopupPage();
         GameSettingPopupPage ObjGameSettingPopupPage = new GameSettingPopupPage();
-        LanguagePopup ObjLanguagePopup = new LanguagePopup("Settings");
+        LanguagePageIOS ObjLanguagePopup = new LanguagePageIOS("Settings");
         SwitchAccountPopup ObjSwitchAccountPopup = new SwitchAccountPopup("SETTINGS");
         ChatSettingPopup ObjChatSettingPopup = new ChatSettingPopup();
 
@@ -229,6 +225,8 @@ namespace VelbeTo.Views.Profile
                 {
                     if (ObjSwitchAccountPopup.IsPageOpen == false)
                     {
+                        // A new one each time: the popup drops its content when it closes.
+                        ObjSwitchAccountPopup = new SwitchAccountPopup("SETTINGS");
                         ObjSwitchAccountPopup.IsPageOpen = true;
                         await PopupNavigation.Instance.PushAsync(ObjSwitchAccountPopup, true);
                     }

@@ -1,10 +1,6 @@
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
-using VelbeTo.BL;
 using System.Timers;
-using VelbeTo.Interfaces;
-using VelbeTo.Cross;
-using VelbeTo.Dependables;
 
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Pages;
@@ -14,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace VelbeTo.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThemeSettingPopupPage : PopupPage
     {
         /// <summary>

@@ -13,6 +13,36 @@ namespace VelbeTo.Views.Profile
 {
     public partial class ThemeSettingPopupPage : PopupPage
     {
+        private Label lblThemeSettHdr, lbltable, lblFacecard, lblBackcard;
+        private Image ImgClosePopup, ImgFooterBG;
+        private FlowListView TableItemList, FaceCardItemList, BackCardItemList;
+        private SubmitImage LblBack, lblSaveButton;
+
+        /// <summary>Builds a table cell of the table list when the list asks its template for one.</summary>
+        private sealed class TableItemTemplateLoader
+        {
+            public object[] parentValues;
+            public ThemeSettingPopupPage root;
+
+            public object LoadDataTemplate() => root.LoadTableItemTemplate();
+        }
+
+        private sealed class FaceCardTemplateLoader
+        {
+            public object[] parentValues;
+            public ThemeSettingPopupPage root;
+
+            public object LoadDataTemplate() => CreateFaceCardItemView();
+        }
+
+        private sealed class BackCardTemplateLoader
+        {
+            public object[] parentValues;
+            public ThemeSettingPopupPage root;
+
+            public object LoadDataTemplate() => LoadBackcardTemplate();
+        }
+
         /// <summary>
         /// Builds the popup in code; the layout maps 3 rows to header, scrolling theme lists and
         /// footer buttons.
@@ -340,7 +370,7 @@ namespace VelbeTo.Views.Profile
             popupGrid.Children.Add(lblSaveButton);
 
             mainGrid.Children.Add(popupGrid);
-            mainLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(mainGrid);
             rootScroll.Content = mainLayout;
             Content = rootScroll;
         }

@@ -24,6 +24,11 @@ namespace VelbeTo.Views.Profile
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The saved choices are the selection until the player picks another, so a save
+            // after changing one list keeps the other two.
+            vm.SelectedTable = SettingsImplementationChanges.TABLENAME;
+            vm.SelectedFaceCard = SettingsImplementationChanges.CARDDECK;
+            vm.SelectedBackCard = SettingsImplementationChanges.BACKCARDNAME;
             // The three loads are async void and not awaited, so they run interleaved and their
             // failures are only logged.
             GetTableList();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace VelbeTo.UtilityClasses
@@ -11,10 +13,35 @@ namespace VelbeTo.UtilityClasses
         public static double BtnBlankWidth = 110;
         public static double BtnBlankHeight = 40;
         public static double RowHeight70PX = 70;
+        public static double RowHeight150PX = 150;
+        public static double RowHeight200PX = 200;
+        public static double CommonIconWidth = 30;
+        public static double CommonIconHeight = 30;
+        public static double ImgLogoWidth = 150;
+        public static double ImgLogoHeight = 100;
+        public static double TheameHeaderRowHeight = 30;
+        public static double TheameTableSECRowHeight = 280;
+        public static double TheameFacecardSECRowHeight = 240;
+        public static double TheameBackcardSECRowHeight = 240;
+        public static double TheameBlankRowSpacing = 5;
+        public static double TheameSpacingRowHeight = 5;
+        public static double TheameTableRowHeight = 90;
+        public static double TheameFacecardRowHeight = 70;
+        public static double TheameBackcardRowHeight = 70;
+        public static double SETAvatarRowHeight = 80;
+        public static double SETAvatarHeight = 70;
+        public static double SETAvatarWidth = 70;
+        public static double SETCamiconWidth = 40;
+        public static double SETCamiconHeight = 40;
 
         public static ImageSource Icon_PopupBackground = ImageSource.FromFile("Icon_PopupBackground");
         public static ImageSource Icon_PopupHeader = ImageSource.FromFile("Icon_PopupHeader");
         public static ImageSource Icon_PopupPageClose = ImageSource.FromFile("Icon_PopupPageClose");
         public static ImageSource Icon_PopupFooter = ImageSource.FromFile("Icon_PopupFooter");
+        public static ImageSource newrowbg = ImageSource.FromFile("newrowbg");
+
+        /// <summary>The default avatars a player can pick: the avatar's name and its image.</summary>
+        public static Dictionary<string, ImageSource> ObjDefaultAvatar = Enumerable.Range(1, 8)
+            .ToDictionary(i => "DefaultAvatar" + i, i => ImageSource.FromFile("DefaultAvatar" + i));
     }
 }

@@ -43,6 +43,16 @@ namespace VelbeTo.UtilityClasses
             }
         }
 
+        /// <summary>The face-card deck and card back the game table draws its cards with.</summary>
+        public static string FaceCardDeck, BackCardName;
+
+        /// <summary>Takes the deck and card back from the saved theme settings.</summary>
+        public static void SetFaceCard()
+        {
+            FaceCardDeck = SettingsImplementationChanges.CARDDECK;
+            BackCardName = SettingsImplementationChanges.BACKCARDNAME;
+        }
+
         public static void TraceLog(string message)
         {
             System.Diagnostics.Debug.WriteLine(message);

@@ -8,6 +8,7 @@ using Rg.Plugins.Popup.Services;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.CommanPages;
 using VelbeTo.WebCall;
+using Xamarin.Forms;
 
 namespace VelbeTo.ViewModels
 {
@@ -159,6 +160,10 @@ namespace VelbeTo.ViewModels
                         break;
                     case "ADMINMSG":
                         DisplayAdminMessages?.Invoke(fields[1]);
+                        break;
+                    case "NICKNAME":
+                        NickName = fields[1];
+                        MessagingCenter.Send((App)Application.Current, "UpdatePlayerNickName", NickName);
                         break;
                 }
                 CommandReceived?.Invoke(fields);

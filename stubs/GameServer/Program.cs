@@ -1,6 +1,6 @@
 // Stands in for the VelbeTo game server: the console start.
 // Usage: GameServer [--http 8085] [--socket 8086] [--seed room.json]; then stdin lines
-// `kick <email>`, `admin <text>`, `quit`. At end of stdin it keeps running until killed.
+// `kick <email>`, `admin <text>`, `nick <email> <nickname>`, `quit`. At end of stdin it keeps running until killed.
 using System;
 using System.Threading;
 
@@ -37,7 +37,7 @@ namespace GameServer
                 Console.WriteLine("VelbeTo stand-in game server");
                 Console.WriteLine("HTTP   http://127.0.0.1:" + server.HttpPort);
                 Console.WriteLine("Socket 127.0.0.1:" + server.SocketPort);
-                Console.WriteLine("Commands: kick <email>, admin <text>, quit");
+                Console.WriteLine("Commands: kick <email>, admin <text>, nick <email> <nickname>, quit");
                 string line;
                 while ((line = Console.ReadLine()) != null)
                 {
@@ -54,9 +54,14 @@ namespace GameServer
                     {
                         server.SendAdminMessage(line.Substring(6));
                     }
+                    else if (line.StartsWith("nick ", StringComparison.Ordinal) && line.IndexOf(' ', 5) > 0)
+                    {
+                        int gap = line.IndexOf(' ', 5);
+                        server.SetNickName(line.Substring(5, gap - 5), line.Substring(gap + 1).Trim());
+                    }
                     else if (line.Length > 0)
                     {
-                        Console.WriteLine("Commands: kick <email>, admin <text>, quit");
+                        Console.WriteLine("Commands: kick <email>, admin <text>, nick <email> <nickname>, quit");
                     }
                 }
                 Thread.Sleep(Timeout.Infinite);

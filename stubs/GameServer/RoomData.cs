@@ -20,7 +20,7 @@ namespace GameServer
         }
     }
 
-    public class Player
+    public partial class Player
     {
         public int UserId { get; set; }
         public int SkinID { get; set; }

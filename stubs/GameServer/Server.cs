@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-    public class Server : IDisposable
+    public partial class Server : IDisposable
     {
         private readonly List<Session> sessions = new List<Session>();
         private readonly Api api;

@@ -1,0 +1,77 @@
+using System;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using TouchEffect.EventArgs;
+using VelbeTo.Models;
+using VelbeTo.UtilityClasses;
+using VelbeTo.ViewModels.Profile;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelbeTo.Views.Profile
+{
+    /// <summary>Changes the player's password on the server, which checks the old one first.</summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Changepassword : PopupPage
+    {
+        public bool IsPageOpen = false;
+        ProfilePageViewModel vm = new ProfilePageViewModel();
+
+        public Changepassword()
+        {
+            InitializeComponent();
+        }
+
+        async void Handle_TouchCompleted(VisualElement sender, TouchCompletedEventArgs args)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(txtOldPassword.Text) || string.IsNullOrEmpty(txtNewPassword.Text))
+                {
+                    CustomToast.ShortMessage("Please enter the old and the new password");
+                    return;
+                }
+                if (txtNewPassword.Text != txtConfirmPassword.Text)
+                {
+                    CustomToast.ShortMessage("The new passwords do not match");
+                    return;
+                }
+                lblSubmit.IsEnabled = false;
+                ProfileReply reply = await vm.ChangePassword(txtOldPassword.Text, txtNewPassword.Text);
+                CustomToast.ShortMessage(reply.Message);
+                if (reply.IsSuccess)
+                    ClosePopup();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Changepassword-Handle_TouchCompleted " + ex.Message);
+            }
+            finally
+            {
+                lblSubmit.IsEnabled = true;
+            }
+        }
+
+        void CancelHandle_TouchCompleted(VisualElement sender, TouchCompletedEventArgs args)
+        {
+            ClosePopup();
+        }
+
+        void OnBtnClosePopup(object sender, EventArgs args)
+        {
+            ClosePopup();
+        }
+
+        void ClosePopup()
+        {
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            IsPageOpen = false;
+        }
+    }
+}

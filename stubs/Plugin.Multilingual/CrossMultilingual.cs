@@ -1,0 +1,21 @@
+// Stand-in for the Plugin.Multilingual package (not served here): the culture the app's texts are
+// shown in, which the app sets when the player picks a language.
+using System.Globalization;
+
+namespace Plugin.Multilingual
+{
+    public interface IMultilingual
+    {
+        CultureInfo CurrentCultureInfo { get; set; }
+    }
+
+    public static class CrossMultilingual
+    {
+        public static IMultilingual Current { get; } = new Multilingual();
+
+        class Multilingual : IMultilingual
+        {
+            public CultureInfo CurrentCultureInfo { get; set; } = CultureInfo.CurrentUICulture;
+        }
+    }
+}
