@@ -1,15 +1,6 @@
 namespace VelbeTo.Views.Lobby
 {
-    using System;
-
     using Xamarin.Forms;
-    using VelbeTo.Client;
-    using VelbeTo.UtilityClasses;
-    using VelbeTo.ViewModels.Lobby;
-    using DLToolkit.Forms.Controls;
-    using VelbeTo.Resources;
-    using Rg.Plugins.Popup.Services;
-    using Xamarin.Essentials;
     
     
     public partial class ActiveTablePage : global::Xamarin.Forms.ContentPage, global::System.IDisposable
@@ -61,9 +52,12 @@ namespace VelbeTo.Views.Lobby
                 global::Xamarin.Forms.MessagingCenter.Send<global::VelbeTo.App, string>(((global::VelbeTo.App)(global::Xamarin.Forms.Application.Current)), "CloseTableFromActiveList", this.TableID);
                 this.ActiveTableList.IsEnabled = true;
                 this.vm.RemoveWatcherTourney(mlobbytable);
+                this.vm.IsBusy = false;
             }
             catch (global::System.Exception ex)
             {
+                this.ActiveTableList.IsEnabled = true;
+                this.vm.IsBusy = false;
                 global::VelbeTo.UtilityClasses.ModCommon.TraceLog(("Error ActiveTab-OnCloseTable " + ex.Message));
             }
         }

@@ -1,10 +1,8 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace VelbeTo.Views.Lobby
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActiveTablePage : ContentPage, IDisposable
     {
         /// <summary>
@@ -194,14 +192,16 @@ namespace VelbeTo.Views.Lobby
                 var closeTap = new TapGestureRecognizer();
                 closeTap.Tapped += OnCloseTable;
                 // The 50x40 transparent box gives a bigger touch target than the 20x20 icon. It is
-                // added last so it is on top and gets the tap. It has no IsWatcher binding, so it
-                // takes taps on every card, not only watched ones.
+                // added last so it is on top and gets the tap; like the icon, it shows on watched
+                // cards only.
                 var closeArea = new BoxView
                 {
+                    StyleId = "closeArea",
                     WidthRequest = 50, HeightRequest = 40, BackgroundColor = Color.Transparent,
                     HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center, Margin = new Thickness(-5, 0, 5, 0),
                     GestureRecognizers = { closeTap }
                 };
+                closeArea.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsWatcher"));
                 Place(grid, closeArea, 0, 0, 1, 2);
 
                 return grid;

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using VelbeTo.Models;
-using VelbeTo.Resources;
-using VelbeTo.Services;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Lobby;
 using Microsoft.Win32.SafeHandles;
@@ -33,6 +31,7 @@ namespace VelbeTo.Views.Lobby
             // vm from the start.
             BindingContext = vm;
             InitializeComponent();
+            ActiveTableList.FlowColumnTemplate = CreateActiveTableTemplate();
             vm.UpdateActiveTableLobby += () =>
             {
                 BindDataToListView();
@@ -177,10 +176,6 @@ namespace VelbeTo.Views.Lobby
             }
         }
 
-        public async void OnCloseTable(object sender, System.EventArgs args)
-        {
-        }
-
         protected override void OnAppearing()
         {
             try
@@ -255,8 +250,9 @@ namespace VelbeTo.Views.Lobby
 
         public async Task OnTableTap()
         {
-            Device.BeginInvokeOnMainThread(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
+                OpenTableFromActiveInner();
             });
         }
 

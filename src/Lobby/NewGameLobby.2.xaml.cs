@@ -1,12 +1,9 @@
 using VelbeTo.NativeControls;
-using VelbeTo.Services;
 using VelbeTo.UtilityClasses;
-using VelbeTo.UtilityClasses.BaseClass;
 using VelbeTo.Views.GameTables.SubViews;
 using VelbeTo.Views.IPhone;
 using VelbeTo.Views.Menu;
 using DLToolkit.Forms.Controls;
-using Plugin.Multilingual;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -143,6 +140,7 @@ namespace VelbeTo.Views.Lobby
             BtnAllGames.HorizontalOptions = LayoutOptions.CenterAndExpand;
             BtnTexasGames = CreateGameTypeButton("ImageTexasSource", LayoutOptions.Center, OnTabTexas_Tapped);
             BtnPLOGames = CreateGameTypeButton("ImagePLOSource", LayoutOptions.Center, OnTabPLO_Tapped);
+            BtnHILOGames = CreateGameTypeButton("ImageHILOSource", LayoutOptions.Center, OnTabHILO_Tapped);
             Btn5CardsGames = CreateGameTypeButton("Image5CardsSource", LayoutOptions.Center, OnTab5Card_Tapped);
             Btn6CardsGames = CreateGameTypeButton("Image6CardsSource", LayoutOptions.Center, OnTab6Card_Tapped);
             Btn7CardsGames = CreateGameTypeButton("Image7CardsSource", LayoutOptions.Center, OnTab7Card_Tapped);
@@ -233,6 +231,7 @@ namespace VelbeTo.Views.Lobby
             GameTableList.SeparatorVisibility = SeparatorVisibility.Default;
             GameTableList.SeparatorColor = Color.Transparent;
             GameTableList.HasUnevenRows = true;
+            GameTableList.Header = CreateSortHeader();
             var gameTableListLoader = new GameTableListTemplate { root = this };
             var gameTableListTemplate = new DataTemplate(gameTableListLoader.LoadDataTemplate);
             gameTableListLoader.parentValues = new object[] { gameTableListTemplate, GameTableList, MainGrid, rootLayout, this };
@@ -245,7 +244,8 @@ namespace VelbeTo.Views.Lobby
                 IsVisible = false,
                 SeparatorVisibility = SeparatorVisibility.Default,
                 HasUnevenRows = true,
-                FlowColumnCount = 2
+                FlowColumnCount = 2,
+                Header = CreateSortHeader()
             };
             Grid.SetRow(GameTableList2, 3);
             Grid.SetColumn(GameTableList2, 0);
@@ -352,7 +352,7 @@ namespace VelbeTo.Views.Lobby
             IconSwipeDownGesture.SetBinding(VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
             MainGrid.Children.Add(IconSwipeDownGesture);
 
-            rootLayout.Children.Add(MainGrid);
+            ((Layout<View>)rootLayout).Children.Add(MainGrid);
             Content = rootLayout;
         }
     }

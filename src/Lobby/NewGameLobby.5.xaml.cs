@@ -1,13 +1,8 @@
-using System;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-using VelbeTo;
 
 using VelbeTo.UtilityClasses;
-using VelbeTo.Models.Games;
 
 namespace VelbeTo.Views.Lobby
 {
@@ -24,12 +19,12 @@ namespace VelbeTo.Views.Lobby
 
             RowDefinition firstRow = new RowDefinition();
             // Both rows bind the same value, so the two rows stay equal in height; the "H"
-            // parameter is passed to DSFValueConvert with each height binding.
-            firstRow.SetBinding(RowDefinition.HeightProperty, new Binding("GLTViewRHeight", BindingMode.Default, new DSFValueConvert(), "H"));
+            // parameter is passed to DSFValueConverter with each height binding.
+            firstRow.SetBinding(RowDefinition.HeightProperty, new Binding("GLTViewRHeight", BindingMode.Default, new DSFValueConverter(), "H"));
             gridMain.RowDefinitions.Add(firstRow);
 
             RowDefinition secondRow = new RowDefinition();
-            secondRow.SetBinding(RowDefinition.HeightProperty, new Binding("GLTViewRHeight", BindingMode.Default, new DSFValueConvert(), "H"));
+            secondRow.SetBinding(RowDefinition.HeightProperty, new Binding("GLTViewRHeight", BindingMode.Default, new DSFValueConverter(), "H"));
             gridMain.RowDefinitions.Add(secondRow);
 
             // Two equal star columns ("25*" each) split the width in half, so the player icon sits
@@ -45,8 +40,8 @@ namespace VelbeTo.Views.Lobby
             // Both this image and the game-type icon bind GameID, each through its own converter,
             // so one table ID picks both the picture and the icon.
             gameBGImage.SetBinding(Image.SourceProperty, new Binding("GameID", BindingMode.Default, new GameIDToGameBGImageConverter(), null));
-            gameBGImage.SetBinding(Image.WidthRequestProperty, new Binding("LTViewImgWidth", BindingMode.Default, new DSFValueConvert(), "W"));
-            gameBGImage.SetBinding(Image.HeightRequestProperty, new Binding("LTViewImgHeight", BindingMode.Default, new DSFValueConvert(), "H"));
+            gameBGImage.SetBinding(Image.WidthRequestProperty, new Binding("LTViewImgWidth", BindingMode.Default, new DSFValueConverter(), "W"));
+            gameBGImage.SetBinding(Image.HeightRequestProperty, new Binding("LTViewImgHeight", BindingMode.Default, new DSFValueConverter(), "H"));
             gridMain.Children.Add(gameBGImage);
 
             Label tableNameLabel = new Label
@@ -120,8 +115,8 @@ namespace VelbeTo.Views.Lobby
             // Source is bound to a fixed object rather than the tile's data, so every tile shows
             // the same player icon whatever its binding context.
             gameTableInfoImage.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_User1));
-            gameTableInfoImage.SetBinding(Image.WidthRequestProperty, new Binding("GTInfoImgWidth", BindingMode.Default, new DSFValueConvert(), "W"));
-            gameTableInfoImage.SetBinding(Image.HeightRequestProperty, new Binding("GTInfoImgHeight", BindingMode.Default, new DSFValueConvert(), "H"));
+            gameTableInfoImage.SetBinding(Image.WidthRequestProperty, new Binding("GTInfoImgWidth", BindingMode.Default, new DSFValueConverter(), "W"));
+            gameTableInfoImage.SetBinding(Image.HeightRequestProperty, new Binding("GTInfoImgHeight", BindingMode.Default, new DSFValueConverter(), "H"));
             gridMain.Children.Add(gameTableInfoImage);
 
             Label totalPlayersLabel = new Label
@@ -158,8 +153,8 @@ namespace VelbeTo.Views.Lobby
             Grid.SetColumn(gameTypeImage, 0);
             Grid.SetColumnSpan(gameTypeImage, 2);
             gameTypeImage.SetBinding(Image.SourceProperty, new Binding("GameID", BindingMode.Default, new GameIDToGameTypeIconConverter(), null));
-            gameTypeImage.SetBinding(Image.WidthRequestProperty, new Binding("GTypeImgWidth", BindingMode.Default, new DSFValueConvert(), "W"));
-            gameTypeImage.SetBinding(Image.HeightRequestProperty, new Binding("GTypeImgHeight", BindingMode.Default, new DSFValueConvert(), "H"));
+            gameTypeImage.SetBinding(Image.WidthRequestProperty, new Binding("GTypeImgWidth", BindingMode.Default, new DSFValueConverter(), "W"));
+            gameTypeImage.SetBinding(Image.HeightRequestProperty, new Binding("GTypeImgHeight", BindingMode.Default, new DSFValueConverter(), "H"));
             gridMain.Children.Add(gameTypeImage);
 
             return gridMain;

@@ -1,12 +1,8 @@
-using VelbeTo.Services;
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
 using System.Threading.Tasks;
-using VelbeTo.ViewModels.Lobby;
 
 namespace VelbeTo.Views.Lobby
 {
@@ -35,8 +31,9 @@ namespace VelbeTo.Views.Lobby
 
                 vm.IsBusy = true;
 
-                Device.BeginInvokeOnMainThread(async () =>
+                Device.BeginInvokeOnMainThread(() =>
                 {
+                    OpenTappedGameTable();
                 });
             }
             catch (Exception ex)
@@ -73,7 +70,7 @@ namespace VelbeTo.Views.Lobby
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog(string.Format("GameTable - SetTableLimit", ex.Message, ex.StackTrace));
+                ModCommon.TraceLog(string.Format("GameTable - SetTableLimit {0} {1}", ex.Message, ex.StackTrace));
             }
 
             // Reached only after an exception, so a failed check lets the table open.
@@ -289,7 +286,7 @@ namespace VelbeTo.Views.Lobby
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog(string.Format("Hand Replayer SetHandFilterType() {0} {1}", ex.Message, ex.StackTrace));
+                ModCommon.TraceLog(string.Format("Lobby SetGameType() {0} {1}", ex.Message, ex.StackTrace));
             }
         }
 
@@ -378,14 +375,14 @@ namespace VelbeTo.Views.Lobby
                 if (isBuyInAscDscClicked == false)
                 {
                     isBuyInAscDscClicked = true;
-                    GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    ObjLobbyTables.RingGameTables = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    SetDataToList();
                 }
                 else
                 {
                     isBuyInAscDscClicked = false;
-                    GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    ObjLobbyTables.RingGameTables = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    SetDataToList();
                 }
             }
             catch (Exception e1)
@@ -403,19 +400,18 @@ namespace VelbeTo.Views.Lobby
         {
             try
             {
-                // This has its own toggle flag, independent of the buy-in header, and it also
-                // rebinds only the list view.
+                // This has its own toggle flag, independent of the buy-in header.
                 if (isBlindsAscDscClicked == false)
                 {
                     isBlindsAscDscClicked = true;
-                    GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    ObjLobbyTables.RingGameTables = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.BigBlind)).ToList();
+                    SetDataToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
-                    GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    ObjLobbyTables.RingGameTables = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.BigBlind)).ToList();
+                    SetDataToList();
                 }
             }
             catch (Exception e1)
@@ -554,7 +550,7 @@ namespace VelbeTo.Views.Lobby
                     vm.IsFilterVisible = false;
                     vm.IsBGFrameVisible = false;
                     LobbyFilters.ApplyFilters();
-                    LoadLobbydata();
+                    SetGameType(TabOfGameType[LobbyFilters.GameType]);
                 }
             }
             catch (Exception ex)

@@ -1,8 +1,12 @@
 namespace VelbeTo.Views.Lobby
 {
     using System;
+    using System.Threading.Tasks;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
+
+    /// <summary>Tells the lobby whether the table's password was given (true) or the panel was left (false).</summary>
+    public delegate Task ProtectedTableCommandDelegate(bool IsPasswordOK);
     
     
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -17,7 +21,7 @@ namespace VelbeTo.Views.Lobby
 
         public PasswordProtectedPanel(object ObjLobbyData)
         {
-            _Password = (dynamic)ObjLobbyData;
+            _Password = ((dynamic)ObjLobbyData).Password;
             this.BindingContext = vm;
             InitializeComponent();
         }
@@ -54,9 +58,9 @@ namespace VelbeTo.Views.Lobby
                     EyeOff.Opacity = 1;
                     Password.IsPassword = false;
                 }
-                if(_Password != null)
+                if(Password.Text != null)
                 {
-                    Password.CursorPosition = _Password.Length + 1;
+                    Password.CursorPosition = Password.Text.Length;
                 }
                
             }
@@ -79,7 +83,7 @@ namespace VelbeTo.Views.Lobby
             }
             catch (Exception ex)
             {
-                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnFoldPopup" + ex.Message);
+                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnCanclePopup" + ex.Message);
             }
         }
 
@@ -104,7 +108,7 @@ namespace VelbeTo.Views.Lobby
             }
             catch (Exception ex)
             {
-                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnFoldPopup" + ex.Message);
+                UtilityClasses.ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnOK" + ex.Message);
             }
         }
 

@@ -44,5 +44,17 @@ namespace VelbeTo.UtilityClasses
         /// <summary>The default avatars a player can pick: the avatar's name and its image.</summary>
         public static Dictionary<string, ImageSource> ObjDefaultAvatar = Enumerable.Range(1, 8)
             .ToDictionary(i => "DefaultAvatar" + i, i => ImageSource.FromFile("DefaultAvatar" + i));
+
+        public static double EyeIconWidth = 30;
+        public static double EyeIconHeight = 30;
+        public static ImageSource Image_Badbeat = ImageSource.FromFile("Icon_IsBadbeat");
+        public static ImageSource Image_Private = ImageSource.FromFile("Icon_IsPrivate");
+        public static ImageSource Image_Anonymous = ImageSource.FromFile("Icon_IsAnonymous");
+        public static ImageSource Image_Runittwice = ImageSource.FromFile("Icon_Runittwice");
+        public static ImageSource Image_Fast = ImageSource.FromFile("Icon_Fast");
+        public static ImageSource Image_Turbo = ImageSource.FromFile("Icon_Turbo");
+        public static ImageSource Image_Waiting = ImageSource.FromFile("Icon_Waiting");
+        public static ImageSource Image_BombPot = ImageSource.FromFile("Icon_BombPot");
+        public static ImageSource Image_User1 = ImageSource.FromFile("IconUser");
     }
 }

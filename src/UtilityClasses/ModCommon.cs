@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Views.CommanPages;
+using VelbeTo.Views.GameTables;
 using VelbeTo.Views.Lobby;
 using Xamarin.Forms;
 
@@ -24,6 +25,9 @@ namespace VelbeTo.UtilityClasses
         public static bool IsPlayMoneyUser;
         public static bool IsGameTableOpen;
         public static ObjInvokeGameTable ImplemultiTable { get; set; }
+        /// <summary>The open game tables by table id ("12" for a cash table, "4-2" for table 2 of tournament 4).</summary>
+        public static Dictionary<string, GameTable> ActiveGameList = new Dictionary<string, GameTable>();
+        public static int MaxTableOpenCount = 4;
 
         static readonly Random random = new Random();
         static LoadingPagePopup loadingPopup;

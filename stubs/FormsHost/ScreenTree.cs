@@ -252,6 +252,9 @@ namespace FormsHost
                 case TextCell cell:
                     yield return cell.Text;
                     break;
+                case Image image:
+                    yield return (image.Source as FileImageSource)?.File; // an image reads as the name it shows
+                    break;
             }
             yield return LabelText(element);
         }

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace VelbeTo.Models
+{
+    /// <summary>The cash lobby's answer: the ring-game tables that pass the lobby filters.</summary>
+    public class LobbyTables
+    {
+        public List<RingGameTable> RingGameTables { get; set; }
+    }
+
+    /// <summary>
+    /// One cash table of the lobby, as the server sends it, with the texts and sizes the list row
+    /// and the grid tile bind.
+    /// </summary>
+    public class RingGameTable : TableTileSizes
+    {
+        public int TableId { get; set; }
+        public string TableName { get; set; }
+        /// <summary>TX, OH, HILO, 5CARD, 6CARD or 7CARD.</summary>
+        public string GameType { get; set; }
+        public int GameID { get; set; }
+        public string ColorCode { get; set; }
+        public double SmallBlind { get; set; }
+        public double BigBlind { get; set; }
+        public double Min_Limit { get; set; }
+        public double Max_Limit { get; set; }
+        public int Maxplayers { get; set; }
+        public int AvlPlayers { get; set; }
+        public int WaitingPlrs { get; set; }
+        public string Password { get; set; }
+        public bool IsBadBeatJackpot { get; set; }
+        public bool IsAnonymous { get; set; }
+        public bool IsRITTable { get; set; }
+        public bool IsFast { get; set; }
+        public bool IsTourbo { get; set; }
+        public bool IsBombPot { get; set; }
+        /// <summary>The table needs the player's location.</summary>
+        public bool IsLocation { get; set; }
+
+        public bool IsPassword => !string.IsNullOrEmpty(Password);
+        public string Blinds => Number(SmallBlind) + "/" + Number(BigBlind);
+        public string MinMax => Number(Min_Limit) + "/" + Number(Max_Limit);
+        public string TotalPlayers => AvlPlayers + "/" + Maxplayers;
+
+        public double GLListR1Height => 30;
+        public double GLListR2Height => 25;
+
+        static string Number(double value) => value.ToString(CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The sizes a table's tile and row bind.</summary>
+    public class TableTileSizes
+    {
+        public double GTypeImgWidth => 40;
+        public double GTypeImgHeight => 20;
+        public double GTInfoImgWidth => 14;
+        public double GTInfoImgHeight => 14;
+        public double GLTViewRHeight => 60;
+        public double LTViewImgWidth => 170;
+        public double LTViewImgHeight => 120;
+    }
+
+    /// <summary>A tournament table the player follows; the tournament pages hand it on.</summary>
+    public class TournamentInfo
+    {
+        public string Tournamentid { get; set; }
+        public string TableId { get; set; }
+        public string TournamentName { get; set; }
+        public int LevelTime { get; set; }
+        public string StartDateTime { get; set; }
+    }
+}
