@@ -252,11 +252,14 @@ namespace FormsHost
                 case TextCell cell:
                     yield return cell.Text;
                     break;
+                case Image image when image.Source is FileImageSource file:
+                    yield return file.File; // an image with no name or text is known by its picture
+                    break;
             }
             yield return LabelText(element);
         }
 
-        /// <summary>The last (topmost) usable element whose x:Name, else whose text, is the key.</summary>
+        /// <summary>The last (topmost) usable element whose x:Name, else whose text (or picture's file), is the key.</summary>
         public static Element[] Find(Page page, string key, Func<Element[], bool> usable)
         {
             List<Element[]> paths = Paths(page);

@@ -1,0 +1,277 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using Plugin.Multilingual;
+using Rg.Plugins.Popup.Services;
+using VelbeTo.UtilityClasses;
+using VelbeTo.ViewModels.Profile;
+using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
+using VelbeTo.Views.CommanPages;
+using VelbeTo.Views.LOGIN;
+using VelbeTo.Views.Profile;
+using Xamarin.Forms;
+using Xunit;
+
+namespace VelbeTo.Tests
+{
+    /// <summary>The profile page, its settings popups, contact, feedback and avatar.</summary>
+    public class ProfileTests : AppTest
+    {
+        void Open(Rg.Plugins.Popup.Pages.PopupPage popup)
+        {
+            Phone.Run(() => PopupNavigation.Instance.PushAsync(popup, true));
+        }
+
+        T Shows<T>() where T : Page
+        {
+            Assert.True(Phone.WaitFor(() => Phone.Top is T), Phone.Screen());
+            return (T)Phone.Top;
+        }
+
+        T OpenSetting<T>(string row) where T : Page
+        {
+            Login();
+            Open(Phone.Run(() => new SettingPopup()));
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains(row)), Phone.Screen());
+            Phone.Tap(row);
+            return Shows<T>();
+        }
+
+        /// <summary>A view that a page built in code keeps in a field; it has no name or text on screen.</summary>
+        View Field(string field)
+        {
+            return Phone.Run(() => (View)Phone.Top.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Phone.Top));
+        }
+
+        void Tap(View view)
+        {
+            Phone.Run(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(tap => tap.SendTapped(view)));
+        }
+
+        void TapField(string field) => Tap(Field(field));
+
+        /// <summary>The swatch of a colour in a chat colour picker.</summary>
+        void TapSwatch(string picker, string color)
+        {
+            ITemplatedItemsList<Cell> rows = Phone.Run(() => ((ITemplatedItemsView<Cell>)Field(picker).FindByName<ListView>("ColorItemList")).TemplatedItems);
+            Tap(Phone.Run(() => Enumerable.Range(0, rows.Count).SelectMany(i => ((Grid)((ViewCell)rows[i]).View).Children)
+                .First(swatch => ((ColorItem)swatch.BindingContext).BackColor == color)));
+        }
+
+        Player Player1 => Server.Room.Players.First(p => p.UserId == 101);
+
+        [Fact]
+        public void GeneralOptionsAreSavedShownAgainAndResetToOff()
+        {
+            OpenSetting<GeneralSettingPopupPage>("General");
+            Phone.Tap("Disable popups");
+            Phone.Tap("Block invitations");
+            Phone.Tap("Block invitations");
+            Phone.Tap("Enable sponsor link");
+            Phone.Tap("Save");
+            Assert.Equal("General settings saved successfully!!!", Phone.Toasts.Last());
+            Assert.True(SettingsImplementationChanges.DisablePopups && SettingsImplementationChanges.EnableSponsorLink);
+            Assert.False(SettingsImplementationChanges.BlockInvitations || SettingsImplementationChanges.LogoutOnExit);
+
+            Phone.Tap("General");
+            Assert.Equal(1, Phone.Run(() => GeneralSettingPopupPage.DisableBtn1.Opacity));
+            Assert.Equal(0, Phone.Run(() => GeneralSettingPopupPage.BinvitationBtn1.Opacity));
+            Phone.Tap("IconReset");
+            Assert.False(SettingsImplementationChanges.DisablePopups || SettingsImplementationChanges.EnableSponsorLink);
+            Assert.Equal(0, Phone.Run(() => GeneralSettingPopupPage.DisableBtn1.Opacity));
+        }
+
+        [Fact]
+        public void SoundAndGameOptionsAreSavedAndBackLeavesThemAsTheyWere()
+        {
+            OpenSetting<SoundSettingPopupPage>("Sound");
+            Phone.Tap("lblOption");
+            Phone.Tap("lblSaveButton");
+            Assert.False(SettingsImplementationChanges.GameSound);
+            Phone.Tap("Game");
+            Phone.Tap("lblOption");
+            Phone.Tap("LblBack");
+            Assert.False(SettingsImplementationChanges.AutoMuck);
+            Phone.Tap("Game");
+            Phone.Tap("lblOption");
+            Phone.Tap("lblSaveButton");
+            Assert.True(SettingsImplementationChanges.AutoMuck);
+            Assert.Equal("Game settings saved successfully!!!", Phone.Toasts.Last());
+        }
+
+        [Fact]
+        public void ThemePicksAreSavedWithTheTableMessageAndResetOneListOrAll()
+        {
+            int themeMessages = 0;
+            OpenSetting<ThemeSettingPopupPage>("Theme");
+            Phone.Run(() => MessagingCenter.Subscribe<App>(this, "ChangeTableTheme", app => themeMessages++));
+            Phone.Tap("Table 3");
+            Phone.Tap("Back 1");
+            Phone.Tap("Save");
+            Assert.Equal(1, themeMessages);
+            Assert.Equal(("GameTable3", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
+            Assert.Equal("backcard1", ModCommon.BackCardName);
+
+            Phone.Tap("Theme");
+            Assert.Matches(@"img=GameTable3\s+Image img=SelectedTableTheme", Phone.Screen());
+            Phone.Tap("Deck 2");
+            Phone.Tap("Save");
+            Assert.Equal(("GameTable3", "facecards2"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK));
+
+            Phone.Tap("Theme");
+            Phone.Tap("IconReset"); // the card back's, the last of the three
+            Assert.Equal(("GameTable3", "facecards2", "backcard3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
+            Assert.Equal("Backcard settings Reset successfully!!!", Phone.Toasts.Last());
+            Phone.Tap("IconResetAll");
+            Assert.Equal(("GameTable1", "facecards1", "backcard3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
+            Assert.Equal(4, themeMessages);
+        }
+
+        [Fact]
+        public void ChatColoursFontAndEmoticonsAreSavedKeptAndReset()
+        {
+            OpenSetting<ChatSettingPopup>("Chat");
+            TapField("DealerChatPicker");
+            TapSwatch("ColorPickerSlide1", "#FF0000");
+            TapField("PlayerChatPicker");
+            TapField("PlayerChatPicker");
+            TapField("PlayerChatPicker");
+            TapSwatch("ColorPickerSlide2", "#FFFF00");
+            Phone.Tap("Small");
+            Phone.Tap("Medium");
+            Phone.Tap("Disable emoticons");
+            Phone.Tap("Save");
+            Assert.Equal("Chat settings saved successfully!!!", Phone.Toasts.Last());
+            Assert.Equal(("#FF0000", "#FFFF00", "#FFFFFF"), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.PColor, SettingsImplementationChanges.WColor));
+            Assert.Equal(("Medium", "15", true), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+
+            Phone.Tap("Chat");
+            Assert.Contains("Label \"Medium\" [tap]", Phone.Screen());
+            Phone.Tap("Save");
+            Assert.Equal(("#FF0000", "Medium", "15", true), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+
+            Phone.Tap("Chat");
+            Phone.Tap("IconReset");
+            Assert.Equal("Chat settings Reset successfully!!!", Phone.Toasts.Last());
+            Assert.Equal(("#00ffff", "#FFFFFF", "#FFFFFF"), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.PColor, SettingsImplementationChanges.WColor));
+            Assert.Equal(("Small", "12", false), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+        }
+
+        [Fact]
+        public void LanguageSavedRestartsAtTheLoginInThatCulture()
+        {
+            OpenSetting<LanguagePageIOS>("Language");
+            Phone.Tap("lblHinLang");
+            Phone.Tap("lblConfirm");
+            Shows<LoginPage>();
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Equal("hi", CrossMultilingual.Current.CurrentCultureInfo.Name);
+            Assert.Equal(("hi", "NO"), (SettingsImplementationChanges.Lang, SettingsImplementationChanges.ShowLangPopup));
+            Login();
+        }
+
+        [Fact]
+        public void PasswordChangeIsRefusedWithAWrongOldPasswordAndTakenWithTheRightOne()
+        {
+            OpenSetting<Changepassword>("Change Password");
+            Phone.Type("txtOldPassword", "wrong");
+            Phone.Type("txtNewPassword", "secret9");
+            Phone.Type("txtConfirmPassword", "secret9");
+            Phone.Tap("lblSubmit");
+            Assert.True(Phone.WaitFor(() => Phone.Toasts.Contains("The old password is wrong")));
+            Assert.IsType<Changepassword>(Phone.Top);
+            Phone.Type("txtOldPassword", "secret1");
+            Phone.Tap("lblSubmit");
+            Shows<SettingPopup>();
+            Assert.Equal("Password changed successfully", Phone.Toasts.Last());
+            lock (Server.Lock)
+                Assert.Equal("secret9", Player1.Password);
+        }
+
+        [Fact]
+        public void EmailIsBoundUnlessAnotherAccountHasIt()
+        {
+            OpenSetting<BindMailBox>("Bind E-mail");
+            Phone.Type("txtEmail", "player2@velbeto.test");
+            Phone.Tap("lblSubmit");
+            Assert.True(Phone.WaitFor(() => Phone.Toasts.Contains("This e-mail belongs to another account")));
+            Phone.Type("txtEmail", "me@mail.test");
+            Phone.Tap("lblSubmit");
+            Shows<SettingPopup>();
+            lock (Server.Lock)
+                Assert.Equal("me@mail.test", Player1.BoundEmail);
+        }
+
+        [Fact]
+        public void SwitchAccountAsksAgainAfterNoAndYesLogsOutAndEndsTheApp()
+        {
+            OpenSetting<SwitchAccountPopup>("Switch Account");
+            Phone.Tap("ImgNo");
+            Phone.Tap("Switch Account");
+            Assert.Contains("\"Do you really want to switch user?\"", Phone.Screen());
+            Phone.Tap("ImgYes");
+            Assert.True(Phone.WaitFor(() => Phone.IsClosed));
+            Assert.True(Phone.WaitFor(() => !Server.IsSignedIn("player1@velbeto.test")));
+        }
+
+        [Fact]
+        public void ContactShowsVersionAndAddressAndOpensMailFacebookAndTwitter()
+        {
+            Login();
+            Open(Phone.Run(() => new ContactPopup()));
+            Assert.Contains("\"V " + ModCommon.CurrentVersion + "\"", Phone.Screen());
+            Assert.Contains("\"care@company.example\"", Phone.Screen());
+            Phone.Tap("lblPokerEmail");
+            Phone.Tap("lblFacebook");
+            Phone.Tap("lblTwitter");
+            Assert.Equal(new[] { "mailto:care@company.example", "https://www.facebook.com/ExampleCardroom/", "https://twitter.com/ExampleCardroom" },
+                Phone.OpenedUris.Select(u => u.ToString()));
+        }
+
+        [Fact]
+        public void FeedbackIsSentListedAndOpened()
+        {
+            Login();
+            Open(Phone.Run(() => new SendFeedback()));
+            Phone.Type("txtFeedbackMessage", "Chips missing after the last hand");
+            Phone.Tap("lblSend");
+            Assert.Equal("Please choose a type and write your feedback", Phone.Toasts.Last());
+            Phone.Tap("Problem");
+            Phone.Tap("lblSend");
+            Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            Assert.Equal("Thank you for your feedback", Phone.Toasts.Last());
+
+            Open(Phone.Run(() => new SendFeedback()));
+            Phone.Tap("lblMyFeedback");
+            Shows<FeedbackRecordList>();
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"Problem\"")));
+            Phone.Tap("Problem");
+            Shows<DetailedFeedbackMessage>();
+            Assert.Contains("\"Chips missing after the last hand\"", Phone.Screen());
+        }
+
+        [Fact]
+        public void AvatarPickedFromTheDefaultsIsSavedAndAPhotoIsUploaded()
+        {
+            Login();
+            Open(Phone.Run(() => new SetPlayerAvatarPopup()));
+            Phone.Tap("DefaultAvatar2");
+            Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            Assert.Equal("DefaultAvatar2", App.objMainUserViewModel.ProfileImageSource);
+            lock (Server.Lock)
+                Assert.Equal("DefaultAvatar2", Player1.ProfileImage);
+
+            string photo = Path.GetTempFileName();
+            File.WriteAllBytes(photo, new byte[] { 1, 2, 3, 4 });
+            Phone.Photos.Enqueue(photo);
+            Open(Phone.Run(() => new SetPlayerAvatarPopup()));
+            Phone.Tap("CameraIcon");
+            Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.ProfileImageSource.StartsWith("http://127.0.0.1:")));
+            lock (Server.Lock)
+                Assert.Equal(new byte[] { 1, 2, 3, 4 }, Server.Room.UploadedAvatars[101]);
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            File.Delete(photo);
+        }
+    }
+}
