@@ -1,12 +1,10 @@
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Cashier;
 using Newtonsoft.Json;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -86,8 +84,8 @@ namespace VelbeTo.Views.Cashier
                     break;
                 }
 
-                // The lookup key is ArrBank[0], the bank name, not the BankID.
-                string Response = await vm.GetPlayerWithdrawAccountDetials(ArrBank[0]);
+                // The server keeps the account details by BankID.
+                string Response = await vm.GetPlayerWithdrawAccountDetials(ArrBank[1]);
                 // The response body is a JSON string literal, so it deserializes to a plain
                 // string.
                 var BankDetails = JsonConvert.DeserializeObject<string>(Response);

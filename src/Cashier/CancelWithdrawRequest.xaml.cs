@@ -1,12 +1,12 @@
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
-using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.CommanPages;
 using VelbeTo.WebCall;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

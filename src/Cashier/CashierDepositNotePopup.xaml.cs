@@ -1,10 +1,7 @@
 using System;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using VelbeTo.UtilityClasses;
-using VelbeTo.LanguageHelpers;
 
 namespace VelbeTo.Views.Cashier
 {

@@ -1,29 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Rg.Plugins.Popup.Services;
+using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelbeTo.Models;
-using VelbeTo.Baseclass;
-using VelbeTo.WebServices;
-using VelbeTo.LanguageHelpers;
 using VelbeTo.Views.CommanPages;
-using VelbeTo.Baseclass.language;
 using VelbeTo.UtilityClasses;
-using VelbeTo.WebServices.ApiMethods;
-using Newtonsoft.Json;
-using VelbeTo;
-using VelbeTo.WebServices.WSRequestResponse;
-using static FormsGestures.ContinuousGestureRecognizer;
-using VelbeTo.Views.Common;
-using VelbeTo.Models.DashboardItems;
+using VelbeTo.ViewModels.Cashier;
 
 namespace VelbeTo.Views.Cashier
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CashierHomePage : ContentPage
     {
-        public CashierHomePage ()
+        readonly CashierViewModel vm = new CashierViewModel();
+        CashierViewModel.AllBanks depositBank;
+
+        /// <summary>
+        /// Opens on the section the action names: "DASHBOARD", "DEPOSIT", "WITHDRAW" or
+        /// "KYCDocument"; the tabs lead to the others.
+        /// </summary>
+        public CashierHomePage (string action)
 		{
 			InitializeComponent ();
+            BindableLayout.SetItemTemplate(RecentTransactionList, TransactionItemTemplate);
+            TransactionHistoryList.ItemTemplate = new DataTemplate(CreateTransactionHistoryCell);
+            ShowSection(action);
 		}
+
+        void ShowSection(string action)
+        {
+            DashboardSection.IsVisible = action == "DASHBOARD";
+            DepositSection.IsVisible = action == "DEPOSIT";
+            WithdrawSection.IsVisible = action == "WITHDRAW";
+            KYCSection.IsVisible = action == "KYCDocument";
+            if (DashboardSection.IsVisible)
+                LoadTransactions();
+            else if (WithdrawSection.IsVisible)
+                WithdrawSection.RefreshWithdrawTab();
+        }
+
+        void OnTabClick(object sender, EventArgs e)
+        {
+            ShowSection((string)((TappedEventArgs)e).Parameter);
+        }
+
+        async void OnBtnClosePopup(object sender, EventArgs e)
+        {
+            try
+            {
+                await Navigation.PopModalAsync();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CashierHomePage OnBtnClosePopup " + ex.Message);
+            }
+        }
+
+        /// <summary>The latest transactions in short, then the whole history.</summary>
+        async void LoadTransactions()
+        {
+            try
+            {
+                List<PlayerTransaction> transactions = await vm.GetPlayerTransactions();
+                BindableLayout.SetItemsSource(RecentTransactionList, transactions.Take(3).ToList());
+                TransactionHistoryList.ItemsSource = transactions;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CashierHomePage LoadTransactions " + ex.Message);
+            }
+        }
+
+        async void OnSelectDepositBank(object sender, EventArgs e)
+        {
+            try
+            {
+                BankListPopup popup = new BankListPopup(await vm.GetBankList(), "CallFromSelectDepositBank");
+                popup.SelectDepositBankMenuCommand += bank =>
+                {
+                    depositBank = bank;
+                    lblDepositBank.Text = bank.MyBankName;
+                };
+                await PopupNavigation.Instance.PushAsync(popup);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CashierHomePage OnSelectDepositBank " + ex.Message);
+            }
+        }
+
+        void OnDepositNotes(object sender, EventArgs e)
+        {
+            PopupNavigation.Instance.PushAsync(new CashierDepositNotePopup("CallFromDepositeNote"));
+        }
+
+        /// <summary>Opens the deposit order and shows the payment gateway's page, where it is paid.</summary>
+        async void OnBtnDeposit(VisualElement sender, TouchCompletedEventArgs args)
+        {
+            try
+            {
+                if (depositBank == null || !CashierViewModel.TryGetAmount(txtDepositAmount.Text, out double amount))
+                {
+                    CustomToast.ShortMessage("Please select a bank and enter the amount");
+                    return;
+                }
+                string paymentUrl = await vm.GetDepositPaymentURL(depositBank.BankID, amount);
+                await PopupNavigation.Instance.PushAsync(new DepositWebView("DepositMoney", paymentUrl) { IsPageOpen = true });
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error CashierHomePage OnBtnDeposit " + ex.Message);
+            }
+        }
+
+        void OnBtnUploadKYC(VisualElement sender, TouchCompletedEventArgs args)
+        {
+            PopupNavigation.Instance.PushAsync(new UploadKYCDocument());
+        }
 
         /// <summary>
         /// A new DataTemplate is built on every read, so each access hands out a separate template

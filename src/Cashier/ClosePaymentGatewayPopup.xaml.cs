@@ -1,5 +1,4 @@
 using VelbeTo.UtilityClasses;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -1,9 +1,13 @@
 using System;
+using System.Threading.Tasks;
 using VelbeTo.LanguageHelpers;
+using VelbeTo.Models;
+using VelbeTo.ViewModels.Cashier;
 using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
@@ -12,6 +16,99 @@ namespace VelbeTo.Views.Cashier
 {
     public partial class UploadKYCDocument : Rg.Plugins.Popup.Pages.PopupPage
     {
+        private Grid MainGrid;
+        private Label lblKycPopup;
+        private Image ImgClosePopup;
+        private Image KYCDocument1;
+        private Image KYCDocument2;
+        private NativeEntry lblPanNo;
+        private NativeEntry lblAdharNo;
+        private NativeEntry txt_FirstName;
+        private NativeEntry txt_LastName;
+        private Image SubmitButton;
+        private Label LblSubmitButton;
+        private Label KycNote1;
+        private ActivityIndicator LoginPageLoder;
+
+        private readonly CashierViewModel vm = new CashierViewModel();
+
+        public UploadKYCDocument()
+        {
+            BindingContext = vm;
+            InitializeComponent();
+        }
+
+        private async void OnBtnClosePopup(object sender, EventArgs e)
+        {
+            try
+            {
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                {
+                    await PopupNavigation.Instance.PopAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error UploadKYCDocument OnBtnClosePopup " + ex.Message);
+            }
+        }
+
+        /// <summary>Shows the photo the player picks in the gallery; gives its file, or null when none is picked.</summary>
+        private static async Task<string> PickDocument(Image document)
+        {
+            string path = await DependencyService.Get<IMediaPicker>().PickPhotoAsync();
+            if (path != null)
+            {
+                document.Source = ImageSource.FromFile(path);
+            }
+            return path;
+        }
+
+        private async void OnImageClick(object sender, EventArgs e)
+        {
+            vm.PANCardImagePath = await PickDocument(KYCDocument1) ?? vm.PANCardImagePath;
+        }
+
+        private void OnDelete1Click(object sender, EventArgs e)
+        {
+            vm.PANCardImagePath = null;
+            KYCDocument1.Source = "AddFiles";
+        }
+
+        private async void OnKYCDocument2(object sender, EventArgs e)
+        {
+            vm.AdharCardImagePath = await PickDocument(KYCDocument2) ?? vm.AdharCardImagePath;
+        }
+
+        private void OnDelete2Click(object sender, EventArgs e)
+        {
+            vm.AdharCardImagePath = null;
+            KYCDocument2.Source = "AddFiles";
+        }
+
+        /// <summary>Uploads the details and both documents; the spinner shows, and input is blocked, until the server answers.</summary>
+        private async void OnSubmitButton(object sender, EventArgs e)
+        {
+            try
+            {
+                vm.IsShowLoadrPage = true;
+                CashierReply reply = await vm.UploadKYCDocument();
+                CustomToast.ShortMessage(reply.Message);
+                if (reply.IsSuccess)
+                {
+                    OnBtnClosePopup(sender, e);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error UploadKYCDocument OnSubmitButton " + ex.Message);
+            }
+            finally
+            {
+                vm.IsShowLoadrPage = false;
+            }
+        }
+
         /// <summary>
         /// Builds the popup in code: a 2/96/2 by 8/84/8 star grid centres the card at 96% width and
         /// 84% height. popupGrid's IsEnabled is the inverse of IsShowLoadrPage, so all input is
@@ -247,7 +344,8 @@ namespace VelbeTo.Views.Cashier
             popupGrid.Children.Add(LoginPageLoder);
 
             MainGrid.Children.Add(popupGrid);
-            rootLayout.Children.Add(MainGrid);
+            // Added as a plain child, so the size constraints set on MainGrid above stay.
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(MainGrid);
             Content = rootLayout;
         }
 

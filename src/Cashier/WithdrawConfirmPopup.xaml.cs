@@ -1,38 +1,14 @@
 using System;
-using VelbeTo.Services;
-using TouchEffect;
 using TouchEffect.EventArgs;
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
 using Rg.Plugins.Popup.Services;
-using VelbeTo.Views.LoginScreens.GameRound;
-
-using System.Net.Http;
-using Newtonsoft.Json;
-using VelbeTo.Models.ServerModels.lobbyModel;
-using VelbeTo.Interfaces;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Permission = Plugin.Permissions.Abstractions.Permission;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
-using Plugin.Permissions;
 using System.Threading.Tasks;
-using VelbeTo.Views.LoginScreens;
-using Xamarin.Essentials;
-
-using VelbeTo.Views.Cashier;
-using SkiaSharp;
-using VelbeTo.Models.ClientModels;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
-using VelbeTo.Models.ServerModels;
 using System.Linq;
-using Plugin.ShareFile;
-using Plugin.Share;
-using VelbeTo.Views.ActionButton;
-using Rg.Plugins.Popup.Enums;
-using Rg.Plugins.Popup.Animations;
 
 namespace VelbeTo.Views.Cashier
 {

@@ -60,11 +60,10 @@ namespace VelbeTo.Views.CommanPages
         {
             try
             {
-                // Popping only when the stack is non-empty avoids popping with nothing open.
-                if (PopupNavigation.Instance.PopupStack.Count > 0)
-                {
-                    PopupNavigation.Instance.PopAsync();
-                }
+                // Leaving the payment gateway is asked first; Yes pops this page, which is then on top.
+                Cashier.ClosePaymentGatewayPopup closeAsk = new Cashier.ClosePaymentGatewayPopup { IsPageOpen = true };
+                closeAsk.PopupClose += () => PopupNavigation.Instance.PopAsync();
+                PopupNavigation.Instance.PushAsync(closeAsk);
             }
             catch (Exception ex)
             {
@@ -72,11 +71,12 @@ namespace VelbeTo.Views.CommanPages
             }
         }
         /// <summary>
-        /// Returning false leaves hardware back handling to the base navigation.
+        /// Back asks before leaving, as the close icon does.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            return false;
+            OnBtnClosePopup(this, EventArgs.Empty);
+            return true;
         }
 
         protected override void OnDisappearing()

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xamarin.Forms;
 
 namespace VelbeTo.NativeControls
@@ -8,5 +9,35 @@ namespace VelbeTo.NativeControls
 
     public class NativeProfileImage : Image
     {
+    }
+
+    /// <summary>
+    /// An entry drawn by the phone (its background and border are the renderer's); one that is
+    /// only for numbers keeps only the digits typed into it.
+    /// </summary>
+    public class NativeEntry : Entry
+    {
+        public static readonly BindableProperty IsOnlyNumbersProperty = BindableProperty.Create(nameof(IsOnlyNumbers), typeof(bool), typeof(NativeEntry), false,
+            propertyChanged: (b, o, n) => ((NativeEntry)b).Keyboard = (bool)n ? Keyboard.Numeric : Keyboard.Default);
+
+        public bool IsShowBGC { get; set; }
+
+        public bool IsBorderless { get; set; }
+
+        public bool IsOnlyNumbers
+        {
+            get => (bool)GetValue(IsOnlyNumbersProperty);
+            set => SetValue(IsOnlyNumbersProperty, value);
+        }
+
+        public NativeEntry()
+        {
+            TextChanged += (sender, e) =>
+            {
+                string digits = new string((e.NewTextValue ?? "").Where(char.IsAsciiDigit).ToArray());
+                if (IsOnlyNumbers && digits != (e.NewTextValue ?? ""))
+                    Text = digits;
+            };
+        }
     }
 }

@@ -16,5 +16,9 @@ namespace VelbeTo.UtilityClasses
         public static ImageSource Icon_PopupHeader = ImageSource.FromFile("Icon_PopupHeader");
         public static ImageSource Icon_PopupPageClose = ImageSource.FromFile("Icon_PopupPageClose");
         public static ImageSource Icon_PopupFooter = ImageSource.FromFile("Icon_PopupFooter");
+        public static ImageSource IconCircle_PopupPageClose = ImageSource.FromFile("IconCircle_PopupPageClose");
+        public static double DHistoryListRowHeight = 50;
+        public static double DashDateBGWidth = 70;
+        public static double DashDateBGHeight = 40;
     }
 }

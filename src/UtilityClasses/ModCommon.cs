@@ -25,6 +25,11 @@ namespace VelbeTo.UtilityClasses
         public static bool IsGameTableOpen;
         public static ObjInvokeGameTable ImplemultiTable { get; set; }
 
+        /// <summary>The device's IPv4 address, which the server records with a request.</summary>
+        public static string MyIPAddress => System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+            .SelectMany(i => i.GetIPProperties().UnicastAddresses).Select(a => a.Address)
+            .FirstOrDefault(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(a))?.ToString() ?? "127.0.0.1";
+
         static readonly Random random = new Random();
         static LoadingPagePopup loadingPopup;
 

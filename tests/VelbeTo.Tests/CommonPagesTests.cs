@@ -126,6 +126,7 @@ namespace VelbeTo.Tests
             Show(Phone.Run(() => new DepositWebView("http://127.0.0.1/gateway")));
             Assert.True(Phone.WaitFor(() => Url("Browser") == "http://127.0.0.1/gateway"));
             Phone.Tap("ImgClosePopup");
+            Phone.Tap("BtnYes");
 
             Show(Phone.Run(() => new GiftPopup("Rewards", ModCommon.BaseURL + "/app/rewards.asp")));
             Assert.True(Phone.WaitFor(() => Url("WV_AppGift") == ModCommon.BaseURL + "/app/rewards.asp"));
