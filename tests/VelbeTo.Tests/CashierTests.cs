@@ -70,10 +70,11 @@ namespace VelbeTo.Tests
         public void TheCashierOpensOnTheSectionItsActionNamesTheTabsSwitchAndCloseLeaves()
         {
             Login();
-            foreach (string action in new[] { "DASHBOARD", "DEPOSIT", "WITHDRAW", "KYCDocument" })
+            string[] actions = { "DASHBOARD", "DEPOSIT", "WITHDRAW", "KYCDocument" };
+            for (int i = 0; i < actions.Length; i++)
             {
-                Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new CashierHomePage(action)));
-                Assert.Equal(new[] { Sections[Array.IndexOf(new[] { "DASHBOARD", "DEPOSIT", "WITHDRAW", "KYCDocument" }, action)] }, ShownSections());
+                Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new CashierHomePage(actions[i])));
+                Assert.Equal(new[] { Sections[i] }, ShownSections());
                 Phone.Tap("ImgClosePopup");
                 Assert.True(Phone.WaitFor(() => Phone.App.MainPage.Navigation.ModalStack.Count == 0));
             }
