@@ -44,5 +44,9 @@ namespace VelbeTo.UtilityClasses
         /// <summary>The default avatars a player can pick: the avatar's name and its image.</summary>
         public static Dictionary<string, ImageSource> ObjDefaultAvatar = Enumerable.Range(1, 8)
             .ToDictionary(i => "DefaultAvatar" + i, i => ImageSource.FromFile("DefaultAvatar" + i));
+        public static ImageSource IconCircle_PopupPageClose = ImageSource.FromFile("IconCircle_PopupPageClose");
+        public static double DHistoryListRowHeight = 50;
+        public static double DashDateBGWidth = 70;
+        public static double DashDateBGHeight = 40;
     }
 }
