@@ -56,5 +56,9 @@ namespace VelbeTo.UtilityClasses
         public static ImageSource Image_Waiting = ImageSource.FromFile("Icon_Waiting");
         public static ImageSource Image_BombPot = ImageSource.FromFile("Icon_BombPot");
         public static ImageSource Image_User1 = ImageSource.FromFile("IconUser");
+        public static ImageSource IconCircle_PopupPageClose = ImageSource.FromFile("IconCircle_PopupPageClose");
+        public static double DHistoryListRowHeight = 50;
+        public static double DashDateBGWidth = 70;
+        public static double DashDateBGHeight = 40;
     }
 }
