@@ -30,12 +30,12 @@ namespace VelbeTo.Views.Lobby
         {
             try
             {
-                ProtectedTableCommand?.Invoke(false);
-
                 if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
                 {
                     Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
                 }
+
+                ProtectedTableCommand?.Invoke(false);
             }
             catch (Exception)
             {

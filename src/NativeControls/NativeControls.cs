@@ -24,6 +24,10 @@ namespace VelbeTo.NativeControls
 
         public bool IsBorderless { get; set; }
 
+        public bool IsCustomtPassword { get; set; }
+
+        public bool IsLoginPassBG { get; set; }
+
         public bool IsOnlyNumbers
         {
             get => (bool)GetValue(IsOnlyNumbersProperty);

@@ -144,7 +144,8 @@ namespace GameServer
                 TcpClient client;
                 try
                 {
-                    client = socketListener.AcceptTcpClient();
+                    // Accepted asynchronously: Stop would otherwise wait for a blocked accept to return.
+                    client = socketListener.AcceptTcpClientAsync().GetAwaiter().GetResult();
                 }
                 catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
                 {
