@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.CommanPages;
-using VelbeTo.Views.Dashboard;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using System.Runtime.InteropServices;
@@ -56,12 +55,16 @@ namespace VelbeTo.Views.Profile
                 Menuoption();
             });
 
+            // A page opened after the login shows the player at once.
+            SetLoadValues();
+
         }
         /// <summary>
-        /// Handle around IntPtr.Zero with ownsHandle true; its only use is being released in
+        /// Handle around IntPtr.Zero that the page does not own, so releasing it closes no file
+        /// (descriptor 0 is the process's standard input); its only use is being released in
         /// Dispose(bool).
         /// </summary>
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// Every time the page appears, the slide-in menu and its dim overlay are forced closed, so

@@ -18,10 +18,15 @@ namespace VelbeTo.Tests
     /// <summary>The profile page, its settings popups, contact, feedback and avatar.</summary>
     public class ProfileTests : AppTest
     {
-        void Open(Rg.Plugins.Popup.Pages.PopupPage popup)
+        ProfilePage OpenProfile()
         {
-            Phone.Run(() => PopupNavigation.Instance.PushAsync(popup, true));
+            Login();
+            ProfilePage profile = Phone.Run(() => new ProfilePage());
+            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(profile));
+            return profile;
         }
+
+        void ToggleSideMenu() => Phone.Run(() => MessagingCenter.Send((App)Application.Current, "SetMenuOptionTabActive"));
 
         T Shows<T>() where T : Page
         {
@@ -31,8 +36,8 @@ namespace VelbeTo.Tests
 
         T OpenSetting<T>(string row) where T : Page
         {
-            Login();
-            Open(Phone.Run(() => new SettingPopup()));
+            OpenProfile();
+            Phone.Tap("ProfileSettings.png");
             Assert.True(Phone.WaitFor(() => Phone.Screen().Contains(row)), Phone.Screen());
             Phone.Tap(row);
             return Shows<T>();
@@ -60,6 +65,42 @@ namespace VelbeTo.Tests
         }
 
         Player Player1 => Server.Room.Players.First(p => p.UserId == 101);
+
+        [Fact]
+        public void ProfileShowsThePlayerAndOpensItsTilesAndSideMenu()
+        {
+            lock (Server.Lock)
+                Player1.ProfileImage = "DefaultAvatar5";
+            ProfilePage profile = OpenProfile();
+            Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.ProfileImageSource == "DefaultAvatar5"));
+            Assert.Contains("Label lblPlayerName \"player1@velbeto.test\"", Phone.Screen());
+            Assert.Contains("\"User ID : 101\"", Phone.Screen());
+            Assert.Contains("ImgPlayerAvatar img=DefaultAvatar5", Phone.Screen());
+
+            Server.SetNickName("player1@velbeto.test", "Ace");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("lblPlayerName \"Ace\"")));
+
+            foreach (var (tile, url) in new[] { ("ImgPrivacyPolicy", "/APP/privacy-policy.asp"), ("ImgTermsofService", "/app/terms.asp"), ("ImgFairGame", "/app/fair-gaming.asp") })
+            {
+                Phone.Tap(tile);
+                Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("url=" + ModCommon.BaseURL + url), 3000), tile);
+                Phone.Tap("ImgClosePopup");
+            }
+            foreach (var (tile, page) in new[] { ("ProfileSettings.png", typeof(SettingPopup)), ("ProfileContact.png", typeof(ContactPopup)), ("ImgPlayerAvatar", typeof(SetPlayerAvatarPopup)) })
+            {
+                Phone.Tap(tile);
+                Assert.True(Phone.WaitFor(() => Phone.Top.GetType() == page), tile);
+                Phone.Back();
+            }
+            Phone.Tap("ProfileStats");
+            Assert.True(Phone.WaitFor(() => Phone.Top is Views.Career.Career));
+            Phone.Back();
+
+            ToggleSideMenu();
+            Assert.True(Phone.Run(() => profile.FindByName<View>("MenuOption").IsVisible && profile.FindByName<View>("FrameTourn").IsVisible));
+            ToggleSideMenu();
+            Assert.False(Phone.Run(() => profile.FindByName<View>("MenuOption").IsVisible || profile.FindByName<View>("FrameTourn").IsVisible));
+        }
 
         [Fact]
         public void GeneralOptionsAreSavedShownAgainAndResetToOff()
@@ -218,8 +259,8 @@ namespace VelbeTo.Tests
         [Fact]
         public void ContactShowsVersionAndAddressAndOpensMailFacebookAndTwitter()
         {
-            Login();
-            Open(Phone.Run(() => new ContactPopup()));
+            OpenProfile();
+            Phone.Tap("ProfileContact.png");
             Assert.Contains("\"V " + ModCommon.CurrentVersion + "\"", Phone.Screen());
             Assert.Contains("\"care@company.example\"", Phone.Screen());
             Phone.Tap("lblPokerEmail");
@@ -232,8 +273,9 @@ namespace VelbeTo.Tests
         [Fact]
         public void FeedbackIsSentListedAndOpened()
         {
-            Login();
-            Open(Phone.Run(() => new SendFeedback()));
+            OpenProfile();
+            ToggleSideMenu();
+            Phone.Tap("Feedback");
             Phone.Type("txtFeedbackMessage", "Chips missing after the last hand");
             Phone.Tap("lblSend");
             Assert.Equal("Please choose a type and write your feedback", Phone.Toasts.Last());
@@ -242,7 +284,8 @@ namespace VelbeTo.Tests
             Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
             Assert.Equal("Thank you for your feedback", Phone.Toasts.Last());
 
-            Open(Phone.Run(() => new SendFeedback()));
+            ToggleSideMenu();
+            Phone.Tap("Feedback");
             Phone.Tap("lblMyFeedback");
             Shows<FeedbackRecordList>();
             Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"Problem\"")));
@@ -254,18 +297,18 @@ namespace VelbeTo.Tests
         [Fact]
         public void AvatarPickedFromTheDefaultsIsSavedAndAPhotoIsUploaded()
         {
-            Login();
-            Open(Phone.Run(() => new SetPlayerAvatarPopup()));
+            OpenProfile();
+            Phone.Tap("ImgPlayerAvatar");
             Phone.Tap("DefaultAvatar2");
             Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
-            Assert.Equal("DefaultAvatar2", App.objMainUserViewModel.ProfileImageSource);
+            Assert.Contains("ImgPlayerAvatar img=DefaultAvatar2", Phone.Screen());
             lock (Server.Lock)
                 Assert.Equal("DefaultAvatar2", Player1.ProfileImage);
 
             string photo = Path.GetTempFileName();
             File.WriteAllBytes(photo, new byte[] { 1, 2, 3, 4 });
             Phone.Photos.Enqueue(photo);
-            Open(Phone.Run(() => new SetPlayerAvatarPopup()));
+            Phone.Tap("ImgPlayerAvatar");
             Phone.Tap("CameraIcon");
             Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.ProfileImageSource.StartsWith("http://127.0.0.1:")));
             lock (Server.Lock)
