@@ -18,9 +18,9 @@ namespace VelbeTo.Tests
     /// <summary>The profile page, its settings popups, contact, feedback and avatar.</summary>
     public class ProfileTests : AppTest
     {
-        ProfilePage OpenProfile()
+        ProfilePage OpenProfile(string email = "player1@velbeto.test", string password = "secret1")
         {
-            Login();
+            Login(email, password);
             ProfilePage profile = Phone.Run(() => new ProfilePage());
             Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(profile));
             return profile;
@@ -100,6 +100,18 @@ namespace VelbeTo.Tests
             Assert.True(Phone.Run(() => profile.FindByName<View>("MenuOption").IsVisible && profile.FindByName<View>("FrameTourn").IsVisible));
             ToggleSideMenu();
             Assert.False(Phone.Run(() => profile.FindByName<View>("MenuOption").IsVisible || profile.FindByName<View>("FrameTourn").IsVisible));
+        }
+
+        [Fact]
+        public void PlayMoneyProfileHidesTheWebTilesAndKeepsTheDefaultAvatarAndItsOwnMenu()
+        {
+            ProfilePage profile = OpenProfile("play@velbeto.test", "play1");
+            Assert.Contains("ImgPlayerAvatar img=DefaultAvatar25", Phone.Screen());
+            Assert.DoesNotContain("ImgPrivacyPolicy", Phone.Screen());
+            Phone.Tap("ImgPlayerAvatar");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            ToggleSideMenu();
+            Assert.True(Phone.Run(() => profile.FindByName<View>("IPhoneMenuOption").IsVisible && !profile.FindByName<View>("MenuOption").IsVisible));
         }
 
         [Fact]
@@ -187,6 +199,9 @@ namespace VelbeTo.Tests
             Assert.Equal(("#FF0000", "#FFFF00", "#FFFFFF"), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.PColor, SettingsImplementationChanges.WColor));
             Assert.Equal(("Medium", "15", true), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
 
+            Phone.Back();
+            Phone.Tap("ProfileSettings.png"); // a new settings popup, so a new chat popup
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Chat")));
             Phone.Tap("Chat");
             Assert.Contains("Label \"Medium\" [tap]", Phone.Screen());
             Phone.Tap("Save");
