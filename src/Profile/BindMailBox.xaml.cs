@@ -1,6 +1,4 @@
 using System;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
@@ -12,9 +10,8 @@ namespace VelbeTo.Views.Profile
 {
     /// <summary>Binds an e-mail address to the player's account on the server.</summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class BindMailBox : PopupPage
+    public partial class BindMailBox : ProfilePopup
     {
-        public bool IsPageOpen = false;
         ProfilePageViewModel vm = new ProfilePageViewModel();
 
         public BindMailBox()
@@ -45,28 +42,6 @@ namespace VelbeTo.Views.Profile
             {
                 lblSubmit.IsEnabled = true;
             }
-        }
-
-        void CancelHandle_TouchCompleted(VisualElement sender, TouchCompletedEventArgs args)
-        {
-            ClosePopup();
-        }
-
-        void OnBtnClosePopup(object sender, EventArgs args)
-        {
-            ClosePopup();
-        }
-
-        void ClosePopup()
-        {
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
-        }
-
-        protected override void OnDisappearing()
-        {
-            base.OnDisappearing();
-            IsPageOpen = false;
         }
     }
 }

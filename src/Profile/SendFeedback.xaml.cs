@@ -1,5 +1,4 @@
 using System;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
 using VelbeTo.Models;
@@ -12,7 +11,7 @@ namespace VelbeTo.Views.Profile
 {
     /// <summary>Sends a feedback message of the chosen type to the server; "My Feedback" lists those sent.</summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SendFeedback : PopupPage
+    public partial class SendFeedback : ProfilePopup
     {
         ProfilePageViewModel vm = new ProfilePageViewModel();
 
@@ -58,17 +57,6 @@ namespace VelbeTo.Views.Profile
         async void OnMyFeedbackClick(VisualElement sender, TouchCompletedEventArgs args)
         {
             await PopupNavigation.Instance.PushAsync(new FeedbackRecordList());
-        }
-
-        void OnBtnClosePopup(object sender, EventArgs args)
-        {
-            ClosePopup();
-        }
-
-        void ClosePopup()
-        {
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
         }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
 using VelbeTo.LanguageHelpers;
 using VelbeTo.UtilityClasses;
@@ -14,9 +12,8 @@ namespace VelbeTo.Views.Profile
     /// saved value each time the popup appears and is stored on save.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SettingOptionPopup : PopupPage
+    public partial class SettingOptionPopup : ProfilePopup
     {
-        public bool IsPageOpen = false;
         readonly Func<bool> load;
         readonly Action<bool> save;
         readonly string savedMessage;
@@ -68,28 +65,6 @@ namespace VelbeTo.Views.Profile
             {
                 ModCommon.TraceLog("Error SettingOptionPopup-Handle_TouchCompleted " + ex.Message);
             }
-        }
-
-        void CancelHandle_TouchCompleted(VisualElement sender, TouchCompletedEventArgs args)
-        {
-            ClosePopup();
-        }
-
-        void OnBtnClosePopup(object sender, EventArgs args)
-        {
-            ClosePopup();
-        }
-
-        void ClosePopup()
-        {
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
-        }
-
-        protected override void OnDisappearing()
-        {
-            base.OnDisappearing();
-            IsPageOpen = false;
         }
     }
 

@@ -38,7 +38,7 @@ namespace VelbeTo.Tests
         {
             OpenProfile();
             Phone.Tap("ProfileSettings.png");
-            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains(row)), Phone.Screen());
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"" + row + "\"")), Phone.Screen());
             Phone.Tap(row);
             return Shows<T>();
         }
@@ -201,7 +201,7 @@ namespace VelbeTo.Tests
 
             Phone.Back();
             Phone.Tap("ProfileSettings.png"); // a new settings popup, so a new chat popup
-            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Chat")));
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"Chat\"")));
             Phone.Tap("Chat");
             Assert.Contains("Label \"Medium\" [tap]", Phone.Screen());
             Phone.Tap("Save");
