@@ -17,9 +17,8 @@ using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace VelbeTo.Views.Profile
 {
-    public partial class GeneralSettingPopupPage : PopupPage
+    public partial class GeneralSettingPopupPage : ProfilePopup
     {
-        public bool IsPageOpen = false;
         ProfilePageViewModel vm = new ProfilePageViewModel();
 
         public GeneralSettingPopupPage()
@@ -114,28 +113,6 @@ namespace VelbeTo.Views.Profile
             {
                 ModCommon.TraceLog("Error General Settings-Handle_TouchCompleted " + ex.Message);
             }
-        }
-
-        private void CancelHandle_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
-        {
-            ClosePopup();
-        }
-
-        private void OnBtnClosePopup(object sender, EventArgs args)
-        {
-            ClosePopup();
-        }
-
-        private void ClosePopup()
-        {
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
-        }
-
-        protected override void OnDisappearing()
-        {
-            base.OnDisappearing();
-            IsPageOpen = false;
         }
 
         #region styling_purpose
