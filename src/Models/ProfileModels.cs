@@ -10,7 +10,6 @@ namespace VelbeTo.Models
 
     public class FeedBackItem
     {
-        public int FeedbackId { get; set; }
         public string FeedbackTypeDetail { get; set; }
         public string Message { get; set; }
     }
