@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using Plugin.Multilingual;
 using VelbeTo.UtilityClasses;
@@ -45,6 +46,19 @@ namespace VelbeTo
             CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             objMainUserViewModel = new MainUserViewModel();
             MainPage = new LoginPage(new MainTabPage());
+        }
+
+        /// <summary>The navigation bar's menu button: the page on show opens or closes its side menu.</summary>
+        void OnMenuClick(object sender, EventArgs e)
+        {
+            MessagingCenter.Send(this, "SetMenuOptionTabActive");
+        }
+
+        /// <summary>The navigation bar's back button, shown on a page pushed over the app.</summary>
+        async void OnBackClick(object sender, EventArgs e)
+        {
+            await MainPage.Navigation.PopModalAsync();
+            objMainUserViewModel.isBackBtnVisible = MainPage.Navigation.ModalStack.Count > 0;
         }
     }
 }

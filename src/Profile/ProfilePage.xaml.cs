@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.CommanPages;
-using VelbeTo.Views.Dashboard;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using System.Runtime.InteropServices;

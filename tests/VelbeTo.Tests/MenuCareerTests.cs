@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Views.Career;
+using VelbeTo.Views.Cashier;
+using VelbeTo.Views.CommanPages;
 using VelbeTo.Views.IPhone;
+using VelbeTo.Views.Menu;
 using VelbeTo.Views.Profile;
 using Xamarin.Forms;
 using Xunit;
@@ -19,10 +23,86 @@ namespace VelbeTo.Tests
         IEnumerable<Grid> Rows() => ((ITemplatedItemsView<Cell>)Phone.Top.FindByName<ListView>("CareerReportList")).TemplatedItems
             .Select(cell => (Grid)((ViewCell)cell).View).ToList();
 
-        void OpenCareer()
+        /// <summary>Opens the profile as the lobby's nickname does: pushed over the app, with a back button.</summary>
+        ProfilePage OpenProfile()
         {
             Login();
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new Career()));
+            Phone.Run(() =>
+            {
+                App.objMainUserViewModel.isBackBtnVisible = true;
+                return Phone.App.MainPage.Navigation.PushModalAsync(new ProfilePage());
+            });
+            return Assert.IsType<ProfilePage>(Phone.Top);
+        }
+
+        void OpenCareer()
+        {
+            OpenProfile();
+            Phone.Tap("ProfileStats");
+            Assert.IsType<Career>(Phone.Top);
+        }
+
+        /// <summary>Shows a side menu on a page of its own that hides it when the menu asks.</summary>
+        void Host(View menu)
+        {
+            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = menu }));
+        }
+
+        [Fact]
+        public void ProfileSideMenuOpensAndClosesFromTheMenuButtonAndInviteOpensNoSecondProfile()
+        {
+            ProfilePage profile = OpenProfile();
+            Assert.DoesNotContain("KYC Documents", Phone.Screen());
+            Phone.Tap("ImgMenu");
+            Assert.Contains("KYC Documents", Phone.Screen());
+            Phone.Tap("ImgMenu");
+            Assert.DoesNotContain("KYC Documents", Phone.Screen());
+
+            Phone.Tap("ImgMenu");
+            Phone.Tap("Invite");
+            Assert.True(Phone.WaitFor(() => !Phone.Screen().Contains("KYC Documents")));
+            Assert.Same(profile, Phone.Top);
+            Assert.Equal(1, Phone.Run(() => Phone.App.MainPage.Navigation.ModalStack.Count));
+        }
+
+        [Fact]
+        public void EverySideMenuRowReachesItsPageAndClosesTheMenu()
+        {
+            Login();
+            MenuOption menu = Phone.Run(() => new MenuOption());
+            menu.OnMenuClicked += open => menu.IsVisible = open;
+            Host(menu);
+            Page host = Phone.Top;
+            string[] replayer = null;
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (app, filter) => replayer = filter);
+            Func<Page, bool> Section(string name) => top => top is CashierHomePage cashier && cashier.FindByName<View>(name).IsVisible;
+            var rows = new (string Row, Func<Page, bool> Reached)[]
+            {
+                ("icon_setting", top => top is SettingPopup),
+                ("icon_dashboard", Section("DashboardSection")),
+                ("icon_deposit", Section("DepositSection")),
+                ("icon_withdraw", Section("WithdrawSection")),
+                ("icon_kyc", Section("KYCSection")),
+                ("icon_feedback", top => top is SendFeedback),
+                ("icon_visualizer", top => top == host && replayer?.SequenceEqual(new[] { "0" }) == true),
+                ("icon_myaccount", top => top is ProfileWebView),
+                ("icon_invite", top => top is ProfilePage),
+                ("icon_logout", top => top is SwitchAccountPopup),
+            };
+            // Each row is tapped on its icon: the dashboard row's icon is named "Deposit".
+            foreach (var (row, reached) in rows)
+            {
+                Phone.Run(() => menu.IsVisible = true);
+                Phone.Tap(row);
+                Assert.True(Phone.WaitFor(() => reached(Phone.Top) && !menu.IsVisible), row + ": " + Phone.Screen());
+                Phone.Run(async () =>
+                {
+                    if (PopupNavigation.Instance.PopupStack.Count > 0)
+                        await PopupNavigation.Instance.PopAllAsync();
+                    while (Phone.App.MainPage.Navigation.ModalStack.Count > 1)
+                        await Phone.App.MainPage.Navigation.PopModalAsync();
+                });
+            }
         }
 
         [Fact]
@@ -44,12 +124,6 @@ namespace VelbeTo.Tests
             Assert.True(Phone.WaitFor(() => Sessions().SequenceEqual(new[] { "05/05/2024 T-2210 45 -100" })), Phone.Screen());
             Phone.Tap("Ring Game");
             Assert.DoesNotContain("Texas Holdem", Phone.Screen());
-        }
-
-        /// <summary>Shows a side menu on a page of its own that hides it when the menu asks.</summary>
-        void Host(View menu)
-        {
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = menu }));
         }
 
         [Fact]
@@ -86,6 +160,8 @@ namespace VelbeTo.Tests
             Phone.Tap("Confirm");
             Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
             Assert.IsType<Career>(Phone.Top);
+            Phone.Tap("ImgBack");
+            Assert.True(Phone.WaitFor(() => Phone.Top is ProfilePage), Phone.Screen());
         }
     }
 }
