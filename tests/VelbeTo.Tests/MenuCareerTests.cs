@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Services;
 using VelbeTo.Views.Career;
 using VelbeTo.Views.Cashier;
 using VelbeTo.Views.CommanPages;
-using VelbeTo.Views.IPhone;
 using VelbeTo.Views.Menu;
 using VelbeTo.Views.Profile;
 using Xamarin.Forms;
@@ -24,9 +23,9 @@ namespace VelbeTo.Tests
             .Select(cell => (Grid)((ViewCell)cell).View).ToList();
 
         /// <summary>Opens the profile as the lobby's nickname does: pushed over the app, with a back button.</summary>
-        ProfilePage OpenProfile()
+        ProfilePage OpenProfile(string email = "player1@velbeto.test", string password = "secret1")
         {
-            Login();
+            Login(email, password);
             Phone.Run(() =>
             {
                 App.objMainUserViewModel.isBackBtnVisible = true;
@@ -131,21 +130,18 @@ namespace VelbeTo.Tests
         {
             Player play = Server.Room.Players.Single(p => p.IsPlayMoneyUser);
             play.PlayerChip = 120;
-            Login(play.UserEmail, play.Password);
-            IPhoneMenuOption menu = Phone.Run(() => new IPhoneMenuOption());
-            menu.OnMenuClicked += open => menu.IsVisible = open;
-            Host(menu);
+            OpenProfile(play.UserEmail, play.Password);
 
+            Phone.Tap("ImgMenu");
             Phone.Tap("Reload Chips");
             Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.PlayerChip == 10000), Phone.Screen());
             Assert.Equal(10000, play.PlayerChip);
             Assert.Equal("Chips reload successfully", Phone.Toasts.Last());
-            Assert.False(menu.IsVisible);
+            Assert.DoesNotContain("Reload Chips", Phone.Screen());
 
-            Phone.Run(() => menu.IsVisible = true);
+            Phone.Tap("ImgMenu");
             Phone.Tap("Logout");
             Assert.IsType<SwitchAccountPopup>(Phone.Top);
-            Assert.False(menu.IsVisible);
             Phone.Tap("ImgYes");
             Assert.True(Phone.WaitFor(() => Phone.IsClosed && !Server.IsSignedIn(play.UserEmail)));
         }
