@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Threading.Tasks;
 using DLToolkit.Forms.Controls;
 using Microsoft.Win32.SafeHandles;
 using Rg.Plugins.Popup.Services;
