@@ -1,4 +1,3 @@
-using VelbeTo.LanguageHelpers;
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Tournament;

@@ -6,7 +6,6 @@ using Microsoft.Win32.SafeHandles;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Runtime.InteropServices;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace VelbeTo.Views.GlobalTournaments

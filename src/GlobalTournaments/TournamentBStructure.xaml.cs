@@ -1,13 +1,9 @@
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Tournament;
-using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Models;
-using VelbeTo.Features;
 using System;
-using VelbeTo.ViewModels;
 
 namespace VelbeTo.Views.GlobalTournaments
 {

@@ -1,15 +1,10 @@
 #pragma warning disable RECS0108 // Warns about static fields in generic types
 #pragma warning disable CA1300 // Specify MessageBoxOptions
 using System;
-using VelbeTo.ApplicationResources;
 using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
-using VelbeTo.Views.GlobalTournaments;
-using Plugin.Multilingual;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static VelbeTo.UtilityClasses.EnumKeys;
 
 namespace VelbeTo.Views.GlobalTournaments
 {

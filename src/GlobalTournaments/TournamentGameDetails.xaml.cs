@@ -1,13 +1,133 @@
 using System;
 
+using Rg.Plugins.Popup.Services;
+using TouchEffect.EventArgs;
+using VelbeTo.Models;
 using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
+using VelbeTo.ViewModels.Tournament;
 using Xamarin.Forms;
 
 namespace VelbeTo.Views.GlobalTournaments
 {
+	/// <summary>
+	/// A tournament's own page: its details, its players and running tables, and the actions that
+	/// open the registration, blind structure, bounty and live result popups. It loads again when a
+	/// registration popup is done and when the server tells of a change to the tournament.
+	/// </summary>
 	public partial class TournamentGameDetails : ContentPage, IDisposable
 	{
+		readonly TournamentViewModel tvm;
+		readonly bool IsFromLobby;
+		readonly string Password;
+
+		public TournamentGameDetails (int TourID, bool IsFromLobby, string Password)
+		{
+			tvm = new TournamentViewModel (TourID);
+			this.IsFromLobby = IsFromLobby;
+			this.Password = Password;
+			BindingContext = tvm;
+			InitializeComponent ();
+			PlayerListView.ItemTemplate = new DataTemplate (CreatePlayerCell);
+			TableListView.ItemTemplate = new DataTemplate (() => new TableCellTemplate ().LoadDataTemplate ());
+			tvm.UpdateEntryList += LoadTournament;
+		}
+
+		protected override void OnAppearing ()
+		{
+			base.OnAppearing ();
+			LoadTournament ();
+		}
+
+		async void LoadTournament ()
+		{
+			try {
+				tvm.IsBusy = true;
+				await tvm.GetTournamentDetails ();
+				PlayerListView.ItemsSource = await tvm.BindEntryData ();
+				TableListView.ItemsSource = await tvm.GetTourneyTables ();
+			} catch (Exception ex) {
+				ModCommon.TraceLog ("Error TournamentGameDetails-LoadTournament " + ex.Message);
+			}
+			tvm.IsBusy = false;
+		}
+
+		/// <summary>
+		/// A free roll that takes no ticket, tourney chips or VIP points offers no way to pay, so
+		/// it asks only for a confirmation; any other tournament offers its ways to pay.
+		/// </summary>
+		async void OnRegister (VisualElement sender, TouchCompletedEventArgs args)
+		{
+			TournamentInfo info = tvm.TourInfo;
+			if (info == null)
+				return;
+			if (info.IsFreeRoll == "Y" && info.AcceptTicket != "Y" && !info.IsAllowRegWithTournyChip && !info.IsAllowRegWithVIPPoints) {
+				var alert = new TournamentAlert { TourID = tvm.TourID, TourName = info.TournamentName, IsPageOpen = true };
+				alert.TournyRegisterCommand += LoadTournament;
+				await PopupNavigation.Instance.PushAsync (alert);
+			} else {
+				var registration = new TournamentRegistration { tournamentInfo = info, IsPageOpen = true };
+				registration.TournyRegisterCommand += LoadTournament;
+				await PopupNavigation.Instance.PushAsync (registration);
+			}
+		}
+
+		async void OnUnregister (VisualElement sender, TouchCompletedEventArgs args)
+		{
+			var unregister = new UnregisterTournament (tvm.TourID) { IsPageOpen = true };
+			unregister.TournyRegisterCommand += LoadTournament;
+			await PopupNavigation.Instance.PushAsync (unregister);
+		}
+
+		async void OnBlindStructure (VisualElement sender, TouchCompletedEventArgs args)
+		{
+			await PopupNavigation.Instance.PushAsync (new TournamentBStructure (tvm.TourID) { IsPageOpen = true });
+		}
+
+		async void OnBountyInfo (VisualElement sender, TouchCompletedEventArgs args)
+		{
+			await PopupNavigation.Instance.PushAsync (new BountyTournamentInfo (tvm.TourID) { IsPageOpen = true });
+		}
+
+		async void OnLiveResult (VisualElement sender, TouchCompletedEventArgs args)
+		{
+			await PopupNavigation.Instance.PushAsync (new RunningTourneyInfo { TourID = tvm.TourID, IsPageOpen = true });
+		}
+
+		/// <summary>Watching a running table: the active tables page lists it among the watched ones.</summary>
+		void OnTableTapped (object sender, ItemTappedEventArgs e)
+		{
+			TournamentInfo info = tvm.TourInfo;
+			if (info == null || !(e.Item is TourneyTableData table))
+				return;
+			MessagingCenter.Send ((App)Application.Current, "AddTourneyWatcherTables", new TournamentInfo {
+				Tournamentid = info.Tournamentid,
+				TableId = table.TableID,
+				TournamentName = info.TournamentName,
+				LevelTime = info.LevelTime,
+				StartDateTime = info.StartDateTime
+			});
+		}
+
+		async void OnBtnClosePage (object sender, EventArgs e)
+		{
+			await Navigation.PopModalAsync ();
+			Dispose ();
+		}
+
+		protected override bool OnBackButtonPressed ()
+		{
+			Dispose ();
+			return base.OnBackButtonPressed ();
+		}
+
+		public void Dispose ()
+		{
+			tvm.UpdateEntryList -= LoadTournament;
+			PlayerListView.ItemsSource = null;
+			TableListView.ItemsSource = null;
+		}
+
 		private static readonly Color RowBackgroundColor = Color.FromHex("#212121");
 		private static readonly Color DetailTextColor = Color.FromHex("#ADAFAE");
 

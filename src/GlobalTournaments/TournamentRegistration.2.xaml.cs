@@ -12,6 +12,12 @@ namespace VelbeTo.Views.GlobalTournaments
 {
     public partial class TournamentRegistration : PopupPage
     {
+        Label TournamentFeesLbl, lblTbuyIn, lblTAvailable, LblPayCash, LblTournyChips, LblVIPPoints, LblUseTickets, LblTicketName, LblAvailableTicket;
+        Image ImgClosePopup, PopupBG, PayCashBtn1, PayCashBtn2, TourneyChipsBtn1, TourneyChipsBtn2, VIPPointsBtn1, VIPPointsBtn2, UseTicketsBtn1, UseTicketsBtn2, IconSort;
+        BoxView PicketBtn, Bx_Note;
+        Picker TicketPicker;
+        SubmitImage BtnDeposit, BtnCancel, BtnOk;
+
         /// <summary>
         /// Builds the pop-up in code. Both grids are star-sized, so the layout scales with the
         /// screen; contentGrid holds the popup in the middle 94% of the width and 60% of the
@@ -276,7 +282,7 @@ namespace VelbeTo.Views.GlobalTournaments
             outerGrid.Children.Add(contentGrid);
 
             var mainLayout = new RelativeLayout();
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
 
             Content = mainLayout;
         }

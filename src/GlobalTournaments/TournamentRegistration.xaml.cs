@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TouchEffect;
 using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -399,6 +398,8 @@ namespace VelbeTo.Views.GlobalTournaments
             try
             {
                 CheckRegistrationType();
+                // A free roll is entered free unless the player chose to use a ticket.
+                tvm.WithOutTicket = TournamentType == "TK" ? "false" : "true";
 
                 // Only "Y" allows a new registration. Any other value is reported as already
                 // registered.
@@ -411,25 +412,25 @@ namespace VelbeTo.Views.GlobalTournaments
                         // The fields are tab-separated and end in a newline: command, tournament
                         // ID, email, ticket field, R, IP address, payment code, device. The
                         // payment codes are O, RM, TC, VP and TK.
-                        RegisterPlayerdata = string.Format($"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\tFREEROLLTICKET\tR\t{ ModCommon.MyIPAddress }\tO\t{ ModCommon.CurrentDevice }\n");
+                        RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\tFREEROLLTICKET\tR\t{ ModCommon.MyIPAddress }\tO\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Paid Registration
                     else if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) >= 0 && TournamentType == "R")
                     {
                         if (App.objMainUserViewModel.PlayerChip >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
-                            RegisterPlayerdata = string.Format($"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tRM\t{ ModCommon.CurrentDevice }\n");
+                            RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tRM\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Registration by Tourney chips
                     else if (TournamentType == "TC")
                     {
                         if (App.objMainUserViewModel.PlayerTourneyChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
-                            RegisterPlayerdata = string.Format($"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tTC\t{ ModCommon.CurrentDevice }\n");
+                            RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tTC\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Registration by VIP POints
                     else if (TournamentType == "VP")
                     {
                         if (App.objMainUserViewModel.VIPChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
-                            RegisterPlayerdata = string.Format($"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tVP\t{ ModCommon.CurrentDevice }\n");
+                            RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tVP\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Registration by Ticket
                     else if (TournamentType == "TK" && tvm.TicketName != "Select Ticket" && tvm.TicketName != "No Ticket Found" && !string.IsNullOrEmpty(tvm.TicketName))
@@ -437,7 +438,7 @@ namespace VelbeTo.Views.GlobalTournaments
                         // Only the text before the first '|' is sent, trimmed. For example, "T55 |
                         // Weekly" sends "T55".
                         string TicketNo = tvm.TicketName.Split('|')[0].ToString().Trim();
-                        RegisterPlayerdata = string.Format($"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t{ TicketNo }\tR\t{ ModCommon.MyIPAddress }\tTK\t{ ModCommon.CurrentDevice }\n");
+                        RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t{ TicketNo }\tR\t{ ModCommon.MyIPAddress }\tTK\t{ ModCommon.CurrentDevice }\n";
                     }
 
                     // An empty message means no branch could register. The toasts below explain

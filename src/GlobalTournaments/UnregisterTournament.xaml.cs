@@ -2,7 +2,6 @@ using System;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Xaml;
 using VelbeTo.ViewModels.Tournament;
-using VelbeTo.LanguageHelpers;
 using VelbeTo.UtilityClasses;
 namespace VelbeTo.Views.GlobalTournaments
 {

@@ -61,7 +61,7 @@ namespace VelbeTo.Models
         public double LTViewImgHeight => 120;
     }
 
-    /// <summary>A tournament table the player follows; the tournament pages hand it on.</summary>
+    /// <summary>A tournament: its details and ways to enter, and the table the player follows when handed on to the watched tables.</summary>
     public class TournamentInfo
     {
         public string Tournamentid { get; set; }
@@ -69,5 +69,20 @@ namespace VelbeTo.Models
         public string TournamentName { get; set; }
         public int LevelTime { get; set; }
         public string StartDateTime { get; set; }
+        public string Password { get; set; }
+        /// <summary>Registering, Running or Completed.</summary>
+        public string Status { get; set; }
+        /// <summary>The buy-in and the fee as "a-b", or "FREEROLL".</summary>
+        public string BuyIn { get; set; }
+        public double TourneyChips { get; set; }
+        public double VipPoints { get; set; }
+        public string IsFreeRoll { get; set; }
+        public string AcceptTicket { get; set; }
+        public bool IsAllowRegWithTournyChip { get; set; }
+        public bool IsAllowRegWithVIPPoints { get; set; }
+        /// <summary>The kinds of ticket the tournament takes: any tournament's, and its own.</summary>
+        public string GenericTicket { get; set; }
+        public string SpecificTicket { get; set; }
+        public bool IsBounty { get; set; }
     }
 }

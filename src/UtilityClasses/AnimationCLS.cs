@@ -60,5 +60,18 @@ namespace VelbeTo.UtilityClasses
         public static double DHistoryListRowHeight = 50;
         public static double DashDateBGWidth = 70;
         public static double DashDateBGHeight = 40;
+        public static double RowHeight40PX = 40;
+        public static double RowHeight12PX = 12;
+        public static double Height500PX = 500;
+        public static double BtnWidth200 = 100;
+        public static double BtnHeight80 = 40;
+        public static double Radiobtn1Width = 20;
+        public static double Radiobtn1Height = 20;
+        public static double TUserIconWidth = 16;
+        public static double TUserIconHeight = 16;
+        public static double RArrowWidth = 16;
+        public static double RArrowHeight = 16;
+        public static double IconSortWidth = 16;
+        public static double IconSortHeight = 16;
     }
 }

@@ -34,6 +34,9 @@ namespace VelbeTo.UtilityClasses
             .SelectMany(i => i.GetIPProperties().UnicastAddresses).Select(a => a.Address)
             .FirstOrDefault(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(a))?.ToString() ?? "127.0.0.1";
 
+        /// <summary>The kind of device the app runs on, which the server records with a registration.</summary>
+        public static string CurrentDevice => Device.RuntimePlatform;
+
         static readonly Random random = new Random();
         static LoadingPagePopup loadingPopup;
 

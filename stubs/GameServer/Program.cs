@@ -1,6 +1,6 @@
 // Stands in for the VelbeTo game server: the console start.
 // Usage: GameServer [--http 8085] [--socket 8086] [--seed room.json]; then stdin lines
-// `kick <email>`, `admin <text>`, `nick <email> <nickname>`, `quit`. At end of stdin it keeps running until killed.
+// `kick <email>`, `admin <text>`, `nick <email> <nickname>`, `level <tourId>`, `quit`. At end of stdin it keeps running until killed.
 using System;
 using System.Threading;
 
@@ -37,7 +37,7 @@ namespace GameServer
                 Console.WriteLine("VelbeTo stand-in game server");
                 Console.WriteLine("HTTP   http://127.0.0.1:" + server.HttpPort);
                 Console.WriteLine("Socket 127.0.0.1:" + server.SocketPort);
-                Console.WriteLine("Commands: kick <email>, admin <text>, nick <email> <nickname>, quit");
+                Console.WriteLine("Commands: kick <email>, admin <text>, nick <email> <nickname>, level <tourId>, quit");
                 string line;
                 while ((line = Console.ReadLine()) != null)
                 {
@@ -59,9 +59,13 @@ namespace GameServer
                         int gap = line.IndexOf(' ', 5);
                         server.SetNickName(line.Substring(5, gap - 5), line.Substring(gap + 1).Trim());
                     }
+                    else if (line.StartsWith("level ", StringComparison.Ordinal) && int.TryParse(line.Substring(6).Trim(), out int tourId))
+                    {
+                        server.NextLevel(tourId);
+                    }
                     else if (line.Length > 0)
                     {
-                        Console.WriteLine("Commands: kick <email>, admin <text>, nick <email> <nickname>, quit");
+                        Console.WriteLine("Commands: kick <email>, admin <text>, nick <email> <nickname>, level <tourId>, quit");
                     }
                 }
                 Thread.Sleep(Timeout.Infinite);
