@@ -1,7 +1,10 @@
 using System.Globalization;
 using Plugin.Multilingual;
+using Rg.Plugins.Popup.Services;
+using VelbeTo.Splashpage.Classes;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels;
+using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.LOGIN;
 using VelbeTo.Views.Lobby;
 using Xamarin.Forms;
@@ -37,6 +40,26 @@ namespace VelbeTo
         public static double DisplayScaleY = 1;
         public static double BarHeight = 0;
 
+        /// <summary>The size the hand replayer fills: the screen's.</summary>
+        public static Size ScalingFactor => new Size(DisplayScreenWidth, DisplayScreenHeight);
+
+        /// <summary>The hand replayer's filter while one is chosen.</summary>
+        public static object SelectVisualizationFilter;
+
+        /// <summary>The web call that lists the signed-in player's hands for the hand replayer.</summary>
+        public static string UserWithHandsVisualizer => ModCommon.BaseURL + "/api/UserWithHandsVisualizer";
+
+        /// <summary>The signed-in player as the replayer's calls name him: his id and his session's token.</summary>
+        public static LoginDetails LoginDetail => new LoginDetails
+        {
+            UserUniqueId = objMainUserViewModel.UserId,
+            UserTokan = new Encryption().Encrypt(objMainUserViewModel.UserEmail + "|" + objMainUserViewModel.Password + "|" + objMainUserViewModel.SkinID)
+        };
+
+        public static ImageSource GetImage(string name) => ImageSource.FromFile(name);
+
+        public static void DisplayAlert(string message) => Current.MainPage.DisplayAlert("VelbeTo", message, "OK");
+
         /// <summary>The phone starts the app here: the login page, which then shows the main tabs.</summary>
         public App()
         {
@@ -45,6 +68,8 @@ namespace VelbeTo
             CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             objMainUserViewModel = new MainUserViewModel();
             MainPage = new LoginPage(new MainTabPage());
+            // The menu's hand replayer.
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (sender, args) => PopupNavigation.Instance.PushAsync(new SelectHandForVisualizer()));
         }
     }
 }

@@ -36,6 +36,7 @@ namespace VelbeTo.Views.GameTables
             lblTableName.Text = tableName;
             CloseTableView.PopupCommand += OnPopupCommand;
             DealDetailsView.PopupCommand += OnPopupCommand;
+            InitializePopups();
             App.objMainUserViewModel.CommandReceived += OnServerCommand;
             App.objMainUserViewModel.objAsyncSocketClient.Disconnected += OnDisconnected;
             Send("JOINTABLE");
@@ -122,6 +123,7 @@ namespace VelbeTo.Views.GameTables
             App.objMainUserViewModel.CommandReceived -= OnServerCommand;
             App.objMainUserViewModel.objAsyncSocketClient.Disconnected -= OnDisconnected;
             DealDetailsView.ClosePopup();
+            DisposePopups();
         }
     }
 }

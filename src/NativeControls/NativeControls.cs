@@ -22,6 +22,8 @@ namespace VelbeTo.NativeControls
 
         public bool IsShowBGC { get; set; }
 
+        public bool IsPlayerEntry { get; set; }
+
         public bool IsBorderless { get; set; }
 
         public bool IsOnlyNumbers
@@ -39,5 +41,11 @@ namespace VelbeTo.NativeControls
                     Text = digits;
             };
         }
+    }
+
+    /// <summary>An editor drawn by the phone; the chat's shows the chat box background.</summary>
+    public class NativeEditor : Editor
+    {
+        public bool IsShowBGChat { get; set; }
     }
 }

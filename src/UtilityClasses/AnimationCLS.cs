@@ -73,5 +73,9 @@ namespace VelbeTo.UtilityClasses
         public static double RArrowHeight = 16;
         public static double IconSortWidth = 16;
         public static double IconSortHeight = 16;
+        public static double CardHeight = 40;
+        public static double CardWidth = 28;
+        public static double RowHeight47PX = 47;
+        public static double RowHeight300PX = 300;
     }
 }

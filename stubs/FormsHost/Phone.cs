@@ -384,6 +384,7 @@ namespace FormsHost
             if (page == null)
                 throw new InvalidOperationException("The app shows no page.");
             ScreenTree.EnablePlatform(page);
+            ScreenTree.EnablePlatform(App.MainPage); // under the popups and modals, it shows their alerts
             if (page.Bounds != ScreenBounds)
                 page.Layout(ScreenBounds);
             else

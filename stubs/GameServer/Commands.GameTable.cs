@@ -124,6 +124,7 @@ namespace GameServer
             foreach (string email in present)
                 foreach (Session session in server.SessionsOf(email))
                     session.Send("HANDSTART\t" + id + "\t" + table.HandNo);
+            DealerLine(id, table, "Dealing hand #" + table.HandNo);
             if (!(table is TourneyTable tourney) || tourney.DealDeclined || tourney.DealOffer != null
                 || tourney.Seats.Count > Room.IcmDealPlayers)
                 return;

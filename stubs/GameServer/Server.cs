@@ -317,6 +317,9 @@ namespace GameServer
                 Reply(context, 400, "application/json; charset=utf-8", JsonConvert.SerializeObject(e.Message));
                 return;
             }
+            // A call made for the signed-in player names him in its headers.
+            if (context.Request.Headers["UserUniqueId"] != null)
+                body["UserUniqueId"] = context.Request.Headers["UserUniqueId"];
             string json;
             try
             {

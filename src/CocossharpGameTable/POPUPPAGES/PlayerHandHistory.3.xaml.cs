@@ -10,21 +10,6 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
-        /// <summary>
-        /// Both buttons sit in the same cell; only one is meant to be visible at a time.
-        /// </summary>
-        private SubmitImage OnClickHandHistoryImage;
-        private SubmitImage OnClickReturnImage;
-        private Grid LastHandDetails;
-        private Label lblHandStartTime;
-        private Label lblHandNumber;
-        private Label lblHandBlinds;
-        private Label lblTourId;
-        private ListView LastHandDetailsListView;
-        private Grid HandHistoryListGrid;
-        private ListView HandHistoryListview;
-        private Label lblNoHandsPlayed;
-        private LoadingPage PageLoader;
 
         /// <summary>
         /// Builds the popup in code. Panel children share row 1 and are toggled by visibility; the
@@ -33,8 +18,6 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
         private void InitializeComponent()
         {
             var cardConverter = new CardConverter();
-            var intToBool = new IntToBoolConverter();
-            var showdownUser = new ShowdownView();
             var handHistoryGameStatus = new HandHistoryGameStatus();
             var handHistoryFaceCards = new HandHistoryFaceCards();
             var handHistoryPlayerPosition = new HandHistoryPlayerPosition();
@@ -48,8 +31,6 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 
             var resources = new ResourceDictionary();
             resources.Add("cardConverter", cardConverter);
-            resources.Add("intToBool", intToBool);
-            resources.Add("ShowdownUser", showdownUser);
             resources.Add("HHGameStatus", handHistoryGameStatus);
             resources.Add("HHFaceCards", handHistoryFaceCards);
             resources.Add("HHPlayerPosition", handHistoryPlayerPosition);
@@ -275,7 +256,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
             Grid.SetRow(LastHandDetailsListView, 1);
             Grid.SetColumn(LastHandDetailsListView, 0);
             Grid.SetColumnSpan(LastHandDetailsListView, 2);
-            LastHandDetailsListView.ItemTemplate = new DataTemplate(() => new DetailsLayout());
+            LastHandDetailsListView.ItemTemplate = new DataTemplate(CreateRoundHistoryCell);
             LastHandDetails.Children.Add(LastHandDetailsListView);
             panelGrid.Children.Add(LastHandDetails);
 
@@ -301,7 +282,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
                 Margin = new Thickness(0, 0, 0, 10)
             };
             HandHistoryListview.ItemTapped += HandHistoryListview_ItemTapped;
-            HandHistoryListview.ItemTemplate = new DataTemplate(() => new HandHistoryList());
+            HandHistoryListview.ItemTemplate = LoadDataTemplate();
             HandHistoryListGrid.Children.Add(HandHistoryListview);
             panelGrid.Children.Add(HandHistoryListGrid);
 
@@ -334,7 +315,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
             panelGrid.Children.Add(PageLoader);
 
             outerGrid.Children.Add(panelGrid);
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
             Content = mainLayout;
         }
     }

@@ -7,17 +7,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelbeTo.UtilityClasses;
 using MR.Gestures;
-using VelbeTo.CommanPageModel;
-using VelbeTo.Infrastructure;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
 using Color = Xamarin.Forms.Color;
-using SkiaSharp;
-using ProgressRingControl.Forms.Plugin;
 
 namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
         private async Task LoadHandHistory()
@@ -40,7 +35,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
                     HandHistoryListview.ItemsSource = objHandHistoryList;
                     // Opens the first entry in the list. A HandNumber that isn't numeric throws
                     // here and goes to the catch below, after the labels are already shown.
-                    int handNumber = Convert.ToInt32(objHandHistoryList[0].HandNumber);
+                    int handNumber = Convert.ToInt32(((dynamic)objHandHistoryList[0]).HandNumber);
                     OnHandTap(handNumber);
                 }
                 else

@@ -11,7 +11,6 @@ using VelbeTo.UtilityClasses;
 
 namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
         /// <summary>

@@ -7,17 +7,8 @@ using static VelbeTo.UtilityClasses.AnimationCLS;
 
 namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
-        /// <summary>
-        /// Builds the popup from its compiled XAML; the row template below is built separately in
-        /// LoadDataTemplate.
-        /// </summary>
-        public PlayerHandHistory()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Returns a template whose factory runs once per realized row, so every row gets its own

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Rg.Plugins.Popup.Extensions;
 using System.Net.Http;
 using Newtonsoft.Json;
 
@@ -10,6 +9,17 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
 	public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
 	{
+		/// <summary>A round's list of actions: one row per player's action, built by rl.rm.</summary>
+		private object CreateGameActionCell() => new rl.rm { parentValues = new object[] { this } }.LoadDataTemplate();
+
+		private sealed partial class rl
+		{
+			internal sealed partial class rm
+			{
+				/// <summary>Where the row's converters are looked up, before the application's resources.</summary>
+				internal object[] parentValues;
+			}
+		}
 	}
 	public class HandHistoryDetails
 	{

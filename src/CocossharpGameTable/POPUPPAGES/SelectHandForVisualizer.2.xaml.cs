@@ -4,20 +4,90 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
-using Plugin.SimpleAudioPlayer;
+using VelbeTo.NativeControls;
+using VelbeTo.Splashpage.Classes;
 using System.Resources;
 using Plugin.Settings;
 using Plugin.Multilingual;
-using Rg.Plugins.Popup.Extensions;
 
 namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectHandForVisualizer : PopupPage
     {
-        public SelectHandForVisualizer()
+        private Image myWonHand, myLostHand, allHands;
+
+        /// <summary>Whether the calendar is open for the to-date (else the from-date).</summary>
+        private bool IsEndDateCalendar;
+
+        private string vStartDate = DateTime.Now.Date.ToShortDateString();
+        private string vEndDate = DateTime.Now.Date.AddDays(1).ToShortDateString();
+
+        /// <summary>The dates searched until others are picked: today's hands.</summary>
+        public string V_StartDate
         {
-            InitializeComponent();
+            get => vStartDate;
+            set { vStartDate = value; OnPropertyChanged(); }
+        }
+
+        public string V_EndDate
+        {
+            get => vEndDate;
+            set { vEndDate = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>Every game until one is picked.</summary>
+        public string V_SelectedGameName { get; } = "All Games";
+        public int V_GameTypeId { get; } = 0;
+        public int V_GameCategoryTypeId { get; } = 0;
+
+        public bool EnableVisualizerFilters { get; } = true;
+        public bool IsShowLoader { get; } = false;
+        public ImageSource MyWonHandImageSource { get; } = App.GetImage("VisualizerWHIconUnSelected.png");
+        public ImageSource MyLostHandImageSource { get; } = App.GetImage("VisualizerLHIconUnSelected.png");
+        public ImageSource AllHandsImageSource { get; } = App.GetImage("VisualizerAHIconSelected.png");
+
+        public void EndDateCliked(DateTime dateTime)
+        {
+            string strEndDate = dateTime.Date.ToShortDateString();
+            if (System.Convert.ToDateTime(FromDate ?? V_StartDate) > System.Convert.ToDateTime(strEndDate))
+            {
+                App.DisplayAlert("From date can't be greater than to date");
+                return;
+            }
+            ToDate = strEndDate;
+            V_EndDate = strEndDate;
+            lblToDate.Text = strEndDate;
+        }
+
+        /// <summary>A day of the list: its date over its hands, each shown by CreateHandTemplate and opened by a tap.</summary>
+        private sealed class HandDetailTemplateLoader
+        {
+            internal object[] parentValues;
+            internal SelectHandForVisualizer root;
+
+            internal object LoadDataTemplate()
+            {
+                StackLayout rows = new StackLayout { Spacing = 1 };
+                NativeViewCell cell = new NativeViewCell { View = rows };
+                cell.BindingContextChanged += (sender, e) =>
+                {
+                    rows.Children.Clear();
+                    if (!(cell.BindingContext is VisualizerHandDetail day))
+                        return;
+                    rows.Children.Add(new Label { Text = day.HandDate.ToString("dd MMM yyyy"), TextColor = Color.White, FontSize = App.DefaultFontSize14, Margin = new Thickness(4, 4, 0, 2) });
+                    DataTemplate handTemplate = root.CreateHandTemplate();
+                    foreach (PlayerHandDetailVisualizer hand in day.FilteredList)
+                    {
+                        View row = ((ViewCell)handTemplate.CreateContent()).View;
+                        row.BindingContext = hand;
+                        TapGestureRecognizer tap = new TapGestureRecognizer();
+                        tap.Tapped += (s, a) => root.Handle_ItemTapped(root.HandDetailList, new ItemTappedEventArgs(day, hand));
+                        row.GestureRecognizers.Add(tap);
+                        rows.Children.Add(row);
+                    }
+                };
+                return cell;
+            }
         }
 
         /// <summary>

@@ -234,7 +234,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 				HorizontalTextAlignment = TextAlignment.Center,
 				VerticalTextAlignment = TextAlignment.Center
 			};
-			lblGameType.SetBinding(Label.TextProperty, "SelectedGameName");
+			lblGameType.SetBinding(Label.TextProperty, "V_SelectedGameName");
 			lblGameType.SetBinding(VisualElement.IsEnabledProperty, "EnableVisualizerFilters");
 			var gameTypeTap = new TapGestureRecognizer();
 			gameTypeTap.Tapped += OnShowGameTypeList;
@@ -256,7 +256,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			handFilterGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(33.33, GridUnitType.Star) });
 			handFilterGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100, GridUnitType.Star) });
 
-			var wonHandImage = new Image
+			var wonHandImage = myWonHand = new Image
 			{
 				Aspect = Aspect.Fill,
 				VerticalOptions = LayoutOptions.Center,
@@ -269,7 +269,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			wonHandImage.GestureRecognizers.Add(wonHandTap);
 			handFilterGrid.Children.Add(wonHandImage, 0, 0);
 
-			var lostHandImage = new Image
+			var lostHandImage = myLostHand = new Image
 			{
 				Aspect = Aspect.Fill,
 				VerticalOptions = LayoutOptions.Center,
@@ -282,7 +282,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			lostHandImage.GestureRecognizers.Add(lostHandTap);
 			handFilterGrid.Children.Add(lostHandImage, 1, 0);
 
-			var allHandsImage = new Image
+			var allHandsImage = allHands = new Image
 			{
 				Aspect = Aspect.Fill,
 				VerticalOptions = LayoutOptions.Center,
@@ -451,6 +451,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 		public SelectHandForVisualizer()
         {
             InitializeComponent();
+			BindingContext = this;
 			Size size = App.ScalingFactor;
 			this.Content.WidthRequest = this.WidthRequest = size.Width;
 			this.Content.HeightRequest = this.HeightRequest = size.Height;
@@ -544,28 +545,30 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 		#region 
 		private void StartDate_DateClicked(object sender, XamForms.Controls.DateTimeEventArgs e)
         {
-			StartDateCliked(e.DateTime);
+			if (IsEndDateCalendar)
+				EndDateCliked(e.DateTime);
+			else
+				StartDateCliked(e.DateTime);
 		}
 		public void StartDateCliked(DateTime dateTime)
         {
 			string strStartDate = dateTime.Date.ToShortDateString();
-				FromDate = strStartDate;
 
-				// ToDate is null until an end date is set. Convert.ToDateTime(null) gives
-				// DateTime.MinValue, so any start date then counts as later and is rejected.
-				// FromDate is assigned before this check, so it keeps a rejected date even though
-				// the label and V_StartDate do not.
-				if (System.Convert.ToDateTime(strStartDate) > System.Convert.ToDateTime(ToDate))
+				// Until an end date is picked, the shown one (V_EndDate) is the bound. A rejected
+				// date changes nothing.
+				if (System.Convert.ToDateTime(strStartDate) > System.Convert.ToDateTime(ToDate ?? V_EndDate))
 				{
 					App.DisplayAlert("From date can't be greater than to date");
 					return;
 				}
+				FromDate = strStartDate;
 				V_StartDate = strStartDate;
 				lblFromDate.Text = strStartDate;
 		}
 
 		private void OnShowCalendar(object sender, EventArgs e)
 		{
+			IsEndDateCalendar = false;
 			if (string.IsNullOrEmpty(lblFromDate.Text))
 				lblFromDate.Text = DateTime.Now.Date.ToShortDateString();
 			else
@@ -576,6 +579,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 
 		private void OnShowCalendarForEndDate(object sender, EventArgs e)
 		{
+			IsEndDateCalendar = true;
 			if (string.IsNullOrEmpty(lblToDate.Text))
 				lblToDate.Text = DateTime.Now.Date.AddDays(1).ToShortDateString();
 			else
@@ -653,6 +657,9 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 
 		private void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
+			// A day's row holds its hands; only a tap on one of them opens it.
+			if (!(e.Item is PlayerHandDetailVisualizer))
+				return;
 			HandsDetailForVisualizer HandsDetailForVisualizer = new HandsDetailForVisualizer(e.Item as PlayerHandDetailVisualizer);
 			PopupNavigation.PushAsync(HandsDetailForVisualizer);
 		}
@@ -690,7 +697,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 		private async void OnSearch_TouchCompleted(object sender, EventArgs e)
 		{
 			App.SelectVisualizationFilter = null;
-			await PopupNavigation.PopAllAsync();
+			LoadHandDetailList();
 		}
 		#endregion
 	}

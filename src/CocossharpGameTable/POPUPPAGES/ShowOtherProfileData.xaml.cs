@@ -1,10 +1,8 @@
 using System;
-using System.Data;
-using VelbeTo.APIClasses;
 using VelbeTo.LanguageHelpers;
 using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
-using VelbeTo.ViewModels.GameTableModels;
+using VelbeTo.ViewModels.GameTables;
 using VelbeTo.Views.GameTables.SubViews;
 using DLToolkit.Forms.Controls;
 using Rg.Plugins.Popup.Animations;
@@ -583,9 +581,127 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			mainGrid.Children.Add(contentGrid);
 
 			var relativeLayout = new RelativeLayout();
-			relativeLayout.Children.Add(mainGrid);
+			((System.Collections.Generic.ICollection<View>)relativeLayout.Children).Add(mainGrid);
 
 			Content = new ScrollView { Content = relativeLayout };
 		}
+
+		/// <summary>The player shown, as the game table hands him over.</summary>
+		GameTablePopupViewModel vm => (GameTablePopupViewModel)BindingContext;
+
+		protected override async void OnAppearing()
+		{
+			base.OnAppearing();
+			try
+			{
+				await vm.LoadPlayerProfile();
+				ShowNoteColor(vm.NoteColor);
+				chkMutePlayer.IsChecked = vm.IsMute;
+				EmojiItemList.FlowItemsSource = await vm.GetEmojiList();
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error ShowOtherProfileData-OnAppearing " + ex.Message);
+			}
+		}
+
+		/// <summary>Ticks the chosen note colour (1 to 6; 0 ticks none) and keeps it for the note.</summary>
+		private void ShowNoteColor(int color)
+		{
+			vm.NoteColor = color;
+			Image[] ticks = { Tick1, Tick2, Tick3, Tick4, Tick5, Tick6 };
+			for (int i = 0; i < ticks.Length; i++)
+				ticks[i].Opacity = i + 1 == color ? 1 : 0;
+		}
+
+		private void FirstTap(object sender, EventArgs e) => ShowNoteColor(1);
+		private void SecondTap(object sender, EventArgs e) => ShowNoteColor(2);
+		private void ThirdTap(object sender, EventArgs e) => ShowNoteColor(3);
+		private void FourthTap(object sender, EventArgs e) => ShowNoteColor(4);
+		private void FifthTap(object sender, EventArgs e) => ShowNoteColor(5);
+		private void SixthTap(object sender, EventArgs e) => ShowNoteColor(6);
+
+		private async void CSTCheckBox_OnCheckedChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				CSTCheckBox box = (CSTCheckBox)sender;
+				if (box.CheckID == "MutePlayer" && box.IsChecked != vm.IsMute)
+					await vm.MutePlayer(box.IsChecked);
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error ShowOtherProfileData-MutePlayer " + ex.Message);
+			}
+		}
+
+		private async void OnReportAbuse(object sender, EventArgs e)
+		{
+			try
+			{
+				CustomToast.ShortMessage(await vm.ReportPlayer());
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error ShowOtherProfileData-OnReportAbuse " + ex.Message);
+			}
+		}
+
+		private void Handle_EmojiItemTapped(object sender, ItemTappedEventArgs e)
+		{
+			vm.SendEmoji((Models.Emoji)e.Item);
+			Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+		}
+
+		private void OnBtnClosePopup(object sender, EventArgs e)
+		{
+			Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+		}
+
+		/// <summary>However the popup closes, the note written on the player is kept.</summary>
+		protected override async void OnDisappearing()
+		{
+			base.OnDisappearing();
+			try
+			{
+				await vm.SavePlayerNote();
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error ShowOtherProfileData-SavePlayerNote " + ex.Message);
+			}
+		}
+
+		/// <summary>One emoji of the list: its picture.</summary>
+		private sealed class sn
+		{
+			internal ShowOtherProfileData root;
+
+			internal object LoadDataTemplate()
+			{
+				Image emoji = new Image { HeightRequest = 40, WidthRequest = 40, HorizontalOptions = LayoutOptions.Center };
+				emoji.SetBinding(Image.SourceProperty, nameof(Models.Emoji.ImageName), converter: (IValueConverter)root.Resources["SetProfileImage"]);
+				return emoji;
+			}
+		}
+
+		#region Dispose
+		private bool disposed;
+
+		~ShowOtherProfileData()
+		{
+			Dispose();
+		}
+
+		public void Dispose()
+		{
+			if (disposed)
+				return;
+			disposed = true;
+			EmojiItemList.FlowItemTapped -= Handle_EmojiItemTapped;
+			chkMutePlayer.OnCheckedChanged -= CSTCheckBox_OnCheckedChanged;
+			GC.SuppressFinalize(this);
+		}
+		#endregion
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using VelbeTo.Models;
-using VelbeTo.Resources.i18n;
 using VelbeTo.UtilityClasses;
 using VelbeTo.WebCall;
 using Newtonsoft.Json;
@@ -87,7 +86,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
                     TourneyDatalist.Add(new TourneyListClass()
                     {
                         HeaderName = "My Position : ",
-                        Value = MyRank != null ? MyRank.Substring(5) : "-"
+                        Value = MyRank != null && MyRank.Length > 5 ? MyRank.Substring(5) : "-"
                     });
                     TourneyDatalist.Add(new TourneyListClass()
                     {
