@@ -125,13 +125,9 @@ namespace VelbeTo.UtilityClasses
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
-    /// <summary>The winner's card at the parameter's place.</summary>
-    public class HandVisualizerWinCards : IValueConverter
+    /// <summary>The winner's card at the parameter's place, as a stage's board card is found.</summary>
+    public class HandVisualizerWinCards : HandHistoryFaceCards
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            CardConverter.CardImage(CardConverter.CardAt(value, parameter));
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
     /// <summary>Whether the winner holds a card at the parameter's place.</summary>

@@ -193,8 +193,10 @@ namespace VelbeTo.Tests
         SelectHandForVisualizer OpenReplayer()
         {
             Login();
-            // As the menu's replayer row does.
-            Phone.Run(() => MessagingCenter.Send((App)Phone.App, "OPENVISUALIZERFILTER", new[] { "0" }));
+            Views.Menu.MenuOption menu = Phone.Run(() => new Views.Menu.MenuOption());
+            menu.OnMenuClicked += open => menu.IsVisible = open;
+            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = menu }));
+            Phone.Tap("Replayer");
             Assert.IsType<SelectHandForVisualizer>(Phone.Top);
             return (SelectHandForVisualizer)Phone.Top;
         }

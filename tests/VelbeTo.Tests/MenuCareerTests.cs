@@ -5,6 +5,7 @@ using GameServer;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Views.Career;
 using VelbeTo.Views.Cashier;
+using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.CommanPages;
 using VelbeTo.Views.Menu;
 using VelbeTo.Views.Profile;
@@ -71,9 +72,6 @@ namespace VelbeTo.Tests
             MenuOption menu = Phone.Run(() => new MenuOption());
             menu.OnMenuClicked += open => menu.IsVisible = open;
             Host(menu);
-            Page host = Phone.Top;
-            string[] replayer = null;
-            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (app, filter) => replayer = filter);
             Func<Page, bool> Section(string name) => top => top is CashierHomePage cashier && cashier.FindByName<View>(name).IsVisible;
             var rows = new (string Row, Func<Page, bool> Reached)[]
             {
@@ -83,7 +81,7 @@ namespace VelbeTo.Tests
                 ("icon_withdraw", Section("WithdrawSection")),
                 ("icon_kyc", Section("KYCSection")),
                 ("icon_feedback", top => top is SendFeedback),
-                ("icon_visualizer", top => top == host && replayer?.SequenceEqual(new[] { "0" }) == true),
+                ("icon_visualizer", top => top is SelectHandForVisualizer),
                 ("icon_myaccount", top => top is ProfileWebView),
                 ("icon_invite", top => top is ProfilePage),
                 ("icon_logout", top => top is SwitchAccountPopup),

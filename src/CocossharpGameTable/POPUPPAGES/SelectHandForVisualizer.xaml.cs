@@ -636,8 +636,8 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 		#region 
 		private void OnBtnClosePopup(object sender, EventArgs e)
 		{
-			// The shared filter is cleared before all popups close, and the search button does the
-			// same.
+			// The shared filter is cleared before all popups close; the search button clears it
+			// too.
 			App.SelectVisualizationFilter = null;
 			CommonOff.TapCommand(sender, async ok => await PopupNavigation.PopAllAsync());
 		}

@@ -688,11 +688,6 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 		#region Dispose
 		private bool disposed;
 
-		~ShowOtherProfileData()
-		{
-			Dispose();
-		}
-
 		public void Dispose()
 		{
 			if (disposed)
@@ -700,7 +695,6 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			disposed = true;
 			EmojiItemList.FlowItemTapped -= Handle_EmojiItemTapped;
 			chkMutePlayer.OnCheckedChanged -= CSTCheckBox_OnCheckedChanged;
-			GC.SuppressFinalize(this);
 		}
 		#endregion
     }
