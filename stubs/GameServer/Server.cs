@@ -289,8 +289,9 @@ namespace GameServer
                     Reply(context, 404, "text/plain; charset=utf-8", "Not found: " + path);
                 }
             }
-            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
             {
+                // The server was stopped while it answered.
             }
         }
 
