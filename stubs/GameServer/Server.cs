@@ -290,8 +290,9 @@ namespace GameServer
                     Reply(context, 404, "text/plain; charset=utf-8", "Not found: " + path);
                 }
             }
-            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
             {
+                // The server was stopped while it answered.
             }
         }
 
@@ -318,6 +319,9 @@ namespace GameServer
                 Reply(context, 400, "application/json; charset=utf-8", JsonConvert.SerializeObject(e.Message));
                 return;
             }
+            // A call made for the signed-in player names him in its headers.
+            if (context.Request.Headers["UserUniqueId"] != null)
+                body["UserUniqueId"] = context.Request.Headers["UserUniqueId"];
             string json;
             try
             {
