@@ -24,7 +24,7 @@ namespace VelbeTo.Views.Chat
         private bool disposed;
         MainChatViewModel vm = new MainChatViewModel();
         private string outgoingText = string.Empty;
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public ChatBox()
         {
             vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;

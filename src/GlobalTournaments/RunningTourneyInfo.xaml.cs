@@ -24,7 +24,7 @@ namespace VelbeTo.Views.GlobalTournaments
         public bool IsPageOpen = false;//flag for open page event
         public int TourID;
         // Instantiate a SafeHandle instance.
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         // Track whether Dispose has been called. 
         private bool disposed = false;
 

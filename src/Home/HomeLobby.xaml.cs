@@ -32,7 +32,7 @@ namespace VelbeTo.Views.Home
         // Flag: Has Dispose already been called?
         bool disposed = false;
         // Instantiate a SafeHandle instance.
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         public HomeLobby()
         {
             TopBannerSource = new UrlWebViewSource();

@@ -19,7 +19,7 @@ namespace VelbeTo.Views.Lobby
         /// reload.
         /// </summary>
         private string ActiveTab = "Active";
-        readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         private string TableID;
         private object TableData;
         private bool IsTapped;

@@ -40,7 +40,7 @@ namespace VelbeTo.Views.Lobby
         private bool IsTapped;
         private bool isBuyInAscDscClicked, isBlindsAscDscClicked;
         private bool disposed;
-        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         private LobbyFilters LobbyFilters => vm.LobbyFilters;
 

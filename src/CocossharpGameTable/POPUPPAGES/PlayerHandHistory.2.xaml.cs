@@ -280,7 +280,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
         /// <summary>
         /// This wraps IntPtr.Zero and is the only resource Dispose releases.
         /// </summary>
-        private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         ~PlayerHandHistory()
         {
             // Dispose also suppresses finalization, and the disposed flag makes repeat calls do

@@ -179,7 +179,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
         #region Dispose Method
 
         private bool disposed = false;
-        readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         ~TourneyInfo()
         {
