@@ -1,20 +1,171 @@
-using VelbeTo.Api.Models;
-using VelbeTo.Api.Services;
 using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
-using DLToolkit.Forms.Controls;
 using System;
+using System.Linq;
+using DLToolkit.Forms.Controls;
+using VelbeTo.Models;
+using VelbeTo.ViewModels.Lobby;
+using VelbeTo.Views.GlobalTournaments;
+using VelbeTo.Views.IPhone;
+using VelbeTo.Views.Menu;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace VelbeTo.Views.Lobby
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class NewTourneyLobby : ContentPage, IDisposable
     {
-        public NewTourneyLobby()
+		private ContentPage ContentPageLobby;
+		private Grid MainGrid;
+		private Image GameMenuBG;
+		private Image BtnAllGames, BtnAllGames_Over, BtnTexas, BtnTexas_Over, BtnOmaha, BtnOmaha_Over, BtnFilter;
+		private ListView TourneyList1;
+		private FlowListView TourneyList2;
+		private ActivityIndicator ActPageLoder;
+		private BoxView FrameTourn;
+		private Image ImgNoDataFound;
+		private TourneyFilters TourneyFilterOption;
+		private MenuOption MenuOption;
+		private IPhoneMenuOption IPhoneMenuOption;
+		private NativeLabel lblGeastureLable;
+		private Image IconSwipeDownGesture;
+
+		private readonly TourneyLobbyViewModel vm = new TourneyLobbyViewModel();
+
+		protected override void OnAppearing()
 		{
-			InitializeComponent();
+			base.OnAppearing();
+			LoadTourneyData();
+		}
+
+		/// <summary>Loads the tournaments that pass the lobby's filter.</summary>
+		private async void LoadTourneyData()
+		{
+			try
+			{
+				ImgNoDataFound.IsVisible = false;
+				vm.IsBusy = true;
+				await vm.LoadTournaments();
+				ImgNoDataFound.IsVisible = vm.Items == null || vm.Items.Count == 0;
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error TourneyLobby-LoadTourneyData " + ex.Message);
+			}
+			vm.IsBusy = false;
+		}
+
+		/// <summary>Shows the tab of the game type chosen (AT, TX or OH) and loads its tournaments.</summary>
+		private void SetGameTab(string gameType)
+		{
+			vm.Filter.GameType = gameType;
+			BtnAllGames_Over.Opacity = gameType == "AT" ? 1 : 0;
+			BtnAllGames.Opacity = 1 - BtnAllGames_Over.Opacity;
+			BtnTexas_Over.Opacity = gameType == "TX" ? 1 : 0;
+			BtnTexas.Opacity = 1 - BtnTexas_Over.Opacity;
+			BtnOmaha_Over.Opacity = gameType == "OH" ? 1 : 0;
+			BtnOmaha.Opacity = 1 - BtnOmaha_Over.Opacity;
+			LoadTourneyData();
+		}
+
+		private void OnAllTab_Tapped(object sender, EventArgs e)
+		{
+			SetGameTab("AT");
+		}
+
+		private void OnBtnTexasTab_Tapped(object sender, EventArgs e)
+		{
+			SetGameTab("TX");
+		}
+
+		private void OnBtnOmahaTab_Tapped(object sender, EventArgs e)
+		{
+			SetGameTab("OH");
+		}
+
+		/// <summary>Opens the filter panel, or closes it and loads what it chose.</summary>
+		private void OnBtnTourneyFilter_Tapped(object sender, EventArgs e)
+		{
+			if (TourneyFilterOption.IsVisible)
+			{
+				ItemClicked_Reset(sender, e);
+				return;
+			}
+			MenuOption_OnMenuClicked(false);
+			TourneyFilterOption.IsVisible = true;
+			FrameTourn.IsVisible = true;
+		}
+
+		/// <summary>The panel's Reset (and a tap beside the panel): the panel closes and the lobby loads what it chose.</summary>
+		private void ItemClicked_Reset(object sender, EventArgs e)
+		{
+			TourneyFilterOption.IsVisible = false;
+			FrameTourn.IsVisible = false;
+			LoadTourneyData();
+		}
+
+		/// <summary>A tap beside the side menu or the filter panel closes it.</summary>
+		private void OnImageBGTap(object sender, EventArgs e)
+		{
+			MenuOption_OnMenuClicked(false);
+			if (TourneyFilterOption.IsVisible)
+				ItemClicked_Reset(sender, e);
+		}
+
+		/// <summary>Play-money players have the iPhone menu, the others the regular one; the dim frame shows with either.</summary>
+		private void MenuOption_OnMenuClicked(bool IsClick)
+		{
+			if (ModCommon.IsPlayMoneyUser)
+				IPhoneMenuOption.IsVisible = IsClick;
+			else
+				MenuOption.IsVisible = IsClick;
+			FrameTourn.IsVisible = IsClick;
+		}
+
+		/// <summary>A rotation swaps the list and the grid, unless the filter panel is open.</summary>
+		private void Cell_Rotated(object sender, MR.Gestures.RotateEventArgs e)
+		{
+			if (TourneyFilterOption.IsVisible)
+				return;
+			TourneyList2.IsVisible = TourneyList1.IsVisible;
+			TourneyList1.IsVisible = !TourneyList2.IsVisible;
+		}
+
+		/// <summary>Opens the tapped tournament's page, as the home lobby does.</summary>
+		private async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+		{
+			try
+			{
+				if (e.Item is TourneyLobbyData tournament && (Navigation.ModalStack.Count == 0 || !(Navigation.ModalStack.Last() is TournamentGameDetails)))
+					await Navigation.PushModalAsync(new TournamentGameDetails(tournament.TourID, true, tournament.Password));
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error TourneyLobby-Handle_ItemTapped " + ex.Message);
+			}
+		}
+
+		public void Dispose()
+		{
+			TourneyList2.FlowItemsSource = null;
+			BindingContext = null;
+		}
+
+		/// <summary>The list row loader.</summary>
+		private sealed class TourneyListTemplate
+		{
+			internal object[] parentValues;
+			internal NewTourneyLobby root;
+
+			internal object LoadDataTemplate() => root.CreateTourneyRowTemplate().CreateContent();
+		}
+
+		/// <summary>The grid tile loader.</summary>
+		private sealed class TourneyFlowTemplate
+		{
+			internal object[] parentValues;
+			internal NewTourneyLobby root;
+
+			internal object LoadDataTemplate() => new TourneyFlowTile();
 		}
 
 		private IValueConverter FindConverter(string key)

@@ -1,13 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using VelbeTo.Localization;
-using Plugin.SimpleAudioPlayer;
-using Rg.Plugins.Popup.Services;
-using VelbeTo.ViewModels.Lobby;
-using VelbeTo.Models;
 using VelbeTo.UtilityClasses;
-using Xamarin.Essentials;
 using DLToolkit.Forms.Controls;
 using VelbeTo.NativeControls;
 using VelbeTo.Views.Menu;
@@ -25,6 +19,13 @@ namespace VelbeTo.Views.Lobby
 		public NewTourneyLobby()
 		{
 			InitializeComponent();
+			BindingContext = vm;
+			TourneyList2.SetBinding(FlowListView.FlowItemsSourceProperty, "Items");
+			// The navigation bar's menu button opens or closes this page's side menu.
+			MessagingCenter.Subscribe<App>((App)Application.Current, "SetMenuOptionTabActive", (sender) =>
+			{
+				MenuOption_OnMenuClicked(!(MenuOption.IsVisible || IPhoneMenuOption.IsVisible));
+			});
 		}
 
 		/// <summary>
@@ -323,7 +324,7 @@ namespace VelbeTo.Views.Lobby
 			IconSwipeDownGesture.SetBinding(VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
 			MainGrid.Children.Add(IconSwipeDownGesture);
 
-			mainLayout.Children.Add(MainGrid);
+			((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(MainGrid);
 			Content = mainLayout;
 		}
 	}

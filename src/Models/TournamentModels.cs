@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace VelbeTo.Models
@@ -97,5 +98,37 @@ namespace VelbeTo.Models
         public string TotalPrize { get; set; }
         public string LargestStack { get; set; }
         public string AverageStack { get; set; }
+    }
+
+    /// <summary>A tournament of the tourney lobby's list and grid.</summary>
+    public class TourneyLobbyData
+    {
+        public int TourID { get; set; }
+        public string TourName { get; set; }
+        public string ColorCode { get; set; }
+        public string Password { get; set; }
+        public int GameID { get; set; }
+        /// <summary>A sit and go: it starts when it fills.</summary>
+        public bool IsSTT { get; set; }
+        public bool IsLateReg { get; set; }
+        public bool IsTourbo { get; set; }
+        public bool IsFast { get; set; }
+        public bool IsReEntry { get; set; }
+        public bool IsBounty { get; set; }
+        public bool IsDoubleUp { get; set; }
+        public DateTime StartAndTime { get; set; }
+        public string Status { get; set; }
+        public double WinningAmt { get; set; }
+        /// <summary>The buy-in and the fee as "a-b", or "FREEROLL".</summary>
+        public string BuyIn { get; set; }
+        public string HeaderImageURL { get; set; }
+        public int ReBuys { get; set; }
+        public int AddOns { get; set; }
+        /// <summary>The entries and the most the tournament takes, e.g. "12/100".</summary>
+        public string Players { get; set; }
+
+        public bool IsPassword => !string.IsNullOrEmpty(Password);
+        public string ShowGameType => "GameTypeIcon" + GameID;
+        public string BuyInPts => BuyIn == "FREEROLL" ? BuyIn : BuyIn?.Replace("-", " + ");
     }
 }

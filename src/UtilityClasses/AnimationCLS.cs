@@ -73,5 +73,31 @@ namespace VelbeTo.UtilityClasses
         public static double RArrowHeight = 16;
         public static double IconSortWidth = 16;
         public static double IconSortHeight = 16;
+        public static double GLobbyImgBtnsWidth = 70;
+        public static double GLobbyImgBtnsHeight = 35;
+        public static double GLobbyFilterImgHW = 30;
+        public static double GLListRow1Height = 30;
+        public static double GLListRow2Height = 25;
+        public static double TCupImageHW = 16;
+        public static double TStatusImageHW = 40;
+        public static double GameTypeIconWidth = 40;
+        public static double GameTypeIconHeight = 20;
+        public static double GameStatusImageWidth = 14;
+        public static double GameStatusImageHeight = 14;
+        public static double TTblTopSpace = 4;
+        public static double TTblImageRow = 75;
+        public static double TTblNameRow = 30;
+        public static double TTblCommonRow = 20;
+        public static double TTblViewStatusRow = 22;
+        public static ImageSource Image_SNG = ImageSource.FromFile("Icon_SNG");
+        public static ImageSource Image_LateReg = ImageSource.FromFile("Icon_LateReg");
+        public static ImageSource Image_Reentry = ImageSource.FromFile("Icon_Reentry");
+        public static ImageSource Image_Bounty = ImageSource.FromFile("Icon_Bounty");
+        public static ImageSource Image_DoubleUp = ImageSource.FromFile("Icon_DoubleUp");
+        public static ImageSource Image_Cup = ImageSource.FromFile("Icon_Cup");
+        public static ImageSource Image_User = ImageSource.FromFile("IconUser");
+        public static ImageSource Image_Clock = ImageSource.FromFile("IconClock");
+        public static ImageSource Image_TourneyR = ImageSource.FromFile("Icon_TourneyR");
+        public static ImageSource Image_TourneyA = ImageSource.FromFile("Icon_TourneyA");
     }
 }

@@ -44,3 +44,46 @@ namespace VelbeTo.UtilityClasses
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 }
+
+namespace VelbeTo.UtilityClasses
+{
+    /// <summary>A tournament's rebuys or add-ons to whether their image shows: when it offers any.</summary>
+    public class ConvertTourmentRImage : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value != null && System.Convert.ToDouble(value, CultureInfo.InvariantCulture) > 0;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>A tournament's late registration (its minutes, or a flag) to whether its image shows.</summary>
+    public class ConvertTourmentLateImage : ConvertTourmentRImage
+    {
+    }
+
+    /// <summary>A tournament's header image as the server gives it: an uploaded image's URL or an image's name.</summary>
+    public class TourneyListHeaderImageFromURL : ProfileImageFromURL
+    {
+    }
+
+    /// <summary>A tournament's status (Registering, Running, Completed) to its status image.</summary>
+    public class TournamentsStatusConverterTournament : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value == null ? null : ImageSource.FromFile("TourneyStatus" + value);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>A sit and go (IsSTT) starts when it fills, so only a scheduled tournament shows its start time.</summary>
+    public class StartTimeVisibility : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool isSTT && isSTT);
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+}

@@ -8,12 +8,14 @@ using VelbeTo.Models;
 using VelbeTo.ViewModels.Tournament;
 using VelbeTo.Views.Cashier;
 using VelbeTo.Views.GlobalTournaments;
+using VelbeTo.Views.Lobby;
+using VelbeTo.Views.Menu;
 using Xamarin.Forms;
 using Xunit;
 
 namespace VelbeTo.Tests
 {
-    /// <summary>A tournament's page, registering (by each way to pay, or by a confirmation), leaving, and its popups.</summary>
+    /// <summary>The tourney lobby, a tournament's page, registering (by each way to pay, or by a confirmation), leaving, and its popups.</summary>
     public class TournamentTests : AppTest
     {
         Tournament Tour(int tourId) => Server.Room.Tournaments.Single(t => t.TourID == tourId);
@@ -79,6 +81,76 @@ namespace VelbeTo.Tests
 
         Color[] BlindRowColors() => Phone.Run(() => ((ITemplatedItemsView<Cell>)Phone.Top.FindByName<ListView>("BlindstructListView")).TemplatedItems
             .Select(cell => Descendants(cell).OfType<Label>().First().TextColor).ToArray());
+
+        /// <summary>Signs in and opens the tourney lobby as its own page.</summary>
+        void OpenLobby()
+        {
+            Login();
+            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new NewTourneyLobby()));
+        }
+
+        string[] Listed() => Phone.Run(() => (((ListView)Descendants(Phone.Top).First(e => e.GetType() == typeof(ListView))).ItemsSource as IEnumerable<TourneyLobbyData>)?
+            .Select(t => t.TourName).ToArray());
+
+        void WaitForListed(params string[] names)
+        {
+            Assert.True(Phone.WaitFor(() => Listed()?.SequenceEqual(names) == true), string.Join(", ", Listed() ?? new string[0]));
+        }
+
+        /// <summary>A tap on the lobby beside its panels.</summary>
+        void TapBeside() => TapView(() => Descendants(Phone.Top).OfType<Grid>().First(grid => grid.GestureRecognizers.Count > 0));
+
+        [Fact]
+        public void TheTourneyLobbyListsTheTournamentsOfItsTabAndFilterAndOpensTheOneTapped()
+        {
+            OpenLobby();
+            WaitForListed("Sunday Million", "Turbo SNG", "Daily Freeroll", "Omaha Weekly", "High Roller");
+            Phone.Tap("GameLobbyBtnPLOOff");
+            WaitForListed("Omaha Weekly");
+            Phone.Tap("GameLobbyBtnNLHOff");
+            WaitForListed("Sunday Million", "Turbo SNG", "Daily Freeroll", "High Roller");
+
+            Phone.Tap("GameLobbyBtnFilter");
+            Phone.Tap("Sit & Go");
+            Phone.Tap("Freeroll");
+            TapBeside();
+            WaitForListed();
+            WaitForScreen("img=NoDataFound");
+            Phone.Tap("GameLobbyBtnFilter");
+            Phone.Tap("Paid");
+            TapBeside();
+            WaitForListed("Turbo SNG");
+            Phone.Tap("GameLobbyBtnFilter");
+            Phone.Tap("Reset");
+            WaitForListed("Sunday Million", "Turbo SNG", "Daily Freeroll", "High Roller");
+            Assert.DoesNotContain("Sit & Go", Phone.Screen());
+
+            Phone.Tap("GameLobbyBtnAllOff");
+            WaitForListed("Sunday Million", "Turbo SNG", "Daily Freeroll", "Omaha Weekly", "High Roller");
+            lock (Server.Lock)
+            {
+                Tour(15).Entries.Add(new TourneyEntry { Player = "Wes", PaidWith = "RM", Paid = 22 });
+            }
+            Phone.Run(() => Descendants(Phone.Top).OfType<ListView>().First().RefreshCommand.Execute(null));
+            WaitForScreen("\"3/6\"");
+
+            Phone.Run(() => ((MR.Gestures.RelativeLayout)((ContentPage)Phone.Top).Content).OnRotated(new MR.Gestures.RotateEventArgs()));
+            Assert.Equal(3, Phone.Run(() => Descendants(Phone.Top).OfType<DLToolkit.Forms.Controls.FlowListView>().Single(l => l.IsVisible).ItemsSource.Cast<object>().Count()));
+            Phone.Tap("Omaha Weekly");
+            WaitForTop<TournamentGameDetails>();
+            WaitForScreen("lblTourName \"Omaha Weekly\"");
+        }
+
+        [Fact]
+        public void TheTourneyLobbysMenuButtonOpensItsSideMenuAndATapBesideClosesIt()
+        {
+            OpenLobby();
+            bool MenuShown() => Phone.Run(() => Descendants(Phone.Top).OfType<MenuOption>().Single().IsVisible);
+            Phone.Tap("ImgMenu");
+            Assert.True(MenuShown());
+            TapBeside();
+            Assert.False(MenuShown());
+        }
 
         [Fact]
         public void TheTournamentPageShowsItsDetailsPlayersAndTablesAndItsActionsOpenTheirPopups()
