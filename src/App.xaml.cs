@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using Plugin.Multilingual;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Splashpage.Classes;
@@ -77,6 +78,19 @@ namespace VelbeTo
         void OnMenuClick(object sender, EventArgs e)
         {
             MessagingCenter.Send(this, "SetMenuOptionTabActive");
+        }
+
+        /// <summary>
+        /// The navigation bar's nickname, cashier, gift and bell: the page on show handles the tap
+        /// with its handler of the name the bar gives.
+        /// </summary>
+        void OnNavigationBarTap(object sender, EventArgs e)
+        {
+            Element page = (Element)sender;
+            while (!(page is Page))
+                page = page.Parent;
+            string handler = (string)((TappedEventArgs)e).Parameter;
+            page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(page, new object[] { sender, e });
         }
 
         /// <summary>The navigation bar's back button, shown on a page pushed over the app.</summary>

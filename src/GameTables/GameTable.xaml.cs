@@ -24,7 +24,7 @@ namespace VelbeTo.Views.GameTables
         public string TableID { get; }
 
         /// <summary>The card back the player chose, which the deal stack shows.</summary>
-        public ImageSource TableDealCard { get; }
+        public ImageSource TableDealCard { get; private set; }
 
         public GameTable(string tableID, string tableName)
         {
@@ -39,6 +39,7 @@ namespace VelbeTo.Views.GameTables
             InitializePopups();
             App.objMainUserViewModel.CommandReceived += OnServerCommand;
             App.objMainUserViewModel.objAsyncSocketClient.Disconnected += OnDisconnected;
+            MessagingCenter.Subscribe<App>(this, "ChangeTableTheme", sender => OnChangeTableTheme());
             Send("JOINTABLE");
         }
 
@@ -95,6 +96,13 @@ namespace VelbeTo.Views.GameTables
             }
         }
 
+        /// <summary>The table takes the card back the player has just saved.</summary>
+        private void OnChangeTableTheme()
+        {
+            TableDealCard = ImageSource.FromFile(SettingsImplementationChanges.BACKCARDNAME);
+            OnPropertyChanged(nameof(TableDealCard));
+        }
+
         private void OnDisconnected()
         {
             CloseTableView.IsVisible = true;
@@ -122,6 +130,7 @@ namespace VelbeTo.Views.GameTables
         {
             App.objMainUserViewModel.CommandReceived -= OnServerCommand;
             App.objMainUserViewModel.objAsyncSocketClient.Disconnected -= OnDisconnected;
+            MessagingCenter.Unsubscribe<App>(this, "ChangeTableTheme");
             DealDetailsView.ClosePopup();
             DisposePopups();
         }

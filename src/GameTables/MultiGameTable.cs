@@ -54,6 +54,8 @@ namespace VelbeTo.Views.GameTables
                 gameTable = new GameTable(table[0], table[1]);
                 ModCommon.ActiveGameList.Add(table[0], gameTable);
                 Children.Add(gameTable);
+                // The active list and its count follow once the server has seated the player.
+                MessagingCenter.Send((App)Application.Current, "ActiveTableListAndCount");
             }
             CurrentPage = gameTable;
         }
@@ -69,6 +71,7 @@ namespace VelbeTo.Views.GameTables
                 ModCommon.ActiveGameList.Remove(TableID);
                 Children.Remove(gameTable);
                 gameTable.Leave();
+                MessagingCenter.Send((App)Application.Current, "ActiveTableList");
             }
             else
             {

@@ -17,7 +17,6 @@ namespace VelbeTo.Views.Home
     public partial class HomeLobby : ContentPage, IDisposable
     {
         readonly GameLobbyViewModel vm = new GameLobbyViewModel();
-        MTTTables MTTListObj;
         bool IsClicked = false;
 
         int RewardsVersion = 0;
@@ -56,7 +55,7 @@ namespace VelbeTo.Views.Home
             BindingContext = vm;
             InitializeComponent();
             // Runs each time the app sends "LoadValuesAfterLogin", so every step below repeats on
-            // each such message, including adding another DisplayAdminMessages handler.
+            // each such message; the DisplayAdminMessages handler is replaced, not added again.
             MessagingCenter.Subscribe<App>(Application.Current, "LoadValuesAfterLogin", (sender) => {
                 try
                 {
@@ -74,7 +73,8 @@ namespace VelbeTo.Views.Home
                     }
                     if (App.objMainUserViewModel != null)
                     {
-                        App.objMainUserViewModel.DisplayAdminMessages += (obj) => { DisplayAdminMSG(obj); };
+                        App.objMainUserViewModel.DisplayAdminMessages -= DisplayAdminMSG;
+                        App.objMainUserViewModel.DisplayAdminMessages += DisplayAdminMSG;
                     }
 
                 }
@@ -137,6 +137,7 @@ namespace VelbeTo.Views.Home
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error HomePage OnOpenCashierTapped " + ex.Message.ToString());
             }
         }
@@ -153,6 +154,7 @@ namespace VelbeTo.Views.Home
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error HomePage OnBellTap " + ex.Message.ToString());
             }
         }
@@ -173,6 +175,7 @@ namespace VelbeTo.Views.Home
             }
             catch (Exception ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error HomePage OnBellTap " + ex.Message.ToString());
             }
         }

@@ -196,6 +196,13 @@ namespace VelbeTo.Views.Lobby
             hideEmptyTables.Margin = new Thickness(20, 0, 0, 0);
             checkBoxStack.Children.Add(hideEmptyTables);
 
+            // The info icon shows the legend of the lobby's icons; a tap beside it hides it.
+            var legendInfo = new Image { StyleId = "ImgLegendInfo", Source = "icon_info", WidthRequest = 25, HeightRequest = 25, Margin = new Thickness(20, 0, 0, 0) };
+            var legendTap = new TapGestureRecognizer();
+            legendTap.Tapped += (sender, e) => vm.IsLegendinfoVisible = true;
+            legendInfo.GestureRecognizers.Add(legendTap);
+            checkBoxStack.Children.Add(legendInfo);
+
             filterBar.Children.Add(checkBoxStack);
 
             BtnFilterGames = new Image();
@@ -290,6 +297,12 @@ namespace VelbeTo.Views.Lobby
             FilterOption.ItemClicked_Reset += ItemClicked_Reset;
             FilterOption.Margin = new Thickness(0, 0, 0, 10);
             MainGrid.Children.Add(FilterOption);
+
+            var legend = new LanmeRen.Views.Lobby.infoLegendicons { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Start };
+            Grid.SetRow(legend, 3);
+            Grid.SetColumnSpan(legend, 3);
+            legend.SetBinding(VisualElement.IsVisibleProperty, "IsLegendinfoVisible");
+            MainGrid.Children.Add(legend);
 
             MenuOption = new MenuOption();
             Grid.SetRow(MenuOption, 0);

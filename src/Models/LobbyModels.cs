@@ -85,4 +85,12 @@ namespace VelbeTo.Models
         public string SpecificTicket { get; set; }
         public bool IsBounty { get; set; }
     }
+
+    /// <summary>The rewards page the gift opens: its title, address and version.</summary>
+    public class RewardDetails
+    {
+        public string Title { get; set; }
+        public string PageLink { get; set; }
+        public string Version { get; set; }
+    }
 }

@@ -11,6 +11,10 @@ namespace VelbeTo.NativeControls
     {
     }
 
+    public class NativeWebView : WebView
+    {
+    }
+
     /// <summary>
     /// An entry drawn by the phone (its background and border are the renderer's); one that is
     /// only for numbers keeps only the digits typed into it.

@@ -103,5 +103,6 @@ namespace VelbeTo.UtilityClasses
         public static ImageSource Image_Clock = ImageSource.FromFile("IconClock");
         public static ImageSource Image_TourneyR = ImageSource.FromFile("Icon_TourneyR");
         public static ImageSource Image_TourneyA = ImageSource.FromFile("Icon_TourneyA");
+        public static ImageSource HomeLobbyBG = ImageSource.FromFile("HomeLobbyBG");
     }
 }

@@ -4,6 +4,7 @@ using System.Text;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.CommanPages;
+using VelbeTo.Views.Home;
 using VelbeTo.Views.LOGIN;
 using VelbeTo.Views.Lobby;
 using Xunit;
@@ -45,7 +46,7 @@ namespace VelbeTo.Tests
             Phone.Back();
             Assert.IsType<CloseApplicationPopup>(Phone.Top);
             Phone.Tap("ImgNo");
-            Assert.IsType<MainLobby>(Phone.Top);
+            Assert.IsType<HomeLobby>(Phone.Top);
 
             Phone.Back();
             Phone.Tap("ImgYes");

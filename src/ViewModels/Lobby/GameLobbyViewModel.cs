@@ -103,6 +103,16 @@ namespace VelbeTo.ViewModels.Lobby
             }
         }
 
+        public double HomeImageBtnsWidth => 150;
+        public double HomeImageBtnsHeight => 150;
+
+        /// <summary>The rewards page offered to the player.</summary>
+        public async Task<RewardDetails> GetRewardDetails()
+        {
+            string json = await WebServiceCall.GetDataFromAPI("GetRewardDetails", new { App.objMainUserViewModel.UserId, SkinId = App.objMainUserViewModel.SkinID });
+            return JsonConvert.DeserializeObject<RewardDetails>(json);
+        }
+
         /// <summary>The tables the player sits at (Items) and watches (WatcherItems).</summary>
         public async Task GetActiveTables()
         {
