@@ -38,6 +38,13 @@ namespace VelbeTo.Views.GameTables
             ModCommon.IsGameTableOpen = false;
         }
 
+        /// <summary>Back from a table shows the lobby; the table stays open.</summary>
+        protected override bool OnBackButtonPressed()
+        {
+            MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", false);
+            return true;
+        }
+
         /// <summary>The table id and name of a lobby table.</summary>
         static string[] TableOf(RingGameTable table) => new[] { table.TableId.ToString(), table.TableName };
 

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Text;
@@ -147,6 +148,16 @@ namespace FormsHost
                     if (e.PropertyName == nameof(MultiPage<Page>.CurrentPage) && Showing(tabs))
                         tabs.CurrentPage?.SendAppearing();
                 };
+            }
+        }
+
+        /// <summary>The tab bars on the screen: of every tabbed page the main page shows.</summary>
+        IEnumerable<MultiPage<Page>> ShowingTabs()
+        {
+            for (Page shown = navigation.Current; shown != null; shown = Inner(shown))
+            {
+                if (shown is MultiPage<Page> tabs)
+                    yield return tabs;
             }
         }
 
@@ -396,6 +407,11 @@ namespace FormsHost
         {
             Page page = LaidOutTop(out string kind);
             var text = new StringBuilder(ScreenTree.Render(page, kind));
+            if (kind == "page")
+            {
+                foreach (MultiPage<Page> tabs in ShowingTabs())
+                    text.Append("tabs: ").Append(string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? "[" + c.Title + "]" : c.Title))).AppendLine();
+            }
             AlertArguments alert = Alert;
             if (alert != null)
             {
@@ -436,8 +452,14 @@ namespace FormsHost
                         throw new InvalidOperationException("An alert is showing; tap " + alert.Accept + " or " + alert.Cancel + ".");
                     return;
                 }
-                Page page = LaidOutTop(out _);
+                Page page = LaidOutTop(out string kind);
                 Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(ScreenTree.Under(page, p)) != null);
+                MultiPage<Page> tabBar = kind == "page" && path == null ? ShowingTabs().LastOrDefault(t => t.Children.Any(c => Same(c.Title, nameOrText))) : null;
+                if (tabBar != null)
+                {
+                    tabBar.CurrentPage = tabBar.Children.First(c => Same(c.Title, nameOrText));
+                    return;
+                }
                 if (path == null)
                     throw new InvalidOperationException("Nothing visible and enabled to tap is named or reads \"" + nameOrText + "\" on " + page.GetType().Name + ".");
                 if (path[path.Length - 1] is InputView input)
