@@ -18,13 +18,12 @@ namespace VelbeTo.Views.GlobalTournaments
 	public partial class TournamentGameDetails : ContentPage, IDisposable
 	{
 		readonly TournamentViewModel tvm;
-		readonly bool IsFromLobby;
 		readonly string Password;
 
+		/// <summary>The lobbies open the page with IsFromLobby true, and the tournament's password (none for an open one).</summary>
 		public TournamentGameDetails (int TourID, bool IsFromLobby, string Password)
 		{
 			tvm = new TournamentViewModel (TourID);
-			this.IsFromLobby = IsFromLobby;
 			this.Password = Password;
 			BindingContext = tvm;
 			InitializeComponent ();

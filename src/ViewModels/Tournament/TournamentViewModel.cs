@@ -37,18 +37,19 @@ namespace VelbeTo.ViewModels.Tournament
         /// <summary>The view model is held weakly here, so a closed page's one stops listening once it is collected.</summary>
         static void WatchServer(WeakReference<TournamentViewModel> owner)
         {
+            MainUserViewModel user = App.objMainUserViewModel;
             Action<string[]> onLine = null;
             onLine = fields =>
             {
                 if (!owner.TryGetTarget(out TournamentViewModel vm))
-                    App.objMainUserViewModel.CommandReceived -= onLine;
+                    user.CommandReceived -= onLine;
                 else if (fields[0] == "TOURNEYUPDATE" && fields.Length > 1 && fields[1] == vm.TourID.ToString())
                 {
                     vm.UpdateEntryList?.Invoke();
                     vm.UpdateBStructList?.Invoke();
                 }
             };
-            App.objMainUserViewModel.CommandReceived += onLine;
+            user.CommandReceived += onLine;
         }
 
         public int TourID { get; set; }
