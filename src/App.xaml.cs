@@ -1,8 +1,12 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using Plugin.Multilingual;
+using Rg.Plugins.Popup.Services;
+using VelbeTo.Splashpage.Classes;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels;
+using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.LOGIN;
 using VelbeTo.Views.Lobby;
 using Xamarin.Forms;
@@ -38,6 +42,26 @@ namespace VelbeTo
         public static double DisplayScaleY = 1;
         public static double BarHeight = 0;
 
+        /// <summary>The size the hand replayer fills: the screen's.</summary>
+        public static Size ScalingFactor => new Size(DisplayScreenWidth, DisplayScreenHeight);
+
+        /// <summary>The hand replayer's filter while one is chosen.</summary>
+        public static object SelectVisualizationFilter;
+
+        /// <summary>The web call that lists the signed-in player's hands for the hand replayer.</summary>
+        public static string UserWithHandsVisualizer => ModCommon.BaseURL + "/api/UserWithHandsVisualizer";
+
+        /// <summary>The signed-in player as the replayer's calls name him: his id and his session's token.</summary>
+        public static LoginDetails LoginDetail => new LoginDetails
+        {
+            UserUniqueId = objMainUserViewModel.UserId,
+            UserTokan = new Encryption().Encrypt(objMainUserViewModel.UserEmail + "|" + objMainUserViewModel.Password + "|" + objMainUserViewModel.SkinID)
+        };
+
+        public static ImageSource GetImage(string name) => ImageSource.FromFile(name);
+
+        public static void DisplayAlert(string message) => Current.MainPage.DisplayAlert("VelbeTo", message, "OK");
+
         /// <summary>The phone starts the app here: the login page, which then shows the main tabs.</summary>
         public App()
         {
@@ -46,12 +70,27 @@ namespace VelbeTo
             CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             objMainUserViewModel = new MainUserViewModel();
             MainPage = new LoginPage(new MainTabPage());
+            // The menu's hand replayer.
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (sender, args) => PopupNavigation.Instance.PushAsync(new SelectHandForVisualizer()));
         }
 
         /// <summary>The navigation bar's menu button: the page on show opens or closes its side menu.</summary>
         void OnMenuClick(object sender, EventArgs e)
         {
             MessagingCenter.Send(this, "SetMenuOptionTabActive");
+        }
+
+        /// <summary>
+        /// The navigation bar's nickname, cashier, gift and bell: the page on show handles the tap
+        /// with its handler of the name the bar gives.
+        /// </summary>
+        void OnNavigationBarTap(object sender, EventArgs e)
+        {
+            Element page = (Element)sender;
+            while (!(page is Page))
+                page = page.Parent;
+            string handler = (string)((TappedEventArgs)e).Parameter;
+            page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(page, new object[] { sender, e });
         }
 
         /// <summary>The navigation bar's back button, shown on a page pushed over the app.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Threading.Tasks;
 using DLToolkit.Forms.Controls;
 using Microsoft.Win32.SafeHandles;
 using Rg.Plugins.Popup.Services;
@@ -41,7 +40,7 @@ namespace VelbeTo.Views.Lobby
         private bool IsTapped;
         private bool isBuyInAscDscClicked, isBlindsAscDscClicked;
         private bool disposed;
-        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         private LobbyFilters LobbyFilters => vm.LobbyFilters;
 

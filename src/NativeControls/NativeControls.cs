@@ -11,6 +11,10 @@ namespace VelbeTo.NativeControls
     {
     }
 
+    public class NativeWebView : WebView
+    {
+    }
+
     /// <summary>
     /// An entry drawn by the phone (its background and border are the renderer's); one that is
     /// only for numbers keeps only the digits typed into it.
@@ -22,7 +26,13 @@ namespace VelbeTo.NativeControls
 
         public bool IsShowBGC { get; set; }
 
+        public bool IsPlayerEntry { get; set; }
+
         public bool IsBorderless { get; set; }
+
+        public bool IsCustomtPassword { get; set; }
+
+        public bool IsLoginPassBG { get; set; }
 
         public bool IsOnlyNumbers
         {
@@ -39,5 +49,11 @@ namespace VelbeTo.NativeControls
                     Text = digits;
             };
         }
+    }
+
+    /// <summary>An editor drawn by the phone; the chat's shows the chat box background.</summary>
+    public class NativeEditor : Editor
+    {
+        public bool IsShowBGChat { get; set; }
     }
 }

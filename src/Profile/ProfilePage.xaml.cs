@@ -55,12 +55,16 @@ namespace VelbeTo.Views.Profile
                 Menuoption();
             });
 
+            // A page opened after the login shows the player at once.
+            SetLoadValues();
+
         }
         /// <summary>
-        /// Handle around IntPtr.Zero with ownsHandle true; its only use is being released in
+        /// Handle around IntPtr.Zero that the page does not own, so releasing it closes no file
+        /// (descriptor 0 is the process's standard input); its only use is being released in
         /// Dispose(bool).
         /// </summary>
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// Every time the page appears, the slide-in menu and its dim overlay are forced closed, so

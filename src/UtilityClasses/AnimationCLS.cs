@@ -73,6 +73,10 @@ namespace VelbeTo.UtilityClasses
         public static double RArrowHeight = 16;
         public static double IconSortWidth = 16;
         public static double IconSortHeight = 16;
+        public static double CardHeight = 40;
+        public static double CardWidth = 28;
+        public static double RowHeight47PX = 47;
+        public static double RowHeight300PX = 300;
         public static double GLobbyImgBtnsWidth = 70;
         public static double GLobbyImgBtnsHeight = 35;
         public static double GLobbyFilterImgHW = 30;
@@ -99,5 +103,6 @@ namespace VelbeTo.UtilityClasses
         public static ImageSource Image_Clock = ImageSource.FromFile("IconClock");
         public static ImageSource Image_TourneyR = ImageSource.FromFile("Icon_TourneyR");
         public static ImageSource Image_TourneyA = ImageSource.FromFile("Icon_TourneyA");
+        public static ImageSource HomeLobbyBG = ImageSource.FromFile("HomeLobbyBG");
     }
 }

@@ -144,7 +144,8 @@ namespace GameServer
                 TcpClient client;
                 try
                 {
-                    client = socketListener.AcceptTcpClient();
+                    // Accepted asynchronously: Stop would otherwise wait for a blocked accept to return.
+                    client = socketListener.AcceptTcpClientAsync().GetAwaiter().GetResult();
                 }
                 catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
                 {
@@ -318,6 +319,9 @@ namespace GameServer
                 Reply(context, 400, "application/json; charset=utf-8", JsonConvert.SerializeObject(e.Message));
                 return;
             }
+            // A call made for the signed-in player names him in its headers.
+            if (context.Request.Headers["UserUniqueId"] != null)
+                body["UserUniqueId"] = context.Request.Headers["UserUniqueId"];
             string json;
             try
             {
