@@ -1,11 +1,13 @@
 using System;
-
+using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using TouchEffect.EventArgs;
 using VelbeTo.Models;
 using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
+using VelbeTo.ViewModels.Lobby;
 using VelbeTo.ViewModels.Tournament;
+using VelbeTo.Views.Lobby;
 using Xamarin.Forms;
 
 namespace VelbeTo.Views.GlobalTournaments
@@ -51,15 +53,29 @@ namespace VelbeTo.Views.GlobalTournaments
 			tvm.IsBusy = false;
 		}
 
+		/// <summary>A private tournament asks for its password before the registration.</summary>
+		async void OnRegister (VisualElement sender, TouchCompletedEventArgs args)
+		{
+			if (tvm.TourInfo == null)
+				return;
+			if (string.IsNullOrEmpty (Password)) {
+				await OpenRegistration (tvm.TourInfo);
+				return;
+			}
+			var panel = new PasswordProtectedPanel (new { Password });
+			panel.ProtectedTableCommand += async IsPasswordOK => {
+				if (IsPasswordOK)
+					await OpenRegistration (tvm.TourInfo);
+			};
+			await PopupNavigation.Instance.PushAsync (panel);
+		}
+
 		/// <summary>
 		/// A free roll that takes no ticket, tourney chips or VIP points offers no way to pay, so
 		/// it asks only for a confirmation; any other tournament offers its ways to pay.
 		/// </summary>
-		async void OnRegister (VisualElement sender, TouchCompletedEventArgs args)
+		async Task OpenRegistration (TournamentInfo info)
 		{
-			TournamentInfo info = tvm.TourInfo;
-			if (info == null)
-				return;
 			if (info.IsFreeRoll == "Y" && info.AcceptTicket != "Y" && !info.IsAllowRegWithTournyChip && !info.IsAllowRegWithVIPPoints) {
 				var alert = new TournamentAlert { TourID = tvm.TourID, TourName = info.TournamentName, IsPageOpen = true };
 				alert.TournyRegisterCommand += LoadTournament;
@@ -93,19 +109,24 @@ namespace VelbeTo.Views.GlobalTournaments
 			await PopupNavigation.Instance.PushAsync (new RunningTourneyInfo { TourID = tvm.TourID, IsPageOpen = true });
 		}
 
-		/// <summary>Watching a running table: the active tables page lists it among the watched ones.</summary>
-		void OnTableTapped (object sender, ItemTappedEventArgs e)
+		/// <summary>
+		/// Watching a running table: the page closes and the table's game table opens, at the
+		/// player's own seat or as a watcher, whom the active tables page then lists.
+		/// </summary>
+		async void OnTableTapped (object sender, ItemTappedEventArgs e)
 		{
 			TournamentInfo info = tvm.TourInfo;
 			if (info == null || !(e.Item is TourneyTableData table))
 				return;
-			MessagingCenter.Send ((App)Application.Current, "AddTourneyWatcherTables", new TournamentInfo {
+			await Navigation.PopModalAsync ();
+			Dispose ();
+			ModCommon.ImplemultiTable.NotifyMultiGameTableControl (new GameLobbyViewModel.ActiveTableTabModel {
 				Tournamentid = info.Tournamentid,
-				TableId = table.TableID,
-				TournamentName = info.TournamentName,
-				LevelTime = info.LevelTime,
-				StartDateTime = info.StartDateTime
+				tableid = table.TableID,
+				DisplayTournamentName = info.TournamentName
 			});
+			if (!ModCommon.IsGameTableOpen)
+				MessagingCenter.Send ((App)Application.Current, "ShowTableGameTable", true);
 		}
 
 		async void OnBtnClosePage (object sender, EventArgs e)

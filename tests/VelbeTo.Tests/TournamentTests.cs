@@ -6,6 +6,7 @@ using GameServer;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.Models;
 using VelbeTo.ViewModels.Tournament;
+using VelbeTo.Views.GameTables;
 using VelbeTo.Views.Cashier;
 using VelbeTo.Views.GlobalTournaments;
 using VelbeTo.Views.Lobby;
@@ -30,12 +31,26 @@ namespace VelbeTo.Tests
             }
         }
 
-        /// <summary>Signs in and opens the tournament's page as the home lobby does.</summary>
-        void Open(int tourId)
+        /// <summary>Signs in and opens the tourney lobby from the home's Tournaments button.</summary>
+        void OpenLobby()
         {
             Login();
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(tourId, true, Tour(tourId).Password)));
+            Phone.Tap("btnTournies");
+            WaitForTop<NewTourneyLobby>();
+        }
+
+        /// <summary>Opens the tournament's page from the tourney lobby's list.</summary>
+        void OpenFromLobby(int tourId)
+        {
+            WaitForScreen("\"" + Tour(tourId).TourName + "\"");
+            Phone.Tap(Tour(tourId).TourName);
             WaitForScreen("lblTourName \"" + Tour(tourId).TourName + "\"");
+        }
+
+        void Open(int tourId)
+        {
+            OpenLobby();
+            OpenFromLobby(tourId);
         }
 
         T WaitForTop<T>() where T : Page
@@ -54,10 +69,16 @@ namespace VelbeTo.Tests
             Assert.True(Phone.WaitFor(() => Phone.Toasts.Contains(text)), string.Join(" | ", Phone.Toasts));
         }
 
-        /// <summary>The registration popup, once the server has told whether the player may register and his tickets.</summary>
-        TournamentRegistration OpenRegistration()
+        /// <summary>The registration popup (a private tournament's password given first), once the server has told whether the player may register and his tickets.</summary>
+        TournamentRegistration OpenRegistration(string password = null)
         {
             Phone.Tap("BtnRegister");
+            if (password != null)
+            {
+                WaitForTop<PasswordProtectedPanel>();
+                Phone.Type("Password", password);
+                Phone.Tap("ImgOK");
+            }
             TournamentRegistration popup = WaitForTop<TournamentRegistration>();
             var tvm = (TournamentViewModel)typeof(TournamentRegistration).GetField("tvm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
             Assert.True(Phone.WaitFor(() => tvm.playerRegStatus != null && (popup.tournamentInfo.AcceptTicket != "Y" || tvm.tourTickets != null)));
@@ -81,13 +102,6 @@ namespace VelbeTo.Tests
 
         Color[] BlindRowColors() => Phone.Run(() => ((ITemplatedItemsView<Cell>)Phone.Top.FindByName<ListView>("BlindstructListView")).TemplatedItems
             .Select(cell => Descendants(cell).OfType<Label>().First().TextColor).ToArray());
-
-        /// <summary>Signs in and opens the tourney lobby as its own page.</summary>
-        void OpenLobby()
-        {
-            Login();
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new NewTourneyLobby()));
-        }
 
         string[] Listed() => Phone.Run(() => (((ListView)Descendants(Phone.Top).First(e => e.GetType() == typeof(ListView))).ItemsSource as IEnumerable<TourneyLobbyData>)?
             .Select(t => t.TourName).ToArray());
@@ -177,13 +191,26 @@ namespace VelbeTo.Tests
             }
             Assert.Equal(new[] { typeof(TournamentRegistration), typeof(UnregisterTournament), typeof(TournamentBStructure), typeof(RunningTourneyInfo), typeof(BountyTournamentInfo) }, opened);
 
-            TournamentInfo watched = null;
-            MessagingCenter.Subscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables", (app, info) => watched = info);
-            Phone.Tap("4");
-            Assert.Equal(("12", "4", "Sunday Million"), (watched.Tournamentid, watched.TableId, watched.TournamentName));
-
             Phone.Tap("ImgClosePopup");
             Assert.True(Phone.WaitFor(() => Phone.App.MainPage.Navigation.ModalStack.Count == 0));
+        }
+
+        [Fact]
+        public void ARunningTableTappedOpensItsGameTableToWatchAndIsAnnouncedToTheActiveTables()
+        {
+            lock (Server.Lock)
+            {
+                Server.Room.TourneyTables[1].Watchers.Clear();
+            }
+            Open(12);
+            TournamentInfo watched = null;
+            MessagingCenter.Subscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables", (app, info) => watched = info);
+            WaitForScreen("ListView TableListView (2 rows)");
+            Phone.Tap("4");
+            Assert.Equal("12-4", WaitForTop<GameTable>().TableID);
+            Assert.True(Phone.WaitFor(() => watched != null));
+            Assert.Equal(("12", "4", "Sunday Million"), (watched.Tournamentid, watched.TableId, watched.TournamentName));
+            Assert.Equal(new[] { "player1@velbeto.test" }, Server.Room.TourneyTables[1].Watchers);
         }
 
         [Fact]
@@ -241,15 +268,14 @@ namespace VelbeTo.Tests
             Phone.Back();
             Phone.Tap("ImgClosePopup");
 
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(14, true, "roller")));
-            WaitForScreen("lblTourName \"High Roller\"");
-            OpenRegistration();
+            OpenFromLobby(14);
+            OpenRegistration("roller");
             Assert.Equal(new[] { false, false, false, false }, PayOptions());
             WaitForScreen("\"Not enough balance to register.\"");
         }
 
         [Fact]
-        public void AShortBalanceAMissingTicketAndAnEntryAlreadyMadeAreRefused()
+        public void AShortBalanceAMissingTicketAWrongPasswordAndAnEntryAlreadyMadeAreRefused()
         {
             Server.Room.TourneyTickets.ForEach(t => t.Used = true);
             Open(13);
@@ -267,16 +293,21 @@ namespace VelbeTo.Tests
             Phone.Back();
 
             Phone.Tap("ImgClosePopup");
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(14, true, "roller")));
-            WaitForScreen("lblTourName \"High Roller\"");
-            OpenRegistration();
+            OpenFromLobby(14);
+            Phone.Tap("BtnRegister");
+            WaitForTop<PasswordProtectedPanel>();
+            Phone.Type("Password", "rolled");
+            Phone.Tap("ImgOK");
+            WaitForToast("Invalid Password !!!");
+            Phone.Type("Password", "roller");
+            Phone.Tap("ImgOK");
+            WaitForTop<TournamentRegistration>();
             Phone.Tap("OK");
             WaitForToast("Not Enough Balance to register");
             Phone.Back();
 
             Phone.Tap("ImgClosePopup");
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(15, true, null)));
-            WaitForScreen("lblTourName \"Turbo SNG\"");
+            OpenFromLobby(15);
             OpenRegistration();
             Phone.Tap("OK");
             WaitForToast("You are already Registered for this tournament");
@@ -299,7 +330,7 @@ namespace VelbeTo.Tests
         public void DepositFromTheRegistrationOpensTheCashier()
         {
             Open(14);
-            OpenRegistration();
+            OpenRegistration("roller");
             Phone.Tap("Deposit");
             Assert.True(Phone.Run(() => WaitForTop<CashierHomePage>().FindByName<View>("DepositSection").IsVisible));
             Assert.Empty(PopupNavigation.Instance.PopupStack);
@@ -365,8 +396,7 @@ namespace VelbeTo.Tests
             Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
 
             Phone.Tap("ImgClosePopup");
-            Phone.Run(() => Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(14, true, "roller")));
-            WaitForScreen("lblTourName \"High Roller\"");
+            OpenFromLobby(14);
             Phone.Tap("BtnBountyInfo");
             WaitForScreen("LblBountyPlayerTxt \"Jon\"");
             Assert.DoesNotContain("LblBountyPool", Phone.Screen());
