@@ -162,5 +162,24 @@ namespace VelbeTo.Tests
             Phone.Tap("ImgYes");
             Assert.True(Phone.WaitFor(() => Phone.IsClosed));
         }
+
+        [Fact]
+        public void OpenTablesTakeASavedThemeAndTheActiveListFollowsTheTablesOpened()
+        {
+            Login();
+            ShowsAfterTap("btncashgames", top => top is NewGameLobby);
+            ShowsAfterTap("Texas Starter", top => top is GameTable);
+            GameTable table = (GameTable)Phone.Top;
+            Phone.Run(() =>
+            {
+                SettingsImplementationChanges.BACKCARDNAME = "backcard1";
+                MessagingCenter.Send((App)Phone.App, "ChangeTableTheme");
+            });
+            Assert.Equal("backcard1", ((FileImageSource)table.TableDealCard).File);
+
+            MainLobby lobby = (MainLobby)((MainTabPage)Phone.App.MainPage).Children[0];
+            var active = (ViewModels.Lobby.GameLobbyViewModel)Field(lobby.Children[3], "vm");
+            Assert.True(Phone.WaitFor(() => active.Items.Any(t => t.DisplayTableName == "Texas Starter"), 7000));
+        }
     }
 }
