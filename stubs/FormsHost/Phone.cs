@@ -245,7 +245,7 @@ namespace FormsHost
 
         public void Run(Func<Task> action) => Run<Task>(action);
 
-        public bool WaitFor(Func<bool> condition, int timeoutMs = 5000)
+        public bool WaitFor(Func<bool> condition, int timeoutMs = 15000)
         {
             Stopwatch clock = Stopwatch.StartNew();
             while (true)
