@@ -142,8 +142,10 @@ namespace VelbeTo.Views.Profile
 
                 // The settings popups go with the pages beneath them. The main page is replaced,
                 // not pushed, so the new culture is used when every page is rebuilt. This only
-                // works after SaveLanguageSetting has switched the culture.
+                // works after SaveLanguageSetting has switched the culture. The old pages'
+                // subscriptions go first, or each message would reach the old pages and the new.
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
+                ModCommon.UnsubscribeMessage();
                 Application.Current.MainPage = new LoginPage(new MainTabPage());
 
             }

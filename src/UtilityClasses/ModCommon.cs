@@ -80,7 +80,7 @@ namespace VelbeTo.UtilityClasses
         }
 
         /// <summary>The messages the pages subscribe with the App as subscriber, by argument type.</summary>
-        static readonly string[] AppMessages = { "LoadValuesAfterLogin", "SetMenuOptionTabActive", "SETCASHGAMEPAGE", "SETTURNIESPAGE", "OpenCashierPage", "ActiveTableList", "ActiveTableListAndCount", "RemoveGameLoadingPage", "ChangeTableTheme" };
+        static readonly string[] AppMessages = { "LoadValuesAfterLogin", "SetMenuOptionTabActive", "SETCASHGAMEPAGE", "SETTURNIESPAGE", "OpenCashierPage", "ActiveTableList", "ActiveTableListAndCount", "RemoveGameLoadingPage" };
         static readonly string[] AppBoolMessages = { "ShowTableGameTable" };
         static readonly string[] AppStringMessages = { "CloseTableFromActiveList", "RemoveTourneyWatcherTables", "UpdatePlayerNickName" };
 
@@ -93,6 +93,7 @@ namespace VelbeTo.UtilityClasses
                 MessagingCenter.Unsubscribe<App, bool>(app, message);
             foreach (string message in AppStringMessages)
                 MessagingCenter.Unsubscribe<App, string>(app, message);
+            MessagingCenter.Unsubscribe<App, Models.TournamentInfo>(app, "AddTourneyWatcherTables");
         }
 
         /// <summary>Shows the blocking loading popup unless it is showing already.</summary>

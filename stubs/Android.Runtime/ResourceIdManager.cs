@@ -4,15 +4,10 @@ namespace Android.Runtime
 {
     public static class ResourceIdManager
     {
-        static bool idsUpdated;
-
         // On a phone this copies the app's resource ids into the library tables; here the ids in
-        // the generated tables are the final ones, so there is nothing to copy but the first call.
+        // the generated tables are the final ones, so there is nothing to copy.
         public static void UpdateIdValues()
         {
-            if (idsUpdated)
-                return;
-            idsUpdated = true;
         }
     }
 }

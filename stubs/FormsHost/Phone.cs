@@ -500,6 +500,22 @@ namespace FormsHost
         }
 
         /// <summary>Android's back key, with Rg.Plugins.Popup's handling of popups first.</summary>
+        /// <summary>A two-finger rotation on the first view of the page on top that follows one.</summary>
+        public void Rotate()
+        {
+            Run(() =>
+            {
+                MR.Gestures.RelativeLayout layout = Descendants(LaidOutTop(out _)).OfType<MR.Gestures.RelativeLayout>().FirstOrDefault();
+                if (layout == null)
+                    throw new InvalidOperationException("Nothing on the page follows a rotation.");
+                layout.OnRotated(new MR.Gestures.RotateEventArgs());
+            });
+            Settle();
+        }
+
+        static IEnumerable<Element> Descendants(Element element) =>
+            new[] { element }.Concat(ScreenTree.Children(element).SelectMany(Descendants));
+
         public void Back()
         {
             Run(() =>
@@ -596,6 +612,9 @@ namespace FormsHost
                     case "back":
                         Back();
                         break;
+                    case "rotate":
+                        Rotate();
+                        break;
                     case "photo":
                         Photos.Enqueue(rest);
                         break;
@@ -603,7 +622,7 @@ namespace FormsHost
                     case "exit":
                         return false;
                     default:
-                        Console.WriteLine("commands: tap <name or text> | type <name> <text> | back | photo <file path> | screen | quit");
+                        Console.WriteLine("commands: tap <name or text> | type <name> <text> | back | rotate | photo <file path> | screen | quit");
                         return true;
                 }
             }

@@ -11,8 +11,7 @@ namespace GameServer
     {
         private Player PlayerOf(JObject body)
         {
-            int userId = (int?)body["UserId"] ?? 0;
-            return Room.Players.FirstOrDefault(p => p.UserId == userId) ?? throw new ArgumentException("Unknown player " + userId);
+            return PlayerOf(body["UserId"]);
         }
 
         private static object Reply(bool ok, string message, string profileImage = null)

@@ -94,6 +94,18 @@ namespace GameServer
             foreach (Player player in players)
                 player.PlayerChip += table.DealOffer[player.UserEmail];
             Room.TourneyTables.Remove(table);
+            Tournament tour = Room.Tournaments.FirstOrDefault(t => t.TourID.ToString() == table.Tournamentid);
+            if (tour == null)
+                return;
+            tour.Status = "Finished";
+            int place = 1;
+            foreach (string email in table.DealOffer.OrderByDescending(d => d.Value).Select(d => d.Key))
+            {
+                TourneyEntry entry = tour.Entries.FirstOrDefault(e => e.Player == email);
+                if (entry != null)
+                    entry.Place = place;
+                place++;
+            }
         }
 
         // ICMDECLINED\t{tableId}: the deal is off and play goes on; none is offered again.

@@ -58,12 +58,5 @@ namespace Rg.Plugins.Popup.Pages
         {
             return false;
         }
-
-        /// <summary>A tap outside the popup's content, as the host sends it.</summary>
-        public void SendBackgroundClick()
-        {
-            if (CloseWhenBackgroundIsClicked)
-                Services.PopupNavigation.Instance.RemovePageAsync(this);
-        }
     }
 }

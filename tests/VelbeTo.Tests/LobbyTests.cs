@@ -104,7 +104,7 @@ namespace VelbeTo.Tests
                 Server.Room.CashTables.Add(new CashTable { TableId = 8, TableName = "Omaha Night", GameType = "OH", Maxplayers = 6, Seats = { new Seat { Player = "Zed" } } });
             Phone.Run(() => Tree(lobby.Content).OfType<ListView>().First().RefreshCommand.Execute(null));
             Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Omaha Deep", "Omaha Night" })));
-            Phone.Run(() => ((MR.Gestures.RelativeLayout)lobby.Content).OnRotated(new MR.Gestures.RotateEventArgs()));
+            Phone.Rotate();
             Assert.True(Phone.Run(() => Tree(lobby.Content).OfType<FlowListView>().Single().IsVisible));
             Assert.Equal(new[] { "Omaha Deep", "Omaha Night" }, Shown(lobby));
         }
@@ -113,7 +113,7 @@ namespace VelbeTo.Tests
         public void SortsOrderTheShownViewByBlindsOrByBuyInBothWays()
         {
             NewGameLobby lobby = OpenLobby();
-            Phone.Run(() => ((MR.Gestures.RelativeLayout)lobby.Content).OnRotated(new MR.Gestures.RotateEventArgs()));
+            Phone.Rotate();
             string[] byBlinds = { "Six Card Private", "Texas Starter", "Hi-Lo Club", "Omaha Deep", "Five Card Rush", "Seven Card Local", "Texas High" };
             string[] byBuyIn = { "Six Card Private", "Texas Starter", "Five Card Rush", "Hi-Lo Club", "Omaha Deep", "Seven Card Local", "Texas High" };
             Phone.Tap("Blinds");
@@ -124,7 +124,7 @@ namespace VelbeTo.Tests
             Assert.Equal(byBuyIn, Shown(lobby));
             Phone.Tap("Buy-In");
             Assert.Equal(byBuyIn.Reverse(), Shown(lobby));
-            Phone.Run(() => ((MR.Gestures.RelativeLayout)lobby.Content).OnRotated(new MR.Gestures.RotateEventArgs()));
+            Phone.Rotate();
             Assert.Equal(byBuyIn.Reverse(), Shown(lobby));
         }
 

@@ -148,7 +148,7 @@ namespace VelbeTo.Tests
             Phone.Run(() => Descendants(Phone.Top).OfType<ListView>().First().RefreshCommand.Execute(null));
             WaitForScreen("\"3/6\"");
 
-            Phone.Run(() => ((MR.Gestures.RelativeLayout)((ContentPage)Phone.Top).Content).OnRotated(new MR.Gestures.RotateEventArgs()));
+            Phone.Rotate();
             Assert.Equal(3, Phone.Run(() => Descendants(Phone.Top).OfType<DLToolkit.Forms.Controls.FlowListView>().Single(l => l.IsVisible).ItemsSource.Cast<object>().Count()));
             Phone.Tap("Omaha Weekly");
             WaitForTop<TournamentGameDetails>();
