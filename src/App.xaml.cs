@@ -74,10 +74,20 @@ namespace VelbeTo
             MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (sender, args) => PopupNavigation.Instance.PushAsync(new SelectHandForVisualizer()));
         }
 
-        /// <summary>The navigation bar's menu button: the page on show opens or closes its side menu.</summary>
+        /// <summary>The navigation bar's menu button: only the page on show opens or closes its side menu.</summary>
         void OnMenuClick(object sender, EventArgs e)
         {
-            MessagingCenter.Send(this, "SetMenuOptionTabActive");
+            Element page = PageOf(sender);
+            page.GetType().GetMethod("Menuoption")?.Invoke(page, null);
+        }
+
+        /// <summary>The page whose navigation bar holds the tapped view.</summary>
+        static Element PageOf(object view)
+        {
+            Element page = (Element)view;
+            while (!(page is Page))
+                page = page.Parent;
+            return page;
         }
 
         /// <summary>
@@ -86,9 +96,7 @@ namespace VelbeTo
         /// </summary>
         void OnNavigationBarTap(object sender, EventArgs e)
         {
-            Element page = (Element)sender;
-            while (!(page is Page))
-                page = page.Parent;
+            Element page = PageOf(sender);
             string handler = (string)((TappedEventArgs)e).Parameter;
             page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(page, new object[] { sender, e });
         }

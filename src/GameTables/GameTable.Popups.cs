@@ -81,7 +81,8 @@ namespace VelbeTo.Views.GameTables
                         chatBox.AddMessagesToChat(fields[2]);
                         break;
                     case "EMOJI":
-                        if (seatEmojis.TryGetValue(fields[3], out Image emoji))
+                        // "Disable emoticons" in the chat settings keeps thrown emojis off the seats.
+                        if (!SettingsImplementationChanges.DisableEmoticons && seatEmojis.TryGetValue(fields[3], out Image emoji))
                             emoji.Source = fields[4];
                         break;
                 }

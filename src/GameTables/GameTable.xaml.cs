@@ -84,6 +84,8 @@ namespace VelbeTo.Views.GameTables
                 (Parent as MultiGameTable)?.CloseTable(TableID);
                 return;
             }
+            // A seat takes its buy-in: the navigation bar shows the balance left.
+            App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("CREDITINFO\n");
             JObject table = JObject.Parse(fields[3]);
             IsWatcher = (bool)table["IsWatcher"];
             if (IsWatcher && TableID.Contains("-"))
@@ -108,13 +110,18 @@ namespace VelbeTo.Views.GameTables
             CloseTableView.IsVisible = true;
         }
 
-        /// <summary>CLOSETABLE from the close-table view leaves the table; the deal view's answer goes to the server.</summary>
+        /// <summary>
+        /// CLOSETABLE from the close-table view leaves the table; the deal view's answer goes to the
+        /// server, and an accepted deal's payout shows in the navigation bar.
+        /// </summary>
         private void OnPopupCommand(string[] command)
         {
             if (command[0] == "CLOSETABLE")
                 (Parent as MultiGameTable)?.CloseTable(TableID);
             else
                 Send(command[0]);
+            if (command[0] == "ICMACCEPT")
+                App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("CREDITINFO\n");
         }
 
         /// <summary>Tells the server the player leaves the table and stops following it.</summary>

@@ -18,6 +18,9 @@ namespace VelbeTo.Views.GameTables
         public MultiGameTable(ObjInvokeGameTable objInvokeGameTable)
         {
             Title = "Tables";
+            // The tables of a main page this one replaces stop following the server's lines.
+            foreach (GameTable table in ModCommon.ActiveGameList.Values)
+                table.Dispose();
             ModCommon.ActiveGameList.Clear();
             ModCommon.IsGameTableOpen = false;
             invokeGameTable = objInvokeGameTable;
@@ -52,12 +55,24 @@ namespace VelbeTo.Views.GameTables
         static string[] TableOf(GameLobbyViewModel.ActiveTableTabModel table) =>
             new[] { table.GameTableID, table.IsTable ? table.DisplayTableName : table.DisplayTournamentName };
 
+        /// <summary>
+        /// A table may open when it is open already or fewer than ModCommon.MaxTableOpenCount are;
+        /// else the lobby's toast says so and the caller leaves the screen as it is.
+        /// </summary>
+        public static bool MayOpen(string tableID)
+        {
+            if (ModCommon.ActiveGameList.ContainsKey(tableID) || ModCommon.ActiveGameList.Count < ModCommon.MaxTableOpenCount)
+                return true;
+            CustomToast.ShortMessage("You can open only " + ModCommon.MaxTableOpenCount + " tables at a time");
+            return false;
+        }
+
         void ShowTable(string[] table)
         {
+            if (!MayOpen(table[0]))
+                return;
             if (!ModCommon.ActiveGameList.TryGetValue(table[0], out GameTable gameTable))
             {
-                if (ModCommon.ActiveGameList.Count >= ModCommon.MaxTableOpenCount)
-                    return;
                 gameTable = new GameTable(table[0], table[1]);
                 ModCommon.ActiveGameList.Add(table[0], gameTable);
                 Children.Add(gameTable);

@@ -7,6 +7,7 @@ using VelbeTo.NativeControls;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Lobby;
 using VelbeTo.ViewModels.Tournament;
+using VelbeTo.Views.GameTables;
 using VelbeTo.Views.Lobby;
 using Xamarin.Forms;
 
@@ -116,7 +117,7 @@ namespace VelbeTo.Views.GlobalTournaments
 		async void OnTableTapped (object sender, ItemTappedEventArgs e)
 		{
 			TournamentInfo info = tvm.TourInfo;
-			if (info == null || !(e.Item is TourneyTableData table))
+			if (info == null || !(e.Item is TourneyTableData table) || !MultiGameTable.MayOpen (info.Tournamentid + "-" + table.TableID))
 				return;
 			await Navigation.PopModalAsync ();
 			Dispose ();

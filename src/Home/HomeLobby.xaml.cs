@@ -211,8 +211,8 @@ namespace VelbeTo.Views.Home
             }
         }
         /// <summary>
-        /// Toggles the menu and overlay together. It is called when the app sends
-        /// "SetMenuOptionTabActive".
+        /// Toggles the menu and overlay together. It is called when the navigation bar's menu
+        /// button is tapped on this page.
         /// </summary>
         public void Menuoption()
         {

@@ -13,12 +13,16 @@ namespace VelbeTo.Views.Lobby
         {
             try
             {
-                global::VelbeTo.UtilityClasses.ModCommon.ImplemultiTable.NotifyMultiGameTableControl(this.TableData);
-                // The show message goes out only when no game table is open; otherwise the open
-                // table is just told about this table.
-                if ((global::VelbeTo.UtilityClasses.ModCommon.IsGameTableOpen == false))
+                // Past the open-table limit nothing opens and the list stays on show.
+                if (global::VelbeTo.Views.GameTables.MultiGameTable.MayOpen(((global::VelbeTo.ViewModels.Lobby.GameLobbyViewModel.ActiveTableTabModel)(this.TableData)).GameTableID))
                 {
-                    global::Xamarin.Forms.MessagingCenter.Send<global::VelbeTo.App, bool>(((global::VelbeTo.App)(global::Xamarin.Forms.Application.Current)), "ShowTableGameTable", true);
+                    global::VelbeTo.UtilityClasses.ModCommon.ImplemultiTable.NotifyMultiGameTableControl(this.TableData);
+                    // The show message goes out only when no game table is open; otherwise the open
+                    // table is just told about this table.
+                    if ((global::VelbeTo.UtilityClasses.ModCommon.IsGameTableOpen == false))
+                    {
+                        global::Xamarin.Forms.MessagingCenter.Send<global::VelbeTo.App, bool>(((global::VelbeTo.App)(global::Xamarin.Forms.Application.Current)), "ShowTableGameTable", true);
+                    }
                 }
                 global::VelbeTo.UtilityClasses.ModCommon.ClosePopupPage();
                 this.IsTapped = false;

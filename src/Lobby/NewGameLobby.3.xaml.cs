@@ -12,12 +12,13 @@ namespace VelbeTo.Views.Lobby
             InitializeComponent();
             BindingContext = vm;
             vm.UpdateActiveTableLobby += LoadLobbydata;
-            // The navigation bar's menu button opens or closes this page's side menu.
-            MessagingCenter.Subscribe<App>(Application.Current as App, "SetMenuOptionTabActive", (sender) =>
-            {
-                MenuOption_OnMenuClicked(!(vm.IsMenuVisible || vm.IsIPhoneMenuVisible));
-            });
             LoadLobbydata();
+        }
+
+        /// <summary>The navigation bar's menu button opens or closes this page's side menu.</summary>
+        public void Menuoption()
+        {
+            MenuOption_OnMenuClicked(!(vm.IsMenuVisible || vm.IsIPhoneMenuVisible));
         }
 
         private sealed class LobbyRowTemplate

@@ -21,11 +21,12 @@ namespace VelbeTo.Views.Lobby
 			InitializeComponent();
 			BindingContext = vm;
 			TourneyList2.SetBinding(FlowListView.FlowItemsSourceProperty, "Items");
-			// The navigation bar's menu button opens or closes this page's side menu.
-			MessagingCenter.Subscribe<App>((App)Application.Current, "SetMenuOptionTabActive", (sender) =>
-			{
-				MenuOption_OnMenuClicked(!(MenuOption.IsVisible || IPhoneMenuOption.IsVisible));
-			});
+		}
+
+		/// <summary>The navigation bar's menu button opens or closes this page's side menu.</summary>
+		public void Menuoption()
+		{
+			MenuOption_OnMenuClicked(!(MenuOption.IsVisible || IPhoneMenuOption.IsVisible));
 		}
 
 		/// <summary>

@@ -94,6 +94,7 @@ namespace VelbeTo.UtilityClasses
             foreach (string message in AppStringMessages)
                 MessagingCenter.Unsubscribe<App, string>(app, message);
             MessagingCenter.Unsubscribe<App, Models.TournamentInfo>(app, "AddTourneyWatcherTables");
+            App.objMainUserViewModel?.ClearDisplayAdminMessages();
         }
 
         /// <summary>Shows the blocking loading popup unless it is showing already.</summary>

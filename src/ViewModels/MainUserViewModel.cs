@@ -134,6 +134,9 @@ namespace VelbeTo.ViewModels
                 await objAsyncSocketClient.SendAsync("LOGOUT\n");
         }
 
+        /// <summary>The pages that showed the admin messages are replaced: they stop hearing them.</summary>
+        public void ClearDisplayAdminMessages() => DisplayAdminMessages = null;
+
         public void CloseSocketConnection()
         {
             objAsyncSocketClient.Close();

@@ -80,7 +80,8 @@ namespace GameServer
         }
 
         // ICMACCEPT\t{tableId}: once every room player at the table has accepted (house players
-        // always do), each is paid the deal and the table's tournament ends.
+        // always do), each is paid the deal and the table's tournament ends. No reply: the client
+        // asks CREDITINFO next.
         public void ICMACCEPT(Session session, string[] fields)
         {
             TourneyTable table = FindTable(fields[1]) as TourneyTable;
@@ -93,6 +94,9 @@ namespace GameServer
                 return;
             foreach (Player player in players)
                 player.PlayerChip += table.DealOffer[player.UserEmail];
+            // Those who accepted earlier are told their balance; the last one asks for his.
+            foreach (Session other in players.Where(p => p != session.Player).SelectMany(p => server.SessionsOf(p.UserEmail)).ToList())
+                CREDITINFO(other, fields);
             Room.TourneyTables.Remove(table);
             Tournament tour = Room.Tournaments.FirstOrDefault(t => t.TourID.ToString() == table.Tournamentid);
             if (tour == null)

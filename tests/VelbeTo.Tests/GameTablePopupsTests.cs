@@ -289,8 +289,10 @@ namespace VelbeTo.Tests
                 Assert.Contains("0 %", Phone.Screen());
                 Phone.Tap("IconTick3"); // the sixth colour's tick
                 Phone.Type("Write a note on this player", "Raises light");
+                Assert.Contains("img=CheckBox1", Phone.Screen());
                 Phone.Tap("Mute Player");
                 Assert.True(Phone.WaitFor(() => Room(r => r.ChatMutes.Any(m => m.UserId == 101 && m.Player == "player2@velbeto.test"))));
+                Assert.Contains("img=CheckBox2", Phone.Screen());
                 Phone.Tap("btnreportplayer");
                 Assert.True(Phone.WaitFor(() => Phone.Toasts.Contains("Player2 has been reported")));
                 Phone.Tap("EmojiBeer");
@@ -308,8 +310,35 @@ namespace VelbeTo.Tests
                 ShowOtherProfileData profile = (ShowOtherProfileData)Phone.Top;
                 Assert.Equal(new double[] { 0, 0, 0, 0, 0, 1 }, Phone.Run(() => Tree(profile).OfType<Image>().Where(i => (i.Source as FileImageSource)?.File == "IconTick3").Select(i => i.Opacity).ToArray()));
                 Assert.True(Phone.Run(() => Tree(profile).OfType<CSTCheckBox>().Single().IsChecked));
+                Assert.Contains("img=CheckBox2", Phone.Screen());
                 Phone.Tap("Icon_PopupPageClose");
                 Assert.IsType<GameTable>(Phone.Top);
+            }
+        }
+
+        [Fact]
+        public void WithEmoticonsDisabledInTheChatSettingsAThrownEmojiIsNotShown()
+        {
+            Login();
+            Phone.Tap("lblNickName");
+            Phone.Tap("ProfileSettings.png");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"Chat\"")), Phone.Screen());
+            Phone.Tap("Chat");
+            Phone.Tap("Disable emoticons");
+            Phone.Tap("Save");
+            Assert.True(SettingsImplementationChanges.DisableEmoticons);
+            Phone.Back();
+            Phone.Tap("ImgBack");
+            OpenTable("2");
+            using (OtherPlayer player2 = new OtherPlayer(Server.SocketPort, "JOINTABLE\t2"))
+            {
+                Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Player2")), Phone.Screen());
+                // His emoji comes before his line, which shows that both have arrived.
+                player2.Send("SENDEMOJI\t2\tplayer1@velbeto.test\tRose", "SENDCHAT\t2\thello");
+                MainChatViewModel chat = OpenChat();
+                Assert.True(Phone.WaitFor(() => chat.Messages.Any()));
+                Phone.Back();
+                Assert.DoesNotContain("img=EmojiRose", Phone.Screen());
             }
         }
 

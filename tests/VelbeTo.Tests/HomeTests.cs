@@ -112,14 +112,45 @@ namespace VelbeTo.Tests
             Phone.Tap("ImgClosePopup");
             Assert.True(Phone.WaitFor(() => Phone.Top is HomeLobby));
 
+            // A menu left open on one tab is not opened on the next: only the page on show toggles.
             foreach (string tab in new[] { "Home", "Cash Games", "Tournaments", "Active Tables" })
             {
                 Phone.Tap(tab);
+                Assert.DoesNotContain("KYC Documents", Phone.Screen());
                 Phone.Tap("ImgMenu");
                 Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("KYC Documents")), tab);
-                Phone.Tap("ImgMenu");
-                Assert.True(Phone.WaitFor(() => !Phone.Screen().Contains("KYC Documents")), tab);
             }
+            Phone.Tap("ImgMenu");
+            Assert.True(Phone.WaitFor(() => !Phone.Screen().Contains("KYC Documents")));
+        }
+
+        [Fact]
+        public void PastTheOpenTableLimitTheActiveListAndATournamentsTableOpenNothingAndSaySo()
+        {
+            Login();
+            ShowsAfterTap("btncashgames", top => top is NewGameLobby);
+            foreach (string name in new[] { "Texas Starter", "Omaha Deep", "Hi-Lo Club", "Texas High" })
+            {
+                ShowsAfterTap(name, top => top is GameTable);
+                Phone.Back();
+                Assert.True(Phone.WaitFor(() => Phone.Top is NewGameLobby));
+            }
+            const string refused = "You can open only 4 tables at a time";
+            Phone.Tap("Active Tables");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Sunday Million")), Phone.Screen());
+            Phone.Tap("Sunday Million");
+            Assert.True(Phone.WaitFor(() => Phone.Toasts.Contains(refused)));
+            Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            Assert.IsType<ActiveTablePage>(Phone.Top);
+
+            Phone.Tap("Tournaments");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Sunday Million")), Phone.Screen());
+            ShowsAfterTap("Sunday Million", top => top is TournamentGameDetails);
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("TableListView (2 rows)")), Phone.Screen());
+            Phone.Tap("3");
+            Assert.Equal(2, Phone.Toasts.Count(t => t == refused));
+            Assert.IsType<TournamentGameDetails>(Phone.Top);
+            Assert.Equal(4, ModCommon.ActiveGameList.Count);
         }
 
         [Fact]

@@ -136,6 +136,7 @@ namespace VelbeTo.Tests
             TableOnTop("Texas Starter");
             Assert.True(Phone.WaitFor(() => SeatOf("Texas Starter") != null));
             Assert.Equal(5000 - 40, Room(r => r.Players[0].PlayerChip));
+            Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.PlayerChipDisplay == "4,960.00"));
             Assert.True(ModCommon.IsGameTableOpen);
         }
 
@@ -250,16 +251,17 @@ namespace VelbeTo.Tests
             Phone.Tap("Sunday Million");
             TableOnTop("Sunday Million");
             Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("30 sec")));
-            Phone.Tap("ImgAccept");
-            // The deal waits for player2, then pays both by their share of the prizes (ICM).
-            Assert.True(Phone.WaitFor(() => Room(r => r.TourneyTables[0].DealAccepted.Count == 1)));
+            // player2 has accepted; player1's accept pays both by their share of the prizes (ICM).
             using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", Server.SocketPort))
             {
                 byte[] lines = System.Text.Encoding.UTF8.GetBytes("LOGIN\tplayer2@velbeto.test\tsecret2\t1.0.0\nICMACCEPT\t12-3\n");
                 other.GetStream().Write(lines, 0, lines.Length);
-                Assert.True(Phone.WaitFor(() => Room(r => r.TourneyTables.Count == 1)));
+                Assert.True(Phone.WaitFor(() => Room(r => r.TourneyTables[0].DealAccepted.Count == 1)));
             }
+            Phone.Tap("ImgAccept");
+            Assert.True(Phone.WaitFor(() => Room(r => r.TourneyTables.Count == 1)));
             Assert.Equal(5000 + 4123.81, Room(r => r.Players[0].PlayerChip), 2);
+            Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.PlayerChipDisplay == "9,123.81"));
             Assert.Equal(2500 + 2492.86, Room(r => r.Players[1].PlayerChip), 2);
         }
 

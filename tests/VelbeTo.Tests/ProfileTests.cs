@@ -26,7 +26,7 @@ namespace VelbeTo.Tests
             return profile;
         }
 
-        void ToggleSideMenu() => Phone.Run(() => MessagingCenter.Send((App)Application.Current, "SetMenuOptionTabActive"));
+        void ToggleSideMenu() => Phone.Tap("ImgMenu");
 
         T Shows<T>() where T : Page
         {
@@ -214,10 +214,31 @@ namespace VelbeTo.Tests
             Assert.Equal(("Small", "12", false), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
         }
 
-        [Fact]
-        public void LanguageSavedRestartsAtTheLoginInThatCulture()
+        /// <summary>Opens the location table from the home's cash games and refuses the location.</summary>
+        void RefuseTheLocationTable()
         {
-            OpenSetting<LanguagePageIOS>("Language");
+            Phone.Tap("btncashgames");
+            Shows<Views.Lobby.NewGameLobby>();
+            Phone.Tap("Seven Card Local");
+            Shows<GPSPopup>();
+            System.Threading.Thread.Sleep(300);
+            Assert.Single(PopupNavigation.Instance.PopupStack);
+            Phone.Tap("ImgCancel");
+            Phone.Back();
+            Shows<Views.Lobby.NewGameLobby>();
+        }
+
+        [Fact]
+        public void LanguageSavedRestartsAtTheLoginInThatCultureWhereOnlyTheNewPagesListen()
+        {
+            Login();
+            RefuseTheLocationTable();
+            Phone.Tap("lblNickName");
+            Shows<ProfilePage>();
+            Phone.Tap("ProfileSettings.png");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"Language\"")), Phone.Screen());
+            Phone.Tap("Language");
+            Shows<LanguagePageIOS>();
             Phone.Tap("lblHinLang");
             Phone.Tap("lblConfirm");
             Shows<LoginPage>();
@@ -225,6 +246,12 @@ namespace VelbeTo.Tests
             Assert.Equal("hi", CrossMultilingual.Current.CurrentCultureInfo.Name);
             Assert.Equal(("hi", "NO"), (SettingsImplementationChanges.Lang, SettingsImplementationChanges.ShowLangPopup));
             Login();
+
+            // The pages before the change no longer toast the admin messages or follow the tables.
+            Server.SendAdminMessage("Table races tonight");
+            Assert.True(Phone.WaitFor(() => Phone.Toasts.Contains("Table races tonight")));
+            RefuseTheLocationTable();
+            Assert.Single(Phone.Toasts, t => t == "Table races tonight");
         }
 
         [Fact]

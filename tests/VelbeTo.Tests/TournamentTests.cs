@@ -171,11 +171,11 @@ namespace VelbeTo.Tests
         {
             Open(12);
             WaitForScreen("\"Level : 50/100\"");
+            WaitForScreen("ListView TableListView (2 rows)");
             string screen = Phone.Screen();
             Assert.Contains("\"Prize Pool : 10000\"", screen);
             Assert.Contains("\"Average Stack : 2857\"", screen);
             Assert.Contains("ListView PlayerListView (10 rows)", screen);
-            Assert.Contains("ListView TableListView (2 rows)", screen);
             string[] first = Phone.Run(() => Descendants(((ITemplatedItemsView<Cell>)Phone.Top.FindByName<ListView>("PlayerListView")).TemplatedItems[0])
                 .OfType<Label>().Select(l => l.Text).ToArray());
             Assert.Equal(new[] { "Player1", "Payout : -", "Ranking: 1", "Table ID : 3", "Chips: 6000", "Bounty: 40" }, first);

@@ -4,16 +4,17 @@ using Xamarin.Forms;
 namespace VelbeTo.Views.GameTables.SubViews
 {
     /// <summary>
-    /// A check box drawn with two images and a text; a tap turns it over and raises
-    /// OnCheckedChanged (the sender is the box, which carries its CheckID and IsChecked).
+    /// A check box drawn with two images (by default the app's "CheckBox2" checked and "CheckBox1"
+    /// unchecked) and a text; a tap turns it over and raises OnCheckedChanged (the sender is the
+    /// box, which carries its CheckID and IsChecked).
     /// </summary>
     public class CSTCheckBox : ContentView
     {
         public static readonly BindableProperty CheckIDProperty = BindableProperty.Create(nameof(CheckID), typeof(string), typeof(CSTCheckBox), null);
         public static readonly BindableProperty ChackedImageSourceProperty = BindableProperty.Create(nameof(ChackedImageSource), typeof(ImageSource), typeof(CSTCheckBox), null,
-            propertyChanged: (b, o, n) => ((CSTCheckBox)b).ShowState());
+            propertyChanged: (b, o, n) => ((CSTCheckBox)b).ShowState(), defaultValueCreator: b => ImageSource.FromFile("CheckBox2"));
         public static readonly BindableProperty UnCheckedImageSourceProperty = BindableProperty.Create(nameof(UnCheckedImageSource), typeof(ImageSource), typeof(CSTCheckBox), null,
-            propertyChanged: (b, o, n) => ((CSTCheckBox)b).ShowState());
+            propertyChanged: (b, o, n) => ((CSTCheckBox)b).ShowState(), defaultValueCreator: b => ImageSource.FromFile("CheckBox1"));
         public static readonly BindableProperty CheckTextProperty = BindableProperty.Create(nameof(CheckText), typeof(string), typeof(CSTCheckBox), null,
             propertyChanged: (b, o, n) => ((CSTCheckBox)b).text.Text = (string)n);
         public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(CSTCheckBox), false,
@@ -27,6 +28,7 @@ namespace VelbeTo.Views.GameTables.SubViews
         public CSTCheckBox()
         {
             Content = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 5, Children = { box, text } };
+            ShowState();
             TapGestureRecognizer tap = new TapGestureRecognizer();
             tap.Tapped += (sender, e) => IsChecked = !IsChecked;
             GestureRecognizers.Add(tap);
