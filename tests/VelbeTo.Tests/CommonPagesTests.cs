@@ -180,11 +180,17 @@ namespace VelbeTo.Tests
         {
             Login();
             TourneyDealDetailsView view = Phone.Run(() => new TourneyDealDetailsView());
+            List<string> shown = new List<string>();
+            view.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(view.TimerCount) && view.IsVisible)
+                    shown.Add(view.TimerCount);
+            };
             Host(view);
-            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 30, 0));
-            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 30, 0));
-            System.Threading.Thread.Sleep(2500);
-            Assert.Equal("00:28 sec", Phone.Run(() => view.TimerCount));
+            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 3, 0));
+            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 3, 0));
+            Assert.True(Phone.WaitFor(() => !view.IsVisible));
+            Assert.Equal(new[] { "3 sec", "00:02 sec", "00:01 sec", "00:00 sec" }, Phone.Run(() => shown.ToArray()));
         }
 
         [Fact]
