@@ -8,7 +8,6 @@ using VelbeTo.Models;
 using VelbeTo.Splashpage.Classes;
 using VelbeTo.UtilityClasses;
 using VelbeTo.ViewModels.Chat;
-using VelbeTo.ViewModels.Lobby;
 using VelbeTo.Views.Chat;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
 using VelbeTo.Views.GameTables;
@@ -21,19 +20,24 @@ namespace VelbeTo.Tests
     /// <summary>The game table's popups: chat, hand history, hand replayer, another player's profile and tourney info.</summary>
     public class GameTablePopupsTests : AppTest
     {
-        /// <summary>Signs in and opens the table in the tables' tab, as the lobby does.</summary>
+        /// <summary>
+        /// Signs in if need be and opens the table from the lobby: cash table 2 (Omaha Deep) from
+        /// the cash games, a table of tournament 12 (Sunday Million) from the tournament's page.
+        /// </summary>
         void OpenTable(string id)
         {
             if (!(Phone.App.MainPage is Views.Lobby.MainTabPage))
                 Login();
             string[] ids = id.Split('-');
-            Phone.Run(() =>
+            string name = ids.Length == 1 ? "Omaha Deep" : "Sunday Million";
+            Phone.Tap(ids.Length == 1 ? "Cash Games" : "Tournaments");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("\"" + name + "\"")), Phone.Screen());
+            Phone.Tap(name);
+            if (ids.Length == 2)
             {
-                ModCommon.ImplemultiTable.NotifyMultiGameTableControl(ids.Length == 1
-                    ? new GameLobbyViewModel.ActiveTableTabModel { IsTable = true, tableid = id, DisplayTableName = "Table " + id }
-                    : new GameLobbyViewModel.ActiveTableTabModel { Tournamentid = ids[0], tableid = ids[1], DisplayTournamentName = "Table " + id });
-                MessagingCenter.Send((App)Phone.App, "ShowTableGameTable", true);
-            });
+                Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("ListView TableListView (2 rows)")), Phone.Screen());
+                Phone.Tap(ids[1]);
+            }
             Assert.True(Phone.WaitFor(() => Phone.Top is GameTable table && table.TableID == id), Phone.Screen());
         }
 
@@ -183,6 +187,7 @@ namespace VelbeTo.Tests
             Assert.Contains("Tour ID:12", Phone.Screen());
             Assert.Contains("Three of a Kind", Phone.Screen());
             Phone.Back();
+            Phone.Back(); // from the table to the lobby
             OpenTable("12-4");
             Phone.Tap("Hand History");
             Assert.True(Phone.WaitFor(() => Phone.Top is PlayerHandHistory));
