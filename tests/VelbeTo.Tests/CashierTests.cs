@@ -215,6 +215,15 @@ namespace VelbeTo.Tests
             Phone.Tap("lblPendingRequests");
             WaitForTop<CancelWithdrawRequest>();
             WaitForScreen("\"" + DeviceTime("2024-03-12T08:00:00Z", "dd MMM yyyy hh:mm tt") + "\"");
+            // No and the confirmation's close icon only close it; Yes cancels the request.
+            foreach (string button in new[] { "ImgNo", "ImgClosePopup" })
+            {
+                TapCancelIcon(0);
+                WaitForTop<ConfirmationPage>();
+                Phone.Tap(button);
+                WaitForTop<CancelWithdrawRequest>();
+                Assert.DoesNotContain("(running)", Phone.Screen());
+            }
             TapCancelIcon(0);
             WaitForTop<ConfirmationPage>();
             Phone.Tap("ImgYes");

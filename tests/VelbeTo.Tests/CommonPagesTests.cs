@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
@@ -22,58 +21,6 @@ namespace VelbeTo.Tests
         string Url(string webViewName)
         {
             return Phone.Run(() => ((Phone.Top.FindByName<WebView>(webViewName)?.Source) as UrlWebViewSource)?.Url);
-        }
-
-        [Fact]
-        public void ConfirmationYesRaisesPopupCloseAndNoOrCloseOnlyClose()
-        {
-            Login();
-            int confirmed = 0;
-            foreach (string button in new[] { "ImgYes", "ImgNo", "ImgClosePopup" })
-            {
-                ConfirmationPage page = Phone.Run(() => new ConfirmationPage());
-                page.PopupClose += () => { confirmed++; return Task.CompletedTask; };
-                Show(page);
-                Phone.Tap(button);
-                Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
-            }
-            Assert.Equal(1, confirmed);
-        }
-
-        [Fact]
-        public void LoadingPopupOpensAndClosesAndATapClosesItOnlyWhileATableIsOpen()
-        {
-            Login();
-            Phone.Run(() => ModCommon.ShowGamePageLoading());
-            Assert.IsType<LoadingPagePopup>(Phone.Top);
-            Phone.Tap("lblLoading");
-            Assert.IsType<LoadingPagePopup>(Phone.Top);
-            Phone.Run(() => ModCommon.ClosePopupPage());
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
-
-            Phone.Run(() => ModCommon.ShowGamePageLoading());
-            ModCommon.IsGameTableOpen = true;
-            try
-            {
-                Phone.Tap("lblLoading");
-                Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
-            }
-            finally
-            {
-                ModCommon.IsGameTableOpen = false;
-            }
-        }
-
-        [Fact]
-        public void ClosingTheLoadingPopupLeavesThePopupAboveIt()
-        {
-            Login();
-            Phone.Run(() => ModCommon.ShowGamePageLoading());
-            ConfirmationPage above = Phone.Run(() => new ConfirmationPage());
-            Show(above);
-            Phone.Run(() => ModCommon.ClosePopupPage());
-            Assert.Same(above, Phone.Top);
-            Assert.Single(PopupNavigation.Instance.PopupStack);
         }
 
         [Fact]

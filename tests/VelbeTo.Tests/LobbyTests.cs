@@ -277,8 +277,12 @@ namespace VelbeTo.Tests
             Assert.DoesNotContain("Sunday Million", Phone.Screen());
 
             Phone.Tap("Active");
+            List<Page> shown = new List<Page>();
+            Phone.App.PageAppearing += (sender, appeared) => shown.Add(appeared);
             Phone.Tap("Omaha Deep");
             TableOnTop("Omaha Deep");
+            // The loading popup covers the table's opening and goes once the table shows.
+            Assert.Single(shown.OfType<LoadingPagePopup>());
             Assert.Empty(PopupNavigation.Instance.PopupStack);
 
             BackToLobby();
