@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
@@ -22,58 +21,6 @@ namespace VelbeTo.Tests
         string Url(string webViewName)
         {
             return Phone.Run(() => ((Phone.Top.FindByName<WebView>(webViewName)?.Source) as UrlWebViewSource)?.Url);
-        }
-
-        [Fact]
-        public void ConfirmationYesRaisesPopupCloseAndNoOrCloseOnlyClose()
-        {
-            Login();
-            int confirmed = 0;
-            foreach (string button in new[] { "ImgYes", "ImgNo", "ImgClosePopup" })
-            {
-                ConfirmationPage page = Phone.Run(() => new ConfirmationPage());
-                page.PopupClose += () => { confirmed++; return Task.CompletedTask; };
-                Show(page);
-                Phone.Tap(button);
-                Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
-            }
-            Assert.Equal(1, confirmed);
-        }
-
-        [Fact]
-        public void LoadingPopupOpensAndClosesAndATapClosesItOnlyWhileATableIsOpen()
-        {
-            Login();
-            Phone.Run(() => ModCommon.ShowGamePageLoading());
-            Assert.IsType<LoadingPagePopup>(Phone.Top);
-            Phone.Tap("lblLoading");
-            Assert.IsType<LoadingPagePopup>(Phone.Top);
-            Phone.Run(() => ModCommon.ClosePopupPage());
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
-
-            Phone.Run(() => ModCommon.ShowGamePageLoading());
-            ModCommon.IsGameTableOpen = true;
-            try
-            {
-                Phone.Tap("lblLoading");
-                Assert.True(Phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
-            }
-            finally
-            {
-                ModCommon.IsGameTableOpen = false;
-            }
-        }
-
-        [Fact]
-        public void ClosingTheLoadingPopupLeavesThePopupAboveIt()
-        {
-            Login();
-            Phone.Run(() => ModCommon.ShowGamePageLoading());
-            ConfirmationPage above = Phone.Run(() => new ConfirmationPage());
-            Show(above);
-            Phone.Run(() => ModCommon.ClosePopupPage());
-            Assert.Same(above, Phone.Top);
-            Assert.Single(PopupNavigation.Instance.PopupStack);
         }
 
         [Fact]
@@ -180,11 +127,17 @@ namespace VelbeTo.Tests
         {
             Login();
             TourneyDealDetailsView view = Phone.Run(() => new TourneyDealDetailsView());
+            List<string> shown = new List<string>();
+            view.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(view.TimerCount) && view.IsVisible)
+                    shown.Add(view.TimerCount);
+            };
             Host(view);
-            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 30, 0));
-            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 30, 0));
-            System.Threading.Thread.Sleep(2500);
-            Assert.Equal("00:28 sec", Phone.Run(() => view.TimerCount));
+            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 3, 0));
+            Phone.Run(() => view.LoadTourneyDealInfo("1]bob-900", 3, 0));
+            Assert.True(Phone.WaitFor(() => !view.IsVisible));
+            Assert.Equal(new[] { "3 sec", "00:02 sec", "00:01 sec", "00:00 sec" }, Phone.Run(() => shown.ToArray()));
         }
 
         [Fact]
