@@ -38,11 +38,11 @@ namespace FormsHost
         int toastsShown, urisShown;
         bool disposed;
 
-        Phone(bool console)
+        Phone(bool console, string dataDir)
         {
             this.console = console;
             main = new MainThread(OnUnhandled);
-            platform = new PhonePlatform(this, main);
+            platform = new PhonePlatform(this, main, dataDir);
         }
 
         public Application App { get; private set; }
@@ -68,7 +68,7 @@ namespace FormsHost
                 Directory.CreateDirectory(dataDir);
                 CrossSettings.FilePath = Path.Combine(dataDir, "settings.json");
             }
-            var phone = new Phone(console);
+            var phone = new Phone(console, dataDir ?? Path.GetDirectoryName(CrossSettings.FilePath)); // else the settings' app folder
             try
             {
                 phone.Boot(createApp);

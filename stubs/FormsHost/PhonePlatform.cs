@@ -1,5 +1,5 @@
 // Stands in for the phone (the Android head): the platform services Xamarin.Forms asks the device for,
-// with a main (UI) thread of its own, timers, an animation ticker and the screen's size.
+// with a main (UI) thread of its own, timers, an animation ticker, the app's storage and the screen's size.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -115,11 +115,15 @@ namespace FormsHost
         readonly List<Timer> timers = new List<Timer>();
         bool stopped;
 
-        public PhonePlatform(Phone phone, MainThread main)
+        public PhonePlatform(Phone phone, MainThread main, string dataDir)
         {
             this.phone = phone;
             this.main = main;
+            DataDir = dataDir;
         }
+
+        /// <summary>The phone's data folder, where the app's store lives.</summary>
+        internal string DataDir { get; }
 
         public bool IsInvokeRequired => !main.IsCurrent;
 
@@ -161,7 +165,8 @@ namespace FormsHost
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The stand-in phone has no isolated storage.");
+        /// <summary>Xamarin.Forms keeps the first store for the process, so it looks in the data folder of the phone on now.</summary>
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneStore();
 
         public void OpenUriAction(Uri uri) => phone.OnOpenUri(uri);
 
@@ -285,6 +290,25 @@ namespace FormsHost
                 timers.Clear();
             }
         }
+    }
+
+    /// <summary>The app's isolated storage (the image cache of UriImageSource): the phone's data folder.</summary>
+    sealed class PhoneStore : IIsolatedStorageFile
+    {
+        static string Full(string path) => Path.Combine(((PhonePlatform)Device.PlatformServices).DataDir, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     /// <summary>Drives animations: a signal every 16 ms on the main thread while any runs.</summary>

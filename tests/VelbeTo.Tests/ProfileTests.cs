@@ -329,6 +329,11 @@ namespace VelbeTo.Tests
             lock (Server.Lock)
                 Assert.Equal(new byte[] { 1, 2, 3, 4 }, Server.Room.UploadedAvatars[101]);
             Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Equal("Profile image uploaded successfully", Phone.Toasts.Last());
+            Phone.Back();
+            Phone.Tap("lblNickName");
+            Shows<ProfilePage>();
+            Assert.Contains("ImgPlayerAvatar img=" + App.objMainUserViewModel.ProfileImageSource, Phone.Screen());
             File.Delete(photo);
         }
     }
