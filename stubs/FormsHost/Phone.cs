@@ -453,7 +453,7 @@ namespace FormsHost
                     return;
                 }
                 Page page = LaidOutTop(out string kind);
-                Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(ScreenTree.Under(page, p)) != null);
+                Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(ScreenTree.Under(p)) != null);
                 MultiPage<Page> tabBar = kind == "page" && path == null ? ShowingTabs().LastOrDefault(t => t.Children.Any(c => Same(c.Title, nameOrText))) : null;
                 if (tabBar != null)
                 {
@@ -465,7 +465,7 @@ namespace FormsHost
                 if (path[path.Length - 1] is InputView input)
                     Focus(input);
                 else
-                    ScreenTree.TapAction(ScreenTree.Under(page, path))();
+                    ScreenTree.TapAction(ScreenTree.Under(path))();
             });
             Settle();
         }

@@ -280,41 +280,17 @@ namespace FormsHost
         }
 
         /// <summary>
-        /// A finger on a view with no tap of its own lands on the topmost tappable view drawn over
-        /// its centre (a transparent tap area laid over a row's text), if there is one.
+        /// A finger on a view with no tap of its own lands on a tap area its own layout draws over its
+        /// centre (a transparent box laid over a row's text), if there is one; views of other layouts
+        /// are not looked at, as the unscrolled screen may draw them where they are not.
         /// </summary>
-        public static Element[] Under(Page page, Element[] path)
+        public static Element[] Under(Element[] path)
         {
-            Element target = path[path.Length - 1];
-            if (Tappable(target) || !Area(path, out Rectangle area))
+            if (!(path[path.Length - 1] is View target) || Tappable(target))
                 return path;
-            Point centre = area.Center;
-            List<Element[]> paths = Paths(page);
-            for (int i = paths.Count - 1; i >= 0 && paths[i][paths[i].Length - 1] != target; i--)
-            {
-                Element[] above = paths[i];
-                if (Tappable(above[above.Length - 1]) && !above.Contains(target)
-                    && !above.OfType<VisualElement>().Any(e => e.InputTransparent)
-                    && Area(above, out Rectangle tapArea) && tapArea.Contains(centre))
-                    return above;
-            }
-            return path;
-        }
-
-        /// <summary>The view's place on the page; false inside a list row, which has no place of its own.</summary>
-        static bool Area(Element[] path, out Rectangle area)
-        {
-            area = Rectangle.Zero;
-            double x = 0, y = 0;
-            for (int i = 1; i < path.Length; i++)
-            {
-                if (!(path[i] is VisualElement visual))
-                    return false;
-                x += visual.X + visual.TranslationX;
-                y += visual.Y + visual.TranslationY;
-                area = new Rectangle(x, y, visual.Width, visual.Height);
-            }
-            return path.Length > 1;
+            Element area = Children(path[path.Length - 2]).SkipWhile(e => e != target).Skip(1).LastOrDefault(e =>
+                e is View view && view.IsVisible && view.IsEnabled && !view.InputTransparent && Tappable(view) && view.Bounds.Contains(target.Bounds.Center));
+            return area == null ? path : path.Take(path.Length - 1).Append(area).ToArray();
         }
 
         /// <summary>The tap a finger gives: the nearest button, tap gesture or list row on the path, from its end up.</summary>

@@ -87,26 +87,26 @@ namespace VelbeTo.Tests
 
             // The panel's game type is taken when the panel is closed by a tap beside it.
             Phone.Tap("GameLobbyBtnFilter");
-            Phone.Tap("Omaha");
+            Phone.Tap("Texas Hold'em");
             Assert.Equal(5, Shown(lobby).Count);
             Phone.Tap("Menubarbg");
-            Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Omaha Deep" })));
-            Assert.Contains("img=GameLobbyBtnPLOOn", Phone.Screen());
+            Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Texas Starter", "Texas High" })));
+            Assert.Contains("img=GameLobbyBtnNLHOn", Phone.Screen());
             Phone.Tap("GameLobbyBtnFilter");
             Phone.Tap("Omaha Hi-Lo");
             Phone.Tap("Reset");
             Assert.Equal("Game lobby settings set successfully!!!", Phone.Toasts.Last());
             Assert.DoesNotContain("Omaha Hi-Lo", Phone.Screen());
-            Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Omaha Deep" })));
+            Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Texas Starter", "Texas High" })));
 
             // A pull reloads what the server has now; the rotate gesture switches to the grid.
             lock (Server.Lock)
-                Server.Room.CashTables.Add(new CashTable { TableId = 8, TableName = "Omaha Night", GameType = "OH", Maxplayers = 6, Seats = { new Seat { Player = "Zed" } } });
+                Server.Room.CashTables.Add(new CashTable { TableId = 8, TableName = "Texas Night", GameType = "TX", Maxplayers = 6, Seats = { new Seat { Player = "Zed" } } });
             Phone.Run(() => Tree(lobby.Content).OfType<ListView>().First().RefreshCommand.Execute(null));
-            Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Omaha Deep", "Omaha Night" })));
+            Assert.True(Phone.WaitFor(() => Shown(lobby).SequenceEqual(new[] { "Texas Starter", "Texas High", "Texas Night" })));
             Phone.Rotate();
             Assert.True(Phone.Run(() => Tree(lobby.Content).OfType<FlowListView>().Single().IsVisible));
-            Assert.Equal(new[] { "Omaha Deep", "Omaha Night" }, Shown(lobby));
+            Assert.Equal(new[] { "Texas Starter", "Texas High", "Texas Night" }, Shown(lobby));
         }
 
         [Fact]

@@ -131,7 +131,7 @@ namespace VelbeTo.Tests
             OpenProfile(play.UserEmail, play.Password);
 
             Phone.Tap("ImgMenu");
-            Phone.Tap("Reload Chips");
+            Phone.Tap("icon_dashboard");
             Assert.True(Phone.WaitFor(() => App.objMainUserViewModel.PlayerChip == 10000), Phone.Screen());
             Assert.Equal(10000, play.PlayerChip);
             Assert.Equal("Chips reload successfully", Phone.Toasts.Last());

@@ -192,20 +192,20 @@ namespace VelbeTo.Tests
             TapField("PlayerChatPicker");
             TapSwatch("ColorPickerSlide2", "#FFFF00");
             Phone.Tap("Small");
-            Phone.Tap("Medium");
+            Phone.Tap("Large");
             Phone.Tap("Disable emoticons");
             Phone.Tap("Save");
             Assert.Equal("Chat settings saved successfully!!!", Phone.Toasts.Last());
             Assert.Equal(("#FF0000", "#FFFF00", "#FFFFFF"), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.PColor, SettingsImplementationChanges.WColor));
-            Assert.Equal(("Medium", "15", true), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+            Assert.Equal(("Large", "18", true), (SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
 
             Phone.Back();
             Phone.Tap("ProfileSettings.png"); // a new settings popup, so a new chat popup
             Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Label \"Chat\"")));
             Phone.Tap("Chat");
-            Assert.Contains("Label \"Medium\" [tap]", Phone.Screen());
+            Assert.Contains("Label \"Large\" [tap]", Phone.Screen());
             Phone.Tap("Save");
-            Assert.Equal(("#FF0000", "Medium", "15", true), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+            Assert.Equal(("#FF0000", "Large", "18", true), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
 
             Phone.Tap("Chat");
             Phone.Tap("IconReset");
