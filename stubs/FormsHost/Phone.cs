@@ -422,6 +422,13 @@ namespace FormsHost
                     text.Append(" [").Append(alert.Cancel).Append(']');
                 text.AppendLine();
             }
+            return text.Append(News()).ToString().TrimEnd();
+        });
+
+        /// <summary>The toasts shown and the addresses opened since the screen was last printed.</summary>
+        string News()
+        {
+            var text = new StringBuilder();
             lock (toasts)
             {
                 for (; toastsShown < toasts.Count; toastsShown++)
@@ -432,8 +439,8 @@ namespace FormsHost
                 for (; urisShown < openedUris.Count; urisShown++)
                     text.Append("~ opened: ").Append(openedUris[urisShown]).AppendLine();
             }
-            return text.ToString().TrimEnd();
-        });
+            return text.ToString();
+        }
 
         // ---- the finger ----
 
@@ -571,7 +578,7 @@ namespace FormsHost
                         break;
                 }
                 if (phone.IsClosed)
-                    Console.WriteLine("(the app closed)");
+                    Console.WriteLine(phone.News() + "(the app closed)");
             }
         }
 
