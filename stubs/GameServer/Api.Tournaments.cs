@@ -98,7 +98,8 @@ namespace GameServer
         }
 
         // GetRegAllowedStatus {TourId, UserId} -> {REGALWD, MinLimit, Bounty...}: Y while registration is open and the
-        // player is not in; MinLimit is the entry's cash price
+        // player is not in; MinLimit is the least an entry costs in the ways the tournament takes (the app checks the
+        // balance of the way chosen against it; REGISTERPLAYER charges that way's own price)
         public object GetRegAllowedStatus(JObject body)
         {
             Tournament tour = TourOf(body);
@@ -107,7 +108,7 @@ namespace GameServer
             return new
             {
                 REGALWD = tour.IsRegistrationOpen && !tour.Entries.Any(e => e.Player == email) ? "Y" : "N",
-                MinLimit = tour.EntryFee,
+                MinLimit = Math.Min(tour.EntryFee, Math.Min(tour.IsAllowRegWithTournyChip ? tour.TourneyChips : tour.EntryFee, tour.IsAllowRegWithVIPPoints ? tour.VipPoints : tour.EntryFee)),
                 tour.BountyType,
                 tour.BountyFee,
                 BountyPool = pool ? tour.Entries.Count * tour.BountyFee : 0,

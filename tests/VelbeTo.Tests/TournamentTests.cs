@@ -230,8 +230,6 @@ namespace VelbeTo.Tests
         [Fact]
         public void TheRegisterCommandCarriesTheWayToPayChosen()
         {
-            Player1.PlayerTourneyChips = 600;
-            Player1.VIPChips = 600;
             Open(13);
             void Register(string option, string paidWith, Func<double> balance, double left)
             {
@@ -244,8 +242,8 @@ namespace VelbeTo.Tests
                 Phone.Tap("lblBtnConfirm");
                 Assert.True(Phone.WaitFor(() => EntryOf(13) == null && PopupNavigation.Instance.PopupStack.Count == 0));
             }
-            Register("Tourney Chips", "TC", () => Player1.PlayerTourneyChips, 450);
-            Register("VIP Points", "VP", () => Player1.VIPChips, 560);
+            Register("Tourney Chips", "TC", () => Player1.PlayerTourneyChips, 50);
+            Register("VIP Points", "VP", () => Player1.VIPChips, 10);
 
             OpenRegistration();
             WaitForScreen("\"T55 | Omaha Weekly Seat\"");
@@ -280,12 +278,6 @@ namespace VelbeTo.Tests
             Server.Room.TourneyTickets.ForEach(t => t.Used = true);
             Open(13);
             OpenRegistration();
-            Phone.Tap("Tourney Chips");
-            Phone.Tap("OK");
-            WaitForToast("Not enough tourney chips to register");
-            Phone.Tap("VIP Points");
-            Phone.Tap("OK");
-            WaitForToast("Not enough VIP points to register");
             Phone.Tap("Use Tickets");
             Phone.Tap("OK");
             WaitForToast("You don't have any ticket for this tournament");
