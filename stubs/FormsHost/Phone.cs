@@ -38,11 +38,11 @@ namespace FormsHost
         int toastsShown, urisShown;
         bool disposed;
 
-        Phone(bool console)
+        Phone(bool console, string dataDir)
         {
             this.console = console;
             main = new MainThread(OnUnhandled);
-            platform = new PhonePlatform(this, main);
+            platform = new PhonePlatform(this, main, dataDir);
         }
 
         public Application App { get; private set; }
@@ -68,7 +68,7 @@ namespace FormsHost
                 Directory.CreateDirectory(dataDir);
                 CrossSettings.FilePath = Path.Combine(dataDir, "settings.json");
             }
-            var phone = new Phone(console);
+            var phone = new Phone(console, dataDir ?? Path.GetDirectoryName(CrossSettings.FilePath)); // else the settings' app folder
             try
             {
                 phone.Boot(createApp);
@@ -422,6 +422,13 @@ namespace FormsHost
                     text.Append(" [").Append(alert.Cancel).Append(']');
                 text.AppendLine();
             }
+            return text.Append(News()).ToString().TrimEnd();
+        });
+
+        /// <summary>The toasts shown and the addresses opened since the screen was last printed.</summary>
+        string News()
+        {
+            var text = new StringBuilder();
             lock (toasts)
             {
                 for (; toastsShown < toasts.Count; toastsShown++)
@@ -432,8 +439,8 @@ namespace FormsHost
                 for (; urisShown < openedUris.Count; urisShown++)
                     text.Append("~ opened: ").Append(openedUris[urisShown]).AppendLine();
             }
-            return text.ToString().TrimEnd();
-        });
+            return text.ToString();
+        }
 
         // ---- the finger ----
 
@@ -453,7 +460,7 @@ namespace FormsHost
                     return;
                 }
                 Page page = LaidOutTop(out string kind);
-                Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(ScreenTree.Under(page, p)) != null);
+                Element[] path = ScreenTree.Find(page, nameOrText, p => p[p.Length - 1] is InputView || ScreenTree.TapAction(ScreenTree.Under(p)) != null);
                 MultiPage<Page> tabBar = kind == "page" && path == null ? ShowingTabs().LastOrDefault(t => t.Children.Any(c => Same(c.Title, nameOrText))) : null;
                 if (tabBar != null)
                 {
@@ -465,7 +472,7 @@ namespace FormsHost
                 if (path[path.Length - 1] is InputView input)
                     Focus(input);
                 else
-                    ScreenTree.TapAction(ScreenTree.Under(page, path))();
+                    ScreenTree.TapAction(ScreenTree.Under(path))();
             });
             Settle();
         }
@@ -571,7 +578,7 @@ namespace FormsHost
                         break;
                 }
                 if (phone.IsClosed)
-                    Console.WriteLine("(the app closed)");
+                    Console.WriteLine(phone.News() + "(the app closed)");
             }
         }
 
