@@ -118,12 +118,13 @@ namespace VelbeTo.Views.Cashier
                 {
                     UtilityClasses.CustomToast.ShortMessage("Something went wrong, Please try again!!");
                 }
-                // Skipped when an exception is thrown above, so the loader keeps spinning after a
-                // failed call.
                 IsInProcess = false;
             }
             catch (Exception ex)
             {
+                // A failed call (no connection, a bad reply) stops the loader and says so.
+                IsInProcess = false;
+                UtilityClasses.CustomToast.ShortMessage("Something went wrong, Please try again!!");
                 ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() +
                     ex.StackTrace);
 

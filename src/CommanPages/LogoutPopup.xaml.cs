@@ -36,8 +36,8 @@ namespace VelbeTo.Views.CommanPages
         #region :: BUTTON Click EVENT ::
         async void OnBtnYes(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
         {
-            // Blocks repeat taps while sign-out is awaited; if SendLogout throws, the button stays
-            // disabled.
+            // Blocks repeat taps while sign-out is awaited; if SendLogout throws, the button is
+            // enabled again so the player can retry.
             DisableButton(true);
             try
             {
@@ -61,6 +61,7 @@ namespace VelbeTo.Views.CommanPages
             }
             catch (Exception ex)
             {
+                DisableButton(false);
                 UtilityClasses.ModCommon.TraceLog(string.Format("ERROR LogoutPopup OnBtnYes MESSAGE : {0} ,STACK TRACE : {1}", ex.Message, ex.StackTrace));
             }
         }

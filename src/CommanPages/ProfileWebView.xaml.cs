@@ -49,10 +49,13 @@ namespace VelbeTo.Views.CommanPages
                     Encryption objEncryption = new Encryption();
                     string sSessionValue = App.objMainUserViewModel.UserEmail + "|" + App.objMainUserViewModel.Password + "|" + App.objMainUserViewModel.SkinID.ToString() + "|" + (0).ToString() + "|" + ModCommon.GetRandomString();
                     var EncryptedSessionValue = objEncryption.Encrypt(sSessionValue);
-                    liveSource.Url = ModCommon.BaseURL + "/myaccount/setSession2.asp?sid=" + EncryptedSessionValue; 
+                    // The session holds the password, so it is posted as a form field and never
+                    // put in the address, where logs, history and proxies keep it.
+                    HtmlWebViewSource sessionSource = new HtmlWebViewSource();
+                    sessionSource.Html = "<html><body bgcolor=\"#0A0A0A\" onload=\"document.forms[0].submit()\"><form method=\"post\" action=\"" + ModCommon.BaseURL + "/myaccount/setSession2.asp\"><input type=\"hidden\" name=\"sid\" value=\"" + Uri.UnescapeDataString(EncryptedSessionValue) + "\" /></form></body></html>";
                     Browser.Source = htmlSource;
                     await Task.Delay(1000);
-                    Browser.Source = liveSource;
+                    Browser.Source = sessionSource;
                 }
                 else if (CallFrom == "TermsOfServices")
                 {

@@ -60,7 +60,8 @@ namespace VelbeTo.Views.CommanPages
             {
                 ShowActivityIndicator(true);
                 // This blocks a second tap while the update is handled. On Android it is never
-                // re-enabled here, because the app is closed.
+                // re-enabled here, because the app is closed; on iOS the store is opened and the
+                // button is enabled again for a player who comes back without updating.
                 ImgUpdate.IsEnabled = false;
 
                 if (Device.RuntimePlatform == Device.Android)
@@ -95,6 +96,7 @@ namespace VelbeTo.Views.CommanPages
                 {
                     var ar = new System.Uri(VelbeTo.UtilityClasses.ModCommon.IOSDownloadLink);
                     openURL(ar.ToString());
+                    ShowActivityIndicator(false);
                 }
             }
             catch (System.Exception ex)

@@ -276,7 +276,8 @@ namespace GameServer
             string path = request.Url.AbsolutePath;
             try
             {
-                if (request.HttpMethod == "GET")
+                // Web pages (a posted form too, as the account page's session) get the plain page.
+                if (request.HttpMethod == "GET" || !path.StartsWith("/api/", StringComparison.Ordinal))
                 {
                     string html = "<html><body><h1>VelbeTo</h1><p>" + WebUtility.HtmlEncode(path) + "</p></body></html>";
                     Reply(context, 200, "text/html; charset=utf-8", html);

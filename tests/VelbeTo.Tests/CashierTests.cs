@@ -251,6 +251,14 @@ namespace VelbeTo.Tests
             WaitForTop<CancelWithdrawRequest>();
             Assert.DoesNotContain("(running)", Phone.Screen());
             Assert.Equal(5000, Server.Room.Players[0].PlayerChip);
+
+            // With the server out of reach the call fails: the loader stops and the toast says so.
+            VelbeTo.UtilityClasses.ModCommon.BaseURL = "http://127.0.0.1:9";
+            TapCancelIcon(0);
+            WaitForTop<ConfirmationPage>();
+            Phone.Tap("ImgYes");
+            Assert.True(Phone.WaitFor(() => Phone.Toasts.Count(t => t == "Something went wrong, Please try again!!") == 2), Phone.Screen());
+            Assert.DoesNotContain("(running)", Phone.Screen());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.CocossharpGameTable.POPUPPAGES;
@@ -21,6 +22,11 @@ namespace VelbeTo.Tests
         string Url(string webViewName)
         {
             return Phone.Run(() => ((Phone.Top.FindByName<WebView>(webViewName)?.Source) as UrlWebViewSource)?.Url);
+        }
+
+        string Html(string webViewName)
+        {
+            return Phone.Run(() => ((Phone.Top.FindByName<WebView>(webViewName)?.Source) as HtmlWebViewSource)?.Html) ?? "";
         }
 
         [Fact]
@@ -60,9 +66,10 @@ namespace VelbeTo.Tests
         {
             Login();
             Show(Phone.Run(() => new ProfileWebView("MyAccount")));
-            Assert.True(Phone.WaitFor(() => Url("Browser") != null));
-            Assert.StartsWith(ModCommon.BaseURL + "/myaccount/setSession2.asp?sid=", Url("Browser"));
-            Assert.True(Url("Browser").Length > (ModCommon.BaseURL + "/myaccount/setSession2.asp?sid=").Length + 20);
+            // The session, which holds the password, is posted and kept out of the address.
+            Assert.True(Phone.WaitFor(() => Html("Browser").Contains("<form")));
+            Assert.Matches("<form method=\"post\" action=\"" + Regex.Escape(ModCommon.BaseURL) + "/myaccount/setSession2.asp\"><input type=\"hidden\" name=\"sid\" value=\"[A-Za-z0-9+/]{20,}=*\"", Html("Browser"));
+            Assert.Null(Url("Browser"));
             Phone.Tap("ImgClosePopup");
             Assert.Empty(PopupNavigation.Instance.PopupStack);
 

@@ -174,6 +174,17 @@ namespace VelbeTo.Tests
             Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Hand Id : 3001")), Phone.Screen());
             Assert.Contains("Straight", Phone.Screen());
             Assert.DoesNotContain("Hands ID:", Phone.Screen());
+
+            // A hand without its starting line opens with no start time, not the last hand's.
+            string started3001 = DateTime.Today.AddHours(20.25).ToString("dd MMM yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture);
+            Assert.Contains(started3001, Phone.Screen());
+            lock (Server.Lock)
+                Server.Room.HandHistories.Single(h => h.HandId == 3001).Stages[0].ActionValues = "5/10";
+            Phone.Tap("Hand History");
+            Phone.Tap("Hands ID: 3001");
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Contains("Hand Id : 3001")), Phone.Screen());
+            Assert.DoesNotContain(started3001, Phone.Screen());
+            Assert.False(Phone.Run(() => Tree(Phone.Top).OfType<Views.CommanPages.LoadingPage>().Single().IsVisible));
             TapCloseStrip();
             Assert.IsType<GameTable>(Phone.Top);
         }

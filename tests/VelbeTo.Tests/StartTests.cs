@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using Rg.Plugins.Popup.Services;
 using VelbeTo.UtilityClasses;
@@ -7,6 +9,7 @@ using VelbeTo.Views.CommanPages;
 using VelbeTo.Views.Home;
 using VelbeTo.Views.LOGIN;
 using VelbeTo.Views.Lobby;
+using VelbeTo.WebCall;
 using Xunit;
 
 namespace VelbeTo.Tests
@@ -78,6 +81,20 @@ namespace VelbeTo.Tests
             Server.Kick("player1@velbeto.test");
             Assert.True(Phone.WaitFor(() => Phone.Top is LogoutPopup));
             Assert.Contains("player1@velbeto.test, You are kicked by our administrator.", Phone.Screen());
+
+            // A sign-out that fails leaves OK to tap again, and the retry ends the app.
+            AsyncSocketClient socket = App.objMainUserViewModel.objAsyncSocketClient;
+            FieldInfo writerField = typeof(AsyncSocketClient).GetField("writer", BindingFlags.Instance | BindingFlags.NonPublic);
+            object writer = writerField.GetValue(socket);
+            StreamWriter broken = new StreamWriter(new MemoryStream());
+            broken.Dispose();
+            writerField.SetValue(socket, broken);
+            Phone.Tap("ImgYes");
+            Assert.True(Phone.WaitFor(() => Phone.Run(() => ((Xamarin.Forms.View)Phone.Top.FindByName("ImgYes")).IsEnabled)));
+            Assert.False(Phone.IsClosed);
+            writerField.SetValue(socket, writer);
+            Phone.Tap("ImgYes");
+            Assert.True(Phone.WaitFor(() => Phone.IsClosed));
         }
 
         [Fact]

@@ -159,7 +159,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
         private HandHistoryDetails HandData;
         /// <summary>
         /// This is async void, so callers cannot await it and every error must be caught here.
-        /// ShowLoder(false) runs only on the success path.
+        /// The loader is hidden on the error path too.
         /// </summary>
         public async void OnHandTap(int CurrentHandNo)
         {
@@ -176,20 +176,19 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
                     HandData = await GetTourneyHandData(CurrentHandNo);
                 }
 
-                // A failed fetch still returns a new HandHistoryDetails rather than null, so this
-                // check alone decides whether anything is listed.
-                if (HandData.ObjGamestatus != null)
+                // A failed fetch returns a new HandHistoryDetails, and an empty reply parses to
+                // null, so this check alone decides whether anything is listed.
+                if (HandData?.ObjGamestatus != null)
                 {
                     LastHandDetailsListView.ItemsSource = HandData.ObjGamestatus.ToList();
 
                     if (HandData.ObjGamestatus.Count > 0)
                     {
                         // The start time is taken from the first action whose ActionValues is
-                        // empty. If no action matches, objHandTime[0] throws after the hand number
-                        // has already been updated, so the number changes but the date does not.
+                        // empty; with no such action the date is left blank, not the last hand's.
                         List<string> objHandTime = HandData.ObjGamestatus.Where(x => x.ActionValues == "").Select(x => x.TransDate).ToList();
                         vm.HHCurentHandNo = CurrentHandNo.ToString();
-                        vm.HHCurentHandStartDate = objHandTime[0].ToString();
+                        vm.HHCurentHandStartDate = objHandTime.FirstOrDefault() ?? "";
                     }
                 }
 
@@ -203,6 +202,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
             }
             catch (Exception e)
             {
+                ShowLoder(false);
                 ModCommon.TraceLog(String.Format("Hand History OnHandTap() {0} {1}", e.Message.ToString(), e.StackTrace.ToString()));
             }
         }
@@ -283,9 +283,9 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
         private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         ~PlayerHandHistory()
         {
-            // Dispose also suppresses finalization, and the disposed flag makes repeat calls do
-            // nothing.
-            Dispose();
+            // The finalizer leaves the managed handle alone, and the disposed flag makes repeat
+            // calls do nothing.
+            Dispose(false);
         }
         private bool disposed=false;
         public void Dispose()

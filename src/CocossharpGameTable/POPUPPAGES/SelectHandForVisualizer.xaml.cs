@@ -504,7 +504,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 						// Hands are grouped by calendar day: dates are turned into short-date
 						// strings, made distinct, then parsed back. The string round trip only
 						// holds while the same culture formats and parses. A hand with a null
-						// HandDate throws here, and the empty catch swallows it.
+						// HandDate throws here, and the catch below logs it.
 						List<string> tmpDate = dataHands.Select(i => i.HandDate.Value.Date.ToShortDateString()).Distinct().ToList();
 						foreach (var item in tmpDate)
 						{
@@ -538,6 +538,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			}
 			catch (Exception ex)
 			{
+				ModCommon.TraceLog(string.Format("Hand Replayer LoadHandDetailList() {0} {1}", ex.Message, ex.StackTrace));
 			}
 		}
 		#endregion

@@ -48,15 +48,14 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
                         await ClosePopup();
                         using (var imgCropper = new ImageCropper())
                         {
-                            await imgCropper.ShowCamera(this, null);
-                            // Success is assigned after ShowCamera has been awaited and the
-                            // cropper is disposed when the using block ends, so the upload runs
-                            // only if ImageCropper still invokes this delegate afterwards.
+                            // Success is assigned before the camera opens, as on Android, so the
+                            // cropped photo is handed on before the cropper is disposed.
                             imgCropper.Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnCameraIcon ");
                                 UploadPlayerAvatar(imageFile);
                             };
+                            await imgCropper.ShowCamera(this, null);
                         }
                     }
                     catch (Exception ex)
@@ -87,14 +86,14 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
                         await ClosePopup();
                         using (var imgCropper = new ImageCropper())
                         {
-                            await imgCropper.ShowGallary(this, null);
-                            // Same ordering as the camera path: the handler is attached after
-                            // ShowGallary returns and just before the cropper is disposed.
+                            // Same ordering as the camera path: the handler is attached before
+                            // the gallery opens.
                             imgCropper.Success = (imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnGallaryIcon ");
                                 UploadPlayerAvatar(imageFile);
                             };
+                            await imgCropper.ShowGallary(this, null);
                         }
                     }
                     catch (Exception ex)

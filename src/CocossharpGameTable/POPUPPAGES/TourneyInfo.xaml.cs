@@ -183,9 +183,8 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 
         ~TourneyInfo()
         {
-            // The finalizer calls the public Dispose, so it also runs the managed cleanup path and
-            // suppresses finalization.
-            Dispose();
+            // The finalizer takes the Dispose(false) path, which leaves the managed handle alone.
+            Dispose(false);
         }
 
         public void Dispose()
