@@ -92,9 +92,7 @@ namespace VelbeTo.Views.GlobalTournaments
         {
             try
             {
-                // PopupClose also fires from OnDisappearing, so a tap outside the panel raises it
-                // twice.
-                PopupClose?.Invoke();
+                // PopupClose fires from OnDisappearing, once for every way the popup closes.
                 // The stack count is checked so a tap that comes after the popup has already been
                 // removed does not pop an empty stack.
                 if (PopupNavigation.Instance.PopupStack.Count > 0) { PopupNavigation.Instance.PopAsync(true); }
@@ -134,7 +132,7 @@ namespace VelbeTo.Views.GlobalTournaments
 
         ~RunningTourneyInfo()
         {
-            Dispose();
+            Dispose(false);
         }
 
         #endregion

@@ -43,7 +43,8 @@ namespace VelbeTo.Views.GlobalTournaments
                 base.OnAppearing();
                 lblTourneyName.Text = TourName;
                 // The status is fetched each time the popup appears, so a confirm tap before the
-                // reply arrives finds playerRegStatus null or left from an earlier showing.
+                // reply arrives finds playerRegStatus null or left from an earlier showing; a
+                // failed fetch clears it.
                 await GetTournamentRegStatus(TourID);
             }
             catch (Exception ex)
@@ -67,12 +68,15 @@ namespace VelbeTo.Views.GlobalTournaments
                     UserId = App.objMainUserViewModel.UserId
                 };
 
-                // A failed call or bad JSON is only logged and leaves playerRegStatus as it was.
+                // A failed call or bad JSON clears the status, so confirm acts on no old one, and
+                // says so.
                 string jsonForData = await WebServiceCall.GetDataFromAPI("GetRegAllowedStatus", objFilter);
                 playerRegStatus = JsonConvert.DeserializeObject<TourRegData>(jsonForData);
             }
             catch (Exception ex)
             {
+                playerRegStatus = null;
+                CustomToast.ShortMessage("Something went wrong, Please try again!!");
                 ModCommon.TraceLog("Error TournamentAlert-GetTournamentRegStatus " + ex.Message);
             }
         }
@@ -102,8 +106,8 @@ namespace VelbeTo.Views.GlobalTournaments
         {
             try
             {
-                // A status that has not arrived yet, or that failed to load, makes the tap do
-                // nothing, with no message.
+                // A status that has not arrived yet, or that failed to load (a toast said so),
+                // makes the tap do nothing.
                 if (playerRegStatus != null)
                 {
                     // Any REGALWD value other than "Y" is shown as already registered.

@@ -209,9 +209,9 @@ namespace VelbeTo.Views.GlobalTournaments
 			};
 			Grid.SetRow (playerLabel, 0);
 			Grid.SetColumn (playerLabel, 2);
-			// The name spans both text columns so long names get the full width; NoWrap keeps the
-			// name on one line.
-			Grid.SetColumnSpan (playerLabel, 2);
+			// The name keeps to its own column, as the payout sits beside it in column 3; NoWrap
+			// keeps the name on one line.
+			Grid.SetColumnSpan (playerLabel, 1);
 			playerLabel.SetBinding (Label.TextProperty, new Binding ("Players"));
 			// Chips drives the name colour through a converter and also the chips text below, so
 			// one property change updates both.

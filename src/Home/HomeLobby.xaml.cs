@@ -506,7 +506,7 @@ namespace VelbeTo.Views.Home
         }
         ~HomeLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

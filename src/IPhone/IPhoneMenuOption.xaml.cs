@@ -45,9 +45,11 @@ namespace VelbeTo.Views.IPhone
         /// <param name="args">The args<see cref="EventArgs"/>.</param>
         private void OnReloadChipsClick(object sender, EventArgs args)
         {
-            try
+            // The try sits inside the lambda, as in OnLogoutClick, so a failure while it runs on
+            // the main thread is caught and logged.
+            Device.BeginInvokeOnMainThread(() =>
             {
-                Device.BeginInvokeOnMainThread(() =>
+                try
                 {
                     // The refill command is tab-separated fields (command, user email, skin ID),
                     // ended by a newline that marks the end of the command.
@@ -61,12 +63,12 @@ namespace VelbeTo.Views.IPhone
 
                     // Passing false closes the menu.
                     OnMenuClicked(false);
-                });
-            }
-            catch(Exception ex)
-            {
-                ModCommon.TraceLog("Error IPhoneMenuOption OnDashboardClick" + ex.Message.ToString());
-            }
+                }
+                catch(Exception ex)
+                {
+                    ModCommon.TraceLog("Error IPhoneMenuOption OnDashboardClick" + ex.Message.ToString());
+                }
+            });
         }
 
         /// <summary>

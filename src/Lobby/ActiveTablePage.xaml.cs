@@ -375,7 +375,7 @@ namespace VelbeTo.Views.Lobby
 
         ~ActiveTablePage()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

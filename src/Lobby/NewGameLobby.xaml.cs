@@ -387,7 +387,7 @@ namespace VelbeTo.Views.Lobby
             }
             catch (Exception e1)
             {
-
+                ModCommon.TraceLog(string.Format("Lobby OnBuyInAscDescTap() {0} {1}", e1.Message, e1.StackTrace));
             }
         }
 
@@ -416,7 +416,7 @@ namespace VelbeTo.Views.Lobby
             }
             catch (Exception e1)
             {
-
+                ModCommon.TraceLog(string.Format("Lobby OnBlindAscDescTap() {0} {1}", e1.Message, e1.StackTrace));
             }
         }
 
@@ -730,7 +730,7 @@ namespace VelbeTo.Views.Lobby
         /// </summary>
         ~NewGameLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()

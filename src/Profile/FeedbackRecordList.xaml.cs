@@ -38,7 +38,7 @@ namespace VelbeTo.Views.Profile
 			}
 			catch (Exception ex)
 			{
-
+				ModCommon.TraceLog("Error FeedbackRecordList GetFeedBackList " + ex.Message);
 			}
 		}
 
@@ -69,14 +69,14 @@ namespace VelbeTo.Views.Profile
 					IsClicked = true;
 					// Casting to dynamic resolves the DetailedFeedbackMessage constructor overload
 					// at run time from the item's actual type, so a list item whose type matches
-					// no constructor throws here and is swallowed below.
+					// no constructor throws here; the catch below lets the next tap try again.
 					await PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage((dynamic)TempObj));
 					IsClicked = false;
 				}
 			}
 			catch (Exception ex)
 			{
-
+				IsClicked = false;
 			}
 
 		}

@@ -19,9 +19,8 @@ namespace VelbeTo.Views.Profile
     public partial class ProfilePage : ContentPage, IDisposable
     {
         /// <summary>
-        /// Guards the popup and web-view taps against re-entry. It is reset right after PushAsync,
-        /// so it only blocks taps that arrive while an awaited push is still running; the
-        /// non-awaited pushes clear it at once.
+        /// Guards the popup and web-view taps against re-entry. It is reset right after the awaited
+        /// PushAsync, so it blocks taps that arrive while a push is still running.
         /// </summary>
         bool IsClicked = false;
         bool disposed = false;
@@ -38,19 +37,19 @@ namespace VelbeTo.Views.Profile
            
             InitializeComponent();
 
-            // Subscriptions are made against App.Current and are never unsubscribed here, so every
-            // ProfilePage instance keeps receiving these messages for as long as the sender lives.
-            MessagingCenter.Subscribe<App, string>((App)Application.Current, "UpdatePlayerNickName", (App sender, string NickName) =>
+            // The page itself is the subscriber, so it can leave these messages when it is closed
+            // (OnDisappearing) without touching other pages' subscriptions.
+            MessagingCenter.Subscribe<App, string>(this, "UpdatePlayerNickName", (App sender, string NickName) =>
             {
                 vm.lblUserName = NickName;
             });
 
-            MessagingCenter.Subscribe<App>((App)Application.Current, "LoadValuesAfterLogin", (App sender) =>
+            MessagingCenter.Subscribe<App>(this, "LoadValuesAfterLogin", (App sender) =>
             {
                 SetLoadValues();
             });
 
-            MessagingCenter.Subscribe<App>((App)Application.Current, "SetMenuOptionTabActive", (App sender) =>
+            MessagingCenter.Subscribe<App>(this, "SetMenuOptionTabActive", (App sender) =>
             {
                 Menuoption();
             });
@@ -83,6 +82,21 @@ namespace VelbeTo.Views.Profile
             catch (Exception Ex)
             {
                 ModCommon.TraceLog("Error Profile-OnAppearing " + Ex.Message.ToString()); 
+            }
+        }
+
+        /// <summary>
+        /// A page taken off the modal stack, not one that another page covers, stops hearing the
+        /// app's messages.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            if (!Navigation.ModalStack.Contains(this))
+            {
+                MessagingCenter.Unsubscribe<App, string>(this, "UpdatePlayerNickName");
+                MessagingCenter.Unsubscribe<App>(this, "LoadValuesAfterLogin");
+                MessagingCenter.Unsubscribe<App>(this, "SetMenuOptionTabActive");
             }
         }
 
@@ -173,9 +187,8 @@ namespace VelbeTo.Views.Profile
 
                 // Play-money players get a fixed avatar, written to both the page model and the
                 // shared user model because the avatar Image binds to App.objMainUserViewModel.
-                // Their privacy, terms and fair-gaming tiles and labels are hidden. Nothing here
-                // sets them visible again, so a later real-money login on the same page instance
-                // keeps them hidden.
+                // Their privacy, terms and fair-gaming tiles and labels are hidden; a real-money
+                // login shows them again.
                 if (ModCommon.IsPlayMoneyUser)
                 {
                     vm.ProfileImageSource = "DefaultAvatar25";
@@ -189,6 +202,12 @@ namespace VelbeTo.Views.Profile
                 }
                 else
                 {
+                    ImgPrivacyPolicy.IsVisible = true;
+                    PrivacyPolicy.IsVisible = true;
+                    ImgTermsofService.IsVisible = true;
+                    lblTermsServ.IsVisible = true;
+                    ImgFairGame.IsVisible = true;
+                    lblFairGame.IsVisible = true;
                     // Only real-money players fetch their avatar. An exception from this await is
                     // caught below, so the avatar simply stays as it was.
                     await vm.GetProfileImage();
@@ -211,13 +230,13 @@ namespace VelbeTo.Views.Profile
                     IsClicked = true;
                     var ContactPopup = new ContactPopup();
                     await PopupNavigation.Instance.PushAsync(ContactPopup);
-                    // Not reached if PushAsync throws, which leaves IsClicked true and blocks
-                    // every guarded tile on this page afterwards.
+                    // If PushAsync throws, the catch clears IsClicked, so the tiles stay usable.
                     IsClicked = false;
                 }
             }
             catch (Exception Ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error Profile-OnSendOutContactClick " + Ex.Message.ToString());
             }
         }
@@ -235,6 +254,7 @@ namespace VelbeTo.Views.Profile
             }
             catch (Exception Ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error Profile-OnProfileSettingsClick " + Ex.Message.ToString());
             }
         }
@@ -263,26 +283,26 @@ namespace VelbeTo.Views.Profile
             }
         }
 
-        private void OnFairGamingClick(object sender, EventArgs args)
+        private async void OnFairGamingClick(object sender, EventArgs args)
         {
             try
             {
                 if (!IsClicked)
                 {
                     IsClicked = true;
-                    // PushAsync is not awaited, so IsClicked is cleared immediately and the guard
-                    // does not stop a quick second tap.
-                    PopupNavigation.Instance.PushAsync(new ProfileWebView("FairGaming"), true);
+                    // The push is awaited, so a quick second tap finds the guard still set.
+                    await PopupNavigation.Instance.PushAsync(new ProfileWebView("FairGaming"), true);
                     IsClicked = false;
                 }
             }
             catch (Exception Ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error Profile-OnFairGamingClick " + Ex.Message.ToString());
             }
         }
 
-        private void OnPrivacyPolicyImgClick(object sender, EventArgs args)
+        private async void OnPrivacyPolicyImgClick(object sender, EventArgs args)
         {
             try
             {
@@ -291,29 +311,31 @@ namespace VelbeTo.Views.Profile
                 if (!IsClicked)
                 {
                     IsClicked = true;
-                    PopupNavigation.Instance.PushAsync(new ProfileWebView(url), true);
+                    await PopupNavigation.Instance.PushAsync(new ProfileWebView(url), true);
                     IsClicked = false;
                 }
             }
             catch (Exception Ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error Profile-OnPrivacyPolicyImgClick " + Ex.Message.ToString());
             }
         }
-        private void OnTermsofServiceClick(object sender, EventArgs args)
+        private async void OnTermsofServiceClick(object sender, EventArgs args)
         {
             try
             {
                 if (!IsClicked)
                 {
                     IsClicked = true;
-                    PopupNavigation.Instance.PushAsync(new ProfileWebView("TermsOfServices"), true);
+                    await PopupNavigation.Instance.PushAsync(new ProfileWebView("TermsOfServices"), true);
                     IsClicked = false;
                 }
 
             }
             catch (Exception Ex)
             {
+                IsClicked = false;
                 ModCommon.TraceLog("Error Profile-OnPrivacyPolicyImgClick " + Ex.Message.ToString());
             }
         }
@@ -379,12 +401,11 @@ namespace VelbeTo.Views.Profile
         }
         #region Dispose
         /// <summary>
-        /// The finalizer calls the public Dispose, so it disposes the handle and suppresses
-        /// finalization itself rather than following the Dispose(false) pattern.
+        /// The finalizer takes the Dispose(false) path, which leaves the managed handle alone.
         /// </summary>
         ~ProfilePage()
         {
-            Dispose();
+            Dispose(false);
         }
         public void Dispose()
         {

@@ -194,7 +194,8 @@ namespace VelbeTo.Views.Profile
         }
         /// <summary>
         /// Order matters: the three settings are written and SetFaceCard runs before
-        /// "ChangeTableTheme" is sent, so subscribers see the new values.
+        /// "ChangeTableTheme" is sent, so subscribers see the new values. A failure is logged and
+        /// passed on, so the caller shows no success.
         /// </summary>
         public void SaveThemeSetting()
         {
@@ -209,6 +210,7 @@ namespace VelbeTo.Views.Profile
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Theme-SaveThemeSetting " + ex.Message);
+                throw;
             }
         }
         private void OnBtnClosePopup(object sender, EventArgs args)
