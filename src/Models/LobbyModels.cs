@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using VelbeTo.UtilityClasses;
 
 namespace VelbeTo.Models
 {
@@ -43,8 +44,8 @@ namespace VelbeTo.Models
         public string MinMax => Number(Min_Limit) + "/" + Number(Max_Limit);
         public string TotalPlayers => AvlPlayers + "/" + Maxplayers;
 
-        public double GLListR1Height => 30;
-        public double GLListR2Height => 25;
+        public double GLListR1Height => AnimationCLS.GLListRow1Height;
+        public double GLListR2Height => AnimationCLS.GLListRow2Height;
 
         static string Number(double value) => value.ToString(CultureInfo.InvariantCulture);
     }
@@ -52,10 +53,10 @@ namespace VelbeTo.Models
     /// <summary>The sizes a table's tile and row bind.</summary>
     public class TableTileSizes
     {
-        public double GTypeImgWidth => 40;
-        public double GTypeImgHeight => 20;
-        public double GTInfoImgWidth => 14;
-        public double GTInfoImgHeight => 14;
+        public double GTypeImgWidth => AnimationCLS.GameTypeIconWidth;
+        public double GTypeImgHeight => AnimationCLS.GameTypeIconHeight;
+        public double GTInfoImgWidth => AnimationCLS.GameStatusImageWidth;
+        public double GTInfoImgHeight => AnimationCLS.GameStatusImageHeight;
         public double GLTViewRHeight => 60;
         public double LTViewImgWidth => 170;
         public double LTViewImgHeight => 120;
