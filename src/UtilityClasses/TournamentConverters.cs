@@ -43,10 +43,7 @@ namespace VelbeTo.UtilityClasses
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
-}
 
-namespace VelbeTo.UtilityClasses
-{
     /// <summary>A tournament's rebuys or add-ons to whether their image shows: when it offers any.</summary>
     public class ConvertTourmentRImage : IValueConverter
     {
