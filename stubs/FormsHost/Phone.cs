@@ -506,7 +506,6 @@ namespace FormsHost
             ((IElementController)focused)?.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
         }
 
-        /// <summary>Android's back key, with Rg.Plugins.Popup's handling of popups first.</summary>
         /// <summary>A two-finger rotation on the first view of the page on top that follows one.</summary>
         public void Rotate()
         {
@@ -523,6 +522,7 @@ namespace FormsHost
         static IEnumerable<Element> Descendants(Element element) =>
             new[] { element }.Concat(ScreenTree.Children(element).SelectMany(Descendants));
 
+        /// <summary>Android's back key, with Rg.Plugins.Popup's handling of popups first.</summary>
         public void Back()
         {
             Run(() =>
