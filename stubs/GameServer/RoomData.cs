@@ -1,5 +1,5 @@
 // Stands in for the VelbeTo game server: the room it keeps in memory, seeded from room.json.
-// Later areas add their own lists in their own files as more parts of this partial class.
+// The other areas keep their own lists in their own files, as more parts of this partial class.
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
