@@ -5,9 +5,9 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
     public partial class PlayerHandHistory
     {
-        private sealed partial class rl
+        private sealed partial class RoundActions
         {
-            internal sealed partial class rm
+            internal sealed partial class ActionTemplateLoader
             {
                 /// <summary>
                 /// Builds one history row. Each call returns a new Grid, so every item gets its own

@@ -9,12 +9,12 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 {
 	public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
 	{
-		/// <summary>A round's list of actions: one row per player's action, built by rl.rm.</summary>
-		private object CreateGameActionCell() => new rl.rm { parentValues = new object[] { this } }.LoadDataTemplate();
+		/// <summary>A round's list of actions: one row per player's action, built by RoundActions.ActionTemplateLoader.</summary>
+		private object CreateGameActionCell() => new RoundActions.ActionTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate();
 
-		private sealed partial class rl
+		private sealed partial class RoundActions
 		{
-			internal sealed partial class rm
+			internal sealed partial class ActionTemplateLoader
 			{
 				/// <summary>Where the row's converters are looked up, before the application's resources.</summary>
 				internal object[] parentValues;

@@ -575,7 +575,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 			Grid.SetColumn(EmojiItemList, 1);
 			Grid.SetColumnSpan(EmojiItemList, 3);
 			EmojiItemList.FlowItemTapped += Handle_EmojiItemTapped;
-			EmojiItemList.FlowColumnTemplate = new DataTemplate(new sn { root = this }.LoadDataTemplate);
+			EmojiItemList.FlowColumnTemplate = new DataTemplate(new EmojiTemplateLoader { root = this }.LoadDataTemplate);
 			contentGrid.Children.Add(EmojiItemList);
 
 			mainGrid.Children.Add(contentGrid);
@@ -673,7 +673,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 		}
 
 		/// <summary>One emoji of the list: its picture.</summary>
-		private sealed class sn
+		private sealed class EmojiTemplateLoader
 		{
 			internal ShowOtherProfileData root;
 
