@@ -146,8 +146,8 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
             {
                 // HandNumber is resolved at runtime. If the item lacks it or the value is not
                 // numeric, the tap is only logged and no request is sent.
-                dynamic Temp = e.Item;
-                int HandNo = Convert.ToInt32(Temp.HandNumber);
+                dynamic TappedHand = e.Item;
+                int HandNo = Convert.ToInt32(TappedHand.HandNumber);
                 OnHandTap(HandNo);
             }
             catch (Exception ex)
