@@ -29,7 +29,7 @@ namespace VelbeTo.Views.GameTables.SubViews
         }
 
         ObservableCollection<DealDataClass> TourneyDealPlayerlist = new ObservableCollection<DealDataClass>();
-        TimeSpan tint = new TimeSpan();
+        TimeSpan timeLeft = new TimeSpan();
         System.Timers.Timer DealPopupOpenTimer = new System.Timers.Timer();
         public TourneyDealDetailsView()
         {
@@ -102,9 +102,9 @@ namespace VelbeTo.Views.GameTables.SubViews
                     // The seconds are sent through an "hh:mm:ss" string and parsed back, which
                     // keeps only the hours, minutes and seconds. For example, 75 seconds becomes
                     // 00:01:15.
-                    tint = TimeSpan.FromSeconds(Convert.ToInt32(iTimeLeft));
-                    String st = tint.ToString(@"hh\:mm\:ss");
-                    tint = TimeSpan.ParseExact(st, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
+                    timeLeft = TimeSpan.FromSeconds(iTimeLeft);
+                    String timeLeftText = timeLeft.ToString(@"hh\:mm\:ss");
+                    timeLeft = TimeSpan.ParseExact(timeLeftText, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
 
 
                     DealPopupOpenTimer.Interval = 1000;
@@ -126,14 +126,14 @@ namespace VelbeTo.Views.GameTables.SubViews
             {
                 try
                 {
-                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                    timeLeft = timeLeft.Subtract(TimeSpan.FromSeconds(1));
                     // The label starts as plain "{n} sec" and switches to "mm:ss sec" on the first
                     // tick. For example, 75 shows as "75 sec", then "01:14 sec".
-                    TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    TimerCount = timeLeft.ToString(@"mm\:ss") + " sec";
 
                     // Only minutes and seconds are checked, so the hours part of the span plays no
                     // part in closing.
-                    if (tint.Minutes == 0 && tint.Seconds == 0)
+                    if (timeLeft.Minutes == 0 && timeLeft.Seconds == 0)
                     {
                         ClosePopup();
                     }
