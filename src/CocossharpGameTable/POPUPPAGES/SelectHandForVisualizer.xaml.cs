@@ -3,7 +3,6 @@ using VelbeTo.Splashpage.Service;
 using VelbeTo.UtilityClasses;
 using VelbeTo.Views.ActionButton;
 using VelbeTo.Views.Menu;
-using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
@@ -475,8 +474,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 				if (!CheckForConnection.IsConnected())
 					return;
 				List<VisualizerHandDetail> ObjGameVisualizerList = new List<VisualizerHandDetail>();
-				JArray args = new JArray();
-				var obj = new
+				var filter = new
 				{
 					HandDateFrom = this.FromDate == null ? V_StartDate : this.FromDate + " 00:00:00",
 					HandDateTo = this.ToDate == null ? V_EndDate : this.ToDate + " 00:00:00",
@@ -489,7 +487,7 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 				List<PlayerHandDetailVisualizer> dataHands = new List<PlayerHandDetailVisualizer>();
 				var serviceClient = new APICalls();
 				string Url = App.UserWithHandsVisualizer;
-				HttpProcess serviceResponse = serviceClient.Httpcall(Url, obj, App.LoginDetail.UserUniqueId.ToString(), App.LoginDetail.UserTokan);
+				HttpProcess serviceResponse = serviceClient.Httpcall(Url, filter, App.LoginDetail.UserUniqueId.ToString(), App.LoginDetail.UserTokan);
 				if (serviceResponse != null)
 				{
 					if (serviceResponse.IsSuccess)
@@ -505,8 +503,8 @@ namespace VelbeTo.Views.CocossharpGameTable.POPUPPAGES
 						// strings, made distinct, then parsed back. The string round trip only
 						// holds while the same culture formats and parses. A hand with a null
 						// HandDate throws here, and the catch below logs it.
-						List<string> tmpDate = dataHands.Select(i => i.HandDate.Value.Date.ToShortDateString()).Distinct().ToList();
-						foreach (var item in tmpDate)
+						List<string> handDays = dataHands.Select(i => i.HandDate.Value.Date.ToShortDateString()).Distinct().ToList();
+						foreach (var item in handDays)
 						{
 							VisualizerHandDetail objVisualizerchild = new VisualizerHandDetail();
 							objVisualizerchild.HandDate = Convert.ToDateTime(item);
