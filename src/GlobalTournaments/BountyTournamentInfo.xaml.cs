@@ -16,11 +16,11 @@ namespace VelbeTo.Views.GlobalTournaments
         TournamentViewModel tvm;
         TourRegData playerRegStatus = new TourRegData();
         public bool IsPageOpen = false;
-        public BountyTournamentInfo(object TempObj)
+        public BountyTournamentInfo(object tourID)
         {
             // Convert.ToInt32 throws on null-free non-numeric input or values beyond int range,
             // before the page is built.
-            tvm = new TournamentViewModel(0) { TourID = Convert.ToInt32(TempObj) };
+            tvm = new TournamentViewModel(0) { TourID = Convert.ToInt32(tourID) };
             // BindingContext is set before InitializeComponent so the XAML bindings resolve
             // against tvm as they are created.
             this.BindingContext = tvm;

@@ -11,14 +11,14 @@ namespace VelbeTo.Views.GlobalTournaments
 	public partial class TournamentBStructure : Rg.Plugins.Popup.Pages.PopupPage
     {
         /// <summary>
-        /// Popup for one tournament's blind structure. TempObj is assigned straight to TourID, so
+        /// Popup for one tournament's blind structure. tourID is assigned straight to TourID, so
         /// it must be convertible to that property's type at run time or the dynamic assignment
         /// throws.
         /// </summary>
-        public TournamentBStructure(dynamic TempObj)
+        public TournamentBStructure(dynamic tourID)
         {
             tvm = new TournamentViewModel(0);
-            tvm.TourID = TempObj;
+            tvm.TourID = tourID;
             // BindingContext is set before InitializeComponent so the XAML bindings resolve
             // against the view model on first load.
             BindingContext = tvm;
@@ -38,13 +38,13 @@ namespace VelbeTo.Views.GlobalTournaments
             base.OnAppearing();
             BindDataToBlindListView();
         }
-        TourneyTablesBlindStructure empObj;
+        TourneyTablesBlindStructure blindStructure;
         public async void BindDataToBlindListView()
         {
             try
             {
-                empObj = await tvm.BindDataToBlindListView();
-                BlindstructListView.ItemsSource = empObj;
+                blindStructure = await tvm.BindDataToBlindListView();
+                BlindstructListView.ItemsSource = blindStructure;
             }
             catch (Exception ex)
             {

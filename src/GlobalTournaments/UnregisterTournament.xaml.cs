@@ -11,14 +11,14 @@ namespace VelbeTo.Views.GlobalTournaments
 		TournamentViewModel vm;
 		public bool IsPageOpen;
 		/// <summary>
-		/// Popup confirming withdrawal from tournament tempObj; its value becomes vm.TourID through
+		/// Popup confirming withdrawal from tournament tourID; its value becomes vm.TourID through
 		/// a dynamic conversion, so a value that cannot convert fails at runtime, not at compile
 		/// time.
 		/// </summary>
-		public UnregisterTournament (object tempObj)
+		public UnregisterTournament (object tourID)
 		{
 			vm= new TournamentViewModel(0);
-			vm.TourID = (dynamic)tempObj;
+			vm.TourID = (dynamic)tourID;
 			BindingContext = vm ;
 
 			InitializeComponent ();
@@ -42,8 +42,8 @@ namespace VelbeTo.Views.GlobalTournaments
 				if (App.objMainUserViewModel.objAsyncSocketClient.SendCommand != null) {
 					// Wire format is tab-separated fields ending in a newline, e.g. tour 42 gives
 					// "UNREGISTERPLAYER\t42\tM\n".
-					var reg_cmd = string.Format ("UNREGISTERPLAYER\t{0}\t{1}\n", vm.TourID,"M");
-					App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute (reg_cmd);
+					var unregisterCommand = string.Format ("UNREGISTERPLAYER\t{0}\t{1}\n", vm.TourID,"M");
+					App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute (unregisterCommand);
 					App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute (string.Format ("CREDITINFO\n"));
 
 					// Raised before the popup closes, and also on hardware back, so subscribers

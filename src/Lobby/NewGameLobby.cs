@@ -52,11 +52,11 @@ namespace VelbeTo.Views.Lobby
 				this.vm.IsBusy = false;
 				this.IsTapped = false;
 			}
-			catch (Exception arg)
+			catch (Exception ex)
 			{
 				this.IsTapped = false;
 				this.vm.IsBusy = false;
-				ModCommon.TraceLog("Error Lobby-GetProtectedCommand[INNER] " + arg.Message.ToString());
+				ModCommon.TraceLog("Error Lobby-GetProtectedCommand[INNER] " + ex.Message.ToString());
 			}
 		}
 
@@ -74,10 +74,10 @@ namespace VelbeTo.Views.Lobby
 					}
 				}
 			}
-			catch (Exception arg)
+			catch (Exception ex)
 			{
 				this.IsTapped = false;
-				ModCommon.TraceLog("Error NewGameLobby-Handle_ItemTapped " + arg.Message.ToString());
+				ModCommon.TraceLog("Error NewGameLobby-Handle_ItemTapped " + ex.Message.ToString());
 			}
 		}
     }
