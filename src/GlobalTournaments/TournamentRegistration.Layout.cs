@@ -312,7 +312,7 @@ namespace VelbeTo.Views.GlobalTournaments
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static Label CreateHeaderLabel(string text)

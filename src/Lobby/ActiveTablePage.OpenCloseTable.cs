@@ -42,7 +42,7 @@ namespace VelbeTo.Views.Lobby
                 this.vm.IsBusy = true;
                 // The sender must be a BoxView bound to an ActiveTableTabModel; anything else
                 // throws and is only logged.
-                global::VelbeTo.ViewModels.Lobby.GameLobbyViewModel.ActiveTableTabModel mlobbytable = ((global::VelbeTo.ViewModels.Lobby.GameLobbyViewModel.ActiveTableTabModel)(((BindableObject)((BoxView)(sender))).BindingContext));
+                global::VelbeTo.ViewModels.Lobby.GameLobbyViewModel.ActiveTableTabModel mlobbytable = ((global::VelbeTo.ViewModels.Lobby.GameLobbyViewModel.ActiveTableTabModel)(((BoxView)(sender)).BindingContext));
                 // Cash tables are keyed by table id alone, tournament tables as
                 // "tournament-table": tournament 12, table 3 gives "12-3".
                 if ((mlobbytable.IsTable == true))
