@@ -73,9 +73,9 @@ namespace VelbeTo.ViewModels.Lobby
         public string Image7CardsSource { get => image7CardsSource; set => Set(ref image7CardsSource, value); }
         public string ImageFilterSource => "GameLobbyBtnFilter";
 
-        public double GLobbyImgBtnsWidth => 70;
-        public double GLobbyImgBtnsHeight => 35;
-        public double GLobbyFilterImgHW => 30;
+        public double GLobbyImgBtnsWidth => AnimationCLS.GLobbyImgBtnsWidth;
+        public double GLobbyImgBtnsHeight => AnimationCLS.GLobbyImgBtnsHeight;
+        public double GLobbyFilterImgHW => AnimationCLS.GLobbyFilterImgHW;
 
         string password;
         public string Password { get => password; set => Set(ref password, value); }
