@@ -21,7 +21,7 @@ namespace VelbeTo.Views.GlobalTournaments
         /// value ends in the logged exception with nothing filled in.
         /// </summary>
         public TournamentInfo tournamentInfo;
-        private string TournamentType;
+        private string RegistrationType;
         /// <summary> To check the page is open/close </summary>
         public bool IsPageOpen = false;
         private bool IsTicketExists = false;
@@ -313,7 +313,7 @@ namespace VelbeTo.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 0;
                         UseTicketsBtn1.Opacity = 1;
                         UseTicketsBtn2.Opacity = 0;
-                        TournamentType = "R";
+                        RegistrationType = "R";
                         tvm.RegisterTicketNote = "Do you wish to pay " + tournamentInfo.BuyIn + " for this event?";
                         break;
                     case "TOURNEYCHIPS":
@@ -325,7 +325,7 @@ namespace VelbeTo.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 0;
                         UseTicketsBtn1.Opacity = 1;
                         UseTicketsBtn2.Opacity = 0;
-                        TournamentType = "TC";
+                        RegistrationType = "TC";
                         tvm.RegisterTicketNote = "Do you wish to pay by Tournament chips " + tournamentInfo.TourneyChips.ToString() + " for this event?";
                         break;
                     case "VIPPOINTS":
@@ -337,7 +337,7 @@ namespace VelbeTo.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 1;
                         UseTicketsBtn1.Opacity = 1;
                         UseTicketsBtn2.Opacity = 0;
-                        TournamentType = "VP";
+                        RegistrationType = "VP";
                         tvm.RegisterTicketNote = "Do you wish to pay by VIP Points " + tournamentInfo.VipPoints.ToString() + " for this event?";
                         break;
                     case "TICKETS":
@@ -349,7 +349,7 @@ namespace VelbeTo.Views.GlobalTournaments
                         VIPPointsBtn2.Opacity = 0;
                         UseTicketsBtn1.Opacity = 0;
                         UseTicketsBtn2.Opacity = 1;
-                        TournamentType = "TK";
+                        RegistrationType = "TK";
                         // Without a ticket, the note set earlier ("You don't have any ticket...")
                         // is left in place.
                         if (IsTicketExists)
@@ -372,22 +372,22 @@ namespace VelbeTo.Views.GlobalTournaments
         /// <summary>
         /// A "2" button at opacity 1 marks the chosen method. The checks run cash, tourney chips,
         /// VIP points, then ticket, so when several are marked the first one wins. If none is
-        /// marked, TournamentType keeps its previous value.
+        /// marked, RegistrationType keeps its previous value.
         /// </summary>
         public void CheckRegistrationType()
         {
             //Cash
             if (PayCashBtn2.Opacity == 1)
-                TournamentType = "R";
+                RegistrationType = "R";
             //Tourney chips
             else if (TourneyChipsBtn2.Opacity == 1)
-                TournamentType = "TC";
+                RegistrationType = "TC";
             //vip points
             else if (VIPPointsBtn2.Opacity == 1)
-                TournamentType = "VP";
+                RegistrationType = "VP";
             //Ticket
             else if (UseTicketsBtn2.Opacity == 1)
-                TournamentType = "TK";
+                RegistrationType = "TK";
         }
         /// <summary>
         /// The payment method is re-read from the buttons instead of trusting the last SetTab call,
@@ -399,7 +399,7 @@ namespace VelbeTo.Views.GlobalTournaments
             {
                 CheckRegistrationType();
                 // A free roll is entered free unless the player chose to use a ticket.
-                tvm.WithOutTicket = TournamentType == "TK" ? "false" : "true";
+                tvm.WithOutTicket = RegistrationType == "TK" ? "false" : "true";
 
                 // Only "Y" allows a new registration. Any other value is reported as already
                 // registered.
@@ -415,25 +415,25 @@ namespace VelbeTo.Views.GlobalTournaments
                         RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\tFREEROLLTICKET\tR\t{ ModCommon.MyIPAddress }\tO\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Paid Registration
-                    else if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) >= 0 && TournamentType == "R")
+                    else if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) >= 0 && RegistrationType == "R")
                     {
                         if (App.objMainUserViewModel.PlayerChip >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                             RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tRM\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Registration by Tourney chips
-                    else if (TournamentType == "TC")
+                    else if (RegistrationType == "TC")
                     {
                         if (App.objMainUserViewModel.PlayerTourneyChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                             RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tTC\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Registration by VIP POints
-                    else if (TournamentType == "VP")
+                    else if (RegistrationType == "VP")
                     {
                         if (App.objMainUserViewModel.VIPChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                             RegisterPlayerdata = $"REGISTERPLAYER\t{ tvm.TourID }\t{ App.objMainUserViewModel.UserEmail }\t\tR\t{ ModCommon.MyIPAddress }\tVP\t{ ModCommon.CurrentDevice }\n";
                     }
                     //Registration by Ticket
-                    else if (TournamentType == "TK" && tvm.TicketName != "Select Ticket" && tvm.TicketName != "No Ticket Found" && !string.IsNullOrEmpty(tvm.TicketName))
+                    else if (RegistrationType == "TK" && tvm.TicketName != "Select Ticket" && tvm.TicketName != "No Ticket Found" && !string.IsNullOrEmpty(tvm.TicketName))
                     {
                         // Only the text before the first '|' is sent, trimmed. For example, "T55 |
                         // Weekly" sends "T55".
@@ -459,15 +459,15 @@ namespace VelbeTo.Views.GlobalTournaments
                             ClosePopup();
                         }
                     }
-                    else if (TournamentType == "TK" && (string.IsNullOrEmpty(tvm.TicketName) || tvm.TicketName == "Select Ticket" || tvm.TicketName == "No Ticket Found"))
+                    else if (RegistrationType == "TK" && (string.IsNullOrEmpty(tvm.TicketName) || tvm.TicketName == "Select Ticket" || tvm.TicketName == "No Ticket Found"))
                     {
                         CustomToast.ShortMessage("You don't have any ticket for this tournament");
                     }
-                    else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (RegistrationType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         CustomToast.ShortMessage("Not enough tourney chips to register");
                     }
-                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (RegistrationType == "VP" && App.objMainUserViewModel.VIPChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
                         CustomToast.ShortMessage("Not enough VIP points to register");
                     }
