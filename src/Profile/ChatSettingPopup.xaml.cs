@@ -202,7 +202,7 @@ namespace VelbeTo.Views.Profile
                     vm.ChatFontSize = "18";
                     vm.ChatFontSizeText = "Large";
                 }
-                HideRakeSlide();
+                HideFontSizeSlide();
             }
             catch (Exception Ex)
             {
@@ -210,7 +210,7 @@ namespace VelbeTo.Views.Profile
             }
         }
 
-        void HideRakeSlide()
+        void HideFontSizeSlide()
         {
             FontSizeSLide.IsVisible = false;
         }
