@@ -189,7 +189,6 @@ namespace VelbeTo.Views.Profile
                 {
                     vm.ChatFontSize = "12";
                     vm.ChatFontSizeText = "Small";
-                vm.ChatFontSize = "12";
                 }
                 else if (ObjParameter == "Medium")
                 {
