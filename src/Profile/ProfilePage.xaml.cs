@@ -228,8 +228,7 @@ namespace VelbeTo.Views.Profile
                 if (!IsClicked)
                 {
                     IsClicked = true;
-                    var ContactPopup = new ContactPopup();
-                    await PopupNavigation.Instance.PushAsync(ContactPopup);
+                    await PopupNavigation.Instance.PushAsync(new ContactPopup());
                     // If PushAsync throws, the catch clears IsClicked, so the tiles stay usable.
                     IsClicked = false;
                 }
@@ -247,8 +246,7 @@ namespace VelbeTo.Views.Profile
                 if (!IsClicked)
                 {
                     IsClicked = true;
-                    var popuppages = new SettingPopup();
-                    await PopupNavigation.Instance.PushAsync(popuppages);
+                    await PopupNavigation.Instance.PushAsync(new SettingPopup());
                     IsClicked = false;
                 }
             }
