@@ -19,7 +19,6 @@ namespace VelbeTo.Views.Profile {
                             + (" ScaleX= " + App.DisplayScaleX.ToString())) 
                             + (" ScaleY= " + App.DisplayScaleY.ToString())) 
                             + (" BarHeight= " + App.BarHeight.ToString()));
-            bool isPlayMoneyUser = UtilityClasses.ModCommon.IsPlayMoneyUser;
         }
         
         private void OnBtnClosePopup(object sender, System.EventArgs args) {
