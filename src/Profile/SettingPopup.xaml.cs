@@ -267,9 +267,9 @@ namespace VelbeTo.Views.Profile
 
             }
 
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Settings-OnSetttingTap " + ex2.Message.ToString());
+                ModCommon.TraceLog("Error Settings-OnSetttingTap " + ex.Message.ToString());
             }
         }
 
