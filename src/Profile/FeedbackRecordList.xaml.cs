@@ -42,15 +42,15 @@ namespace VelbeTo.Views.Profile
 			}
 		}
 
-		private void OnItemTapFeedBack(object sender, ItemTappedEventArgs g)
+		private void OnItemTapFeedBack(object sender, ItemTappedEventArgs e)
 		{
 			try
 			{
 
-				if (g.Item == null)
+				if (e.Item == null)
 					return;
 
-				OnFeedbackTap(g.Item);
+				OnFeedbackTap(e.Item);
 			}
 			catch (Exception ex)
 			{
