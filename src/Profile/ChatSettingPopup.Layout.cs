@@ -113,8 +113,8 @@ namespace VelbeTo.Views.Profile
 
             var resetImage = Place(new Image(), 0, 1, 1, 2);
             resetImage.Source = "IconReset";
-            resetImage.WidthRequest = 30;
-            resetImage.HeightRequest = 30;
+            resetImage.WidthRequest = CommonIconWidth;
+            resetImage.HeightRequest = CommonIconHeight;
             resetImage.HorizontalOptions = LayoutOptions.EndAndExpand;
             resetImage.VerticalOptions = LayoutOptions.Center;
             AddTap(resetImage, ResetSetting);
