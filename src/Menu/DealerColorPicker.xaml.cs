@@ -59,7 +59,7 @@ namespace VelbeTo.Views.Menu
                 // The tapped item is marked after every item is cleared, so at most one item has
                 // opacity 1 and the tick shows on one swatch.
                 ObjTemp.ImageOpacity2 = 1;
-                var lstSel1 = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var lstSel1 = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.ColorID).ToList();
                 var lstCol = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
                 // This check skips the event if no item reached opacity 1.
                 if (lstSel1.Count > 0)

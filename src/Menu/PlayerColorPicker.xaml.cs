@@ -66,7 +66,7 @@ namespace VelbeTo.Views.Menu
 
                 // Both lists come from the same filter in the same order, so index 0 of each
                 // refers to the same swatch.
-                List<string> selectedImage = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                List<string> selectedImage = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.ColorID).ToList();
                 List<string> selectedValues = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 
                 // If no item has opacity 1, nothing is stored or raised and the previous selection

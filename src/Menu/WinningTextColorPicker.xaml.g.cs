@@ -48,7 +48,7 @@ namespace VelbeTo.Views.Menu {
                 }
                 ((dynamic)ObjTemp).ImageOpacity2 = 1;
 
-                var SelectedPoints = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var SelectedPoints = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.ColorID).ToList();
 
                 var SelectedColor = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 

@@ -48,7 +48,7 @@ namespace VelbeTo.ViewModels.Profile
     /// <summary>A chat colour swatch: its id and its colour.</summary>
     public class ColorItem : SelectableItem
     {
-        public string SoundID { get; set; }
+        public string ColorID { get; set; }
         public string BackColor { get; set; }
     }
 }

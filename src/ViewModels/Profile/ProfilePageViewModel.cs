@@ -172,7 +172,7 @@ namespace VelbeTo.ViewModels.Profile
         {
             return ChatColors.Select((color, i) => new ColorItem
             {
-                SoundID = (i + 1).ToString(),
+                ColorID = (i + 1).ToString(),
                 BackColor = color,
                 ImageOpacity2 = string.Equals(color, saved, StringComparison.OrdinalIgnoreCase) ? 1 : 0
             }).ToList();
