@@ -189,7 +189,6 @@ namespace VelbeTo.Views.Profile
                 {
                     vm.ChatFontSize = "12";
                     vm.ChatFontSizeText = "Small";
-                vm.ChatFontSize = "12";
                 }
                 else if (ObjParameter == "Medium")
                 {
@@ -202,7 +201,7 @@ namespace VelbeTo.Views.Profile
                     vm.ChatFontSize = "18";
                     vm.ChatFontSizeText = "Large";
                 }
-                HideRakeSlide();
+                HideFontSizeSlide();
             }
             catch (Exception Ex)
             {
@@ -210,7 +209,7 @@ namespace VelbeTo.Views.Profile
             }
         }
 
-        void HideRakeSlide()
+        void HideFontSizeSlide()
         {
             FontSizeSLide.IsVisible = false;
         }
