@@ -5,7 +5,7 @@ namespace VelbeTo.Views.Career
 {
     public partial class Career
     {
-        private sealed partial class vw
+        private sealed partial class RowTemplate
         {
             internal object LoadDataTemplate()
             {
@@ -129,7 +129,7 @@ namespace VelbeTo.Views.Career
                 namespaceResolver.Add("localApp", "clr-namespace:VelbeTo");
                 var xamlTypeResolver = new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(
                     namespaceResolver,
-                    typeof(global::VelbeTo.Views.Career.Career.vw).GetTypeInfo().Assembly
+                    typeof(global::VelbeTo.Views.Career.Career.RowTemplate).GetTypeInfo().Assembly
                 );
                 var service_type1 = typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver);
                 serviceProvider1.Add(service_type1, xamlTypeResolver);
@@ -224,7 +224,7 @@ namespace VelbeTo.Views.Career
                 namespaceResolver1.Add("localApp", "clr-namespace:VelbeTo");
                 var xamlTypeResolver1 = new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(
                     namespaceResolver1,
-                    typeof(global::VelbeTo.Views.Career.Career.vw).GetTypeInfo().Assembly
+                    typeof(global::VelbeTo.Views.Career.Career.RowTemplate).GetTypeInfo().Assembly
                 );
                 var service_type3 = typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver);
                 serviceProvider3.Add(service_type3, xamlTypeResolver1);

@@ -12,7 +12,7 @@ namespace VelbeTo.Views.Career
 {
     /// <summary>
     /// The player's career: the sessions played in the game picked in the career menu, newest
-    /// first, one row each through the vw row template.
+    /// first, one row each through RowTemplate.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Career : ContentPage
@@ -23,7 +23,7 @@ namespace VelbeTo.Views.Career
         public Career()
         {
             InitializeComponent();
-            CareerReportList.ItemTemplate = new DataTemplate(new vw { parentValues = new object[] { CareerReportList, this } }.LoadDataTemplate);
+            CareerReportList.ItemTemplate = new DataTemplate(new RowTemplate { parentValues = new object[] { CareerReportList, this } }.LoadDataTemplate);
         }
 
         protected override void OnAppearing()
@@ -68,7 +68,7 @@ namespace VelbeTo.Views.Career
             }
         }
 
-        private sealed partial class vw
+        private sealed partial class RowTemplate
         {
             internal object[] parentValues;
         }
