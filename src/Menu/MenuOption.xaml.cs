@@ -82,7 +82,7 @@ namespace VelbeTo.Views.Menu
                 {
                                         Device.BeginInvokeOnMainThread(() =>
                     {
-                        PerfromAction1();
+                        OpenProfilePage();
                     });
                 }
             }
@@ -153,8 +153,8 @@ namespace VelbeTo.Views.Menu
 
                     // The popup push is not awaited even though the lambda is async, so the menu
                     // closes before the page appears.
-                    CommanPages.ProfileWebView pr_showQuestion = new CommanPages.ProfileWebView("MyAccount");
-                    PopupNavigation.Instance.PushAsync(pr_showQuestion, true);
+                    CommanPages.ProfileWebView myAccountView = new CommanPages.ProfileWebView("MyAccount");
+                    PopupNavigation.Instance.PushAsync(myAccountView, true);
                     OnMenuClicked(false);
                 }
                 catch (Exception ex) { ModCommon.TraceLog("Error OnMyAccountClick " + ex.Message.ToString()); }
@@ -207,7 +207,7 @@ namespace VelbeTo.Views.Menu
             });
         }
 
-        private void PerfromAction1()
+        private void OpenProfilePage()
         {
             // Same duplicate guard as the cashier handlers, but keyed on ProfilePage. Callers must
             // be on the main thread, since it touches navigation directly.
