@@ -52,20 +52,19 @@ namespace VelbeTo.Views.Menu
         {
             try
             {
-                foreach (var fbd in vm._ChooseDealerColor)
+                foreach (var colorItem in vm._ChooseDealerColor)
                 {
-                    fbd.ImageOpacity2 = 0;
+                    colorItem.ImageOpacity2 = 0;
                 }
                 // The tapped item is marked after every item is cleared, so at most one item has
                 // opacity 1 and the tick shows on one swatch.
                 ObjTemp.ImageOpacity2 = 1;
-                var lstSel1 = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
-                var lstCol = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
+                var selectedIds = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var selectedColors = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
                 // This check skips the event if no item reached opacity 1.
-                if (lstSel1.Count > 0)
+                if (selectedIds.Count > 0)
                 {
-                    String SCType = lstSel1[0];
-                    vm.SelectedDealerColor = lstCol[0];
+                    vm.SelectedDealerColor = selectedColors[0];
                     DealerColorCommand?.Invoke(vm.SelectedDealerColor);
                 }
             }

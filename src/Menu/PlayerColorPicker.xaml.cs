@@ -55,9 +55,9 @@ namespace VelbeTo.Views.Menu
         {
             try
             {
-                foreach (var achvmt in vm._ChoosePlayerColor)
+                foreach (var colorItem in vm._ChoosePlayerColor)
                 {
-                    achvmt.ImageOpacity2 = 0;
+                    colorItem.ImageOpacity2 = 0;
                 }
 
                 // Only the tapped swatch is left at opacity 1, so the queries below find at most
@@ -66,14 +66,13 @@ namespace VelbeTo.Views.Menu
 
                 // Both lists come from the same filter in the same order, so index 0 of each
                 // refers to the same swatch.
-                List<string> selectedImage = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                List<string> selectedIds = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
                 List<string> selectedValues = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 
                 // If no item has opacity 1, nothing is stored or raised and the previous selection
                 // stays on the view model.
-                if (selectedImage.Count > 0)
+                if (selectedIds.Count > 0)
                 {
-                    string imgName = selectedImage[0];
                     vm.SelectedPlayerColor = selectedValues[0];
                     PlayerColorCommand?.Invoke(vm.SelectedPlayerColor);
                 }

@@ -42,19 +42,18 @@ namespace VelbeTo.Views.Menu {
         {
             try
             {
-                foreach (var Obj in vm._ChooseWinningTextColor)
+                foreach (var colorItem in vm._ChooseWinningTextColor)
                 {
-                    Obj.ImageOpacity2 = 0;
+                    colorItem.ImageOpacity2 = 0;
                 }
                 ((dynamic)ObjTemp).ImageOpacity2 = 1;
 
-                var SelectedPoints = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var SelectedIds = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
 
                 var SelectedColor = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 
-                if (SelectedPoints.Count > 0)
+                if (SelectedIds.Count > 0)
                 {
-                    var SelectedPointsInt = SelectedPoints[0];
                     vm.SelectedWinningTextColor = SelectedColor[0];
                     WinningColorCommand?.Invoke(vm.SelectedWinningTextColor);
                 }
