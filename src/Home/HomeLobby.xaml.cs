@@ -301,7 +301,7 @@ namespace VelbeTo.Views.Home
         }
 
 
-        private void DisplayAdminMSG(string obj)
+        private void DisplayAdminMSG(string message)
         {
             // The toast is always shown from the main thread, whichever thread raised the admin
             // message.
@@ -309,7 +309,7 @@ namespace VelbeTo.Views.Home
             {
                 try
                 {
-                    CustomToast.ShortMessage(obj);
+                    CustomToast.ShortMessage(message);
                 }
                 catch (Exception ex)
                 {
@@ -369,7 +369,7 @@ namespace VelbeTo.Views.Home
             {
                 Encryption objEncryption = new Encryption();
                 var inputtxt = "name=" + App.objMainUserViewModel.UserEmail + "&id=" + App.objMainUserViewModel.SkinID;
-                var encryptedPassword = objEncryption.Encrypt(inputtxt);
+                var encryptedInput = objEncryption.Encrypt(inputtxt);
                 // Shows the dark placeholder HTML page first. Both branches below then replace it
                 // with the URL source.
                 CV_TopAdvertiseBanner.Source = htmlSource;
