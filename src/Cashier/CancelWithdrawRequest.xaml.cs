@@ -20,7 +20,7 @@ namespace VelbeTo.Views.Cashier
         /// The property is registered under the name "IsInProcess", which is the name the XAML
         /// binding on the activity indicator resolves; the field name does not matter to bindings.
         /// </summary>
-        public static readonly BindableProperty TableDefaultBackgroundProperty = BindableProperty.Create("IsInProcess", typeof(Boolean), typeof(CancelWithdrawRequest), false, BindingMode.TwoWay);
+        public static readonly BindableProperty IsInProcessProperty = BindableProperty.Create("IsInProcess", typeof(Boolean), typeof(CancelWithdrawRequest), false, BindingMode.TwoWay);
         PendingTransList ObjPendingTransList;
         public Boolean IsPageOpen = false;
 
@@ -38,8 +38,8 @@ namespace VelbeTo.Views.Cashier
         }
         public bool IsInProcess
         {
-            set { SetValue(TableDefaultBackgroundProperty, value); }
-            get { return (bool)GetValue(TableDefaultBackgroundProperty); }
+            set { SetValue(IsInProcessProperty, value); }
+            get { return (bool)GetValue(IsInProcessProperty); }
         }
         void OnBtnClosePopup(object sender, EventArgs args)
         {
