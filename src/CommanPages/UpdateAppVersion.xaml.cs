@@ -68,8 +68,8 @@ namespace VelbeTo.Views.CommanPages
                 {
                     // The base URL gets "/VelbeTo.apk" appended. A base that already ends in "/"
                     // would produce a double slash.
-                    var ar = new System.Uri(VelbeTo.UtilityClasses.ModCommon.UpdateURL + "/VelbeTo.apk");
-                    openURL(ar.ToString());
+                    var downloadUri = new System.Uri(VelbeTo.UtilityClasses.ModCommon.UpdateURL + "/VelbeTo.apk");
+                    openURL(downloadUri.ToString());
                     // Logout failures are only logged, so the close below still runs.
                     try
                     {
@@ -94,8 +94,8 @@ namespace VelbeTo.Views.CommanPages
                 }
                 else if (Device.RuntimePlatform == Device.iOS)
                 {
-                    var ar = new System.Uri(VelbeTo.UtilityClasses.ModCommon.IOSDownloadLink);
-                    openURL(ar.ToString());
+                    var downloadUri = new System.Uri(VelbeTo.UtilityClasses.ModCommon.IOSDownloadLink);
+                    openURL(downloadUri.ToString());
                     ShowActivityIndicator(false);
                 }
             }
