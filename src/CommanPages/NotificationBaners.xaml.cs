@@ -31,8 +31,7 @@ namespace VelbeTo.Views.CommanPages
             try
             {
                 UrlWebViewSource liveSource = new UrlWebViewSource();
-                string str = ModCommon.BaseURL + "/app/AppNotification.asp";
-                liveSource.Url = str;
+                liveSource.Url = ModCommon.BaseURL + "/app/AppNotification.asp";
                 HtmlWebViewSource htmlSource = new HtmlWebViewSource();
                 // Dark placeholder page shown first so the view is not blank white for the
                 // one-second wait before the live page is set.
