@@ -379,7 +379,7 @@ namespace VelbeTo.Views.Cashier
         {
             // ProvideValue is called with a null service provider, so this only works while
             // TranslateExtension ignores it.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static Image CreateDocumentImage(Thickness margin)
