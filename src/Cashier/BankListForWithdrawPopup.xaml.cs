@@ -18,15 +18,15 @@ namespace VelbeTo.Views.Cashier
 
         CashierViewModel vm = new CashierViewModel();
         IEnumerable<CashierViewModel.AllBanks> BankListData;
-        public BankListForWithdrawPopup(object TempObj)
+        public BankListForWithdrawPopup(object bankList)
         {
             this.BindingContext = vm;
             InitializeComponent();
 
             System.Collections.ObjectModel.ObservableCollection<CashierViewModel.AllBanks> observable = new System.Collections.ObjectModel.ObservableCollection<CashierViewModel.AllBanks>();
-            // TempObj is enumerated dynamically, so each item must expose MyBankName and BankID or
+            // bankList is enumerated dynamically, so each item must expose MyBankName and BankID or
             // this throws at runtime.
-            foreach (var BanksItem in (dynamic)TempObj)
+            foreach (var BanksItem in (dynamic)bankList)
             {
                 CashierViewModel.AllBanks allBanks = new CashierViewModel.AllBanks();
                 // Each row starts unselected: the CashierRadio1 image shows, and the CashierRadio2
@@ -58,7 +58,7 @@ namespace VelbeTo.Views.Cashier
             }
         }
 
-        public async void BankListItemTapped(dynamic ObjTemp)
+        public async void BankListItemTapped(dynamic tappedBank)
         {
             try
             {
@@ -70,8 +70,8 @@ namespace VelbeTo.Views.Cashier
                     Item.ImageOpacity1 = 1;
                 }
 
-                ObjTemp.ImageOpacity1 = 0;
-                ObjTemp.ImageOpacity2 = 1;
+                tappedBank.ImageOpacity1 = 0;
+                tappedBank.ImageOpacity2 = 1;
 
                 List<string> ArrBank = new List<string>();
                 // The selected row is found by its opacity flag. The break keeps only the first

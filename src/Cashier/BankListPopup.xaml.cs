@@ -20,12 +20,12 @@ namespace VelbeTo.Views.Cashier
         public event BankMenuCommandDelegate BankMenuCommand;
         public event SavedBankMenuCommandDelegate SaveBankMenuCommand;
         public event SelectDeposiBankCommandDelegate SelectDepositBankMenuCommand;
-        public BankListPopup(dynamic TempObj, string CallFrom)
+        public BankListPopup(dynamic bankList, string CallFrom)
         {
             this.BindingContext = vm;
             InitializeComponent();
-            BankListView.ItemsSource = TempObj;
-            BankListData = TempObj;
+            BankListView.ItemsSource = bankList;
+            BankListData = bankList;
             CallFromName = CallFrom;
         }
         private void BankItemTapped(object sender, ItemTappedEventArgs e)
@@ -47,7 +47,7 @@ namespace VelbeTo.Views.Cashier
         /// current CallFromName, then closes the top popup. An unmatched CallFromName only moves
         /// the markers.
         /// </summary>
-        public async void BankListItemTapped(dynamic ObjTemp)
+        public async void BankListItemTapped(dynamic tappedBank)
         {
             try
             {
@@ -58,10 +58,10 @@ namespace VelbeTo.Views.Cashier
                     itemsdata.ImageOpacity2 = 0;
                     itemsdata.ImageOpacity1 = 1;
                 }
-                // ObjTemp must be the same instance as one in BankListData, otherwise the filters
+                // tappedBank must be the same instance as one in BankListData, otherwise the filters
                 // below find no chosen row and nothing is reported.
-                ObjTemp.ImageOpacity1 = 0;
-                ObjTemp.ImageOpacity2 = 1;
+                tappedBank.ImageOpacity1 = 0;
+                tappedBank.ImageOpacity2 = 1;
                 if (CallFromName == "CallFromAddBank")
                 {
                     // Lists rather than single values are sent; after the reset above they hold

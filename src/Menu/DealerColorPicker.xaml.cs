@@ -48,7 +48,7 @@ namespace VelbeTo.Views.Menu
         /// The argument is dynamic, so a tapped item without ImageOpacity2 fails at run time and
         /// lands in the catch below.
         /// </summary>
-        void ColorTapped(dynamic ObjTemp)
+        void ColorTapped(dynamic tappedColor)
         {
             try
             {
@@ -58,7 +58,7 @@ namespace VelbeTo.Views.Menu
                 }
                 // The tapped item is marked after every item is cleared, so at most one item has
                 // opacity 1 and the tick shows on one swatch.
-                ObjTemp.ImageOpacity2 = 1;
+                tappedColor.ImageOpacity2 = 1;
                 var selectedIds = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.ColorID).ToList();
                 var selectedColors = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
                 // This check skips the event if no item reached opacity 1.

@@ -51,7 +51,7 @@ namespace VelbeTo.Views.Menu
             }
         }
 
-        private void ColorTapped(dynamic ObjTemp)
+        private void ColorTapped(dynamic tappedColor)
         {
             try
             {
@@ -62,7 +62,7 @@ namespace VelbeTo.Views.Menu
 
                 // Only the tapped swatch is left at opacity 1, so the queries below find at most
                 // one item unless the list holds this same object twice.
-                ObjTemp.ImageOpacity2 = 1;
+                tappedColor.ImageOpacity2 = 1;
 
                 // Both lists come from the same filter in the same order, so index 0 of each
                 // refers to the same swatch.

@@ -38,7 +38,7 @@ namespace VelbeTo.Views.Menu {
                 UtilityClasses.ModCommon.TraceLog("Error WinningTextColorPicker-ItemTapped " + ex.Message.ToString());
             }
         }
-        private void ColorTapped(object ObjTemp)
+        private void ColorTapped(object tappedColor)
         {
             try
             {
@@ -46,7 +46,7 @@ namespace VelbeTo.Views.Menu {
                 {
                     colorItem.ImageOpacity2 = 0;
                 }
-                ((dynamic)ObjTemp).ImageOpacity2 = 1;
+                ((dynamic)tappedColor).ImageOpacity2 = 1;
 
                 var SelectedIds = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.ColorID).ToList();
 

@@ -58,7 +58,7 @@ namespace VelbeTo.Views.Profile
 			}
 		}
 
-		public async void OnFeedbackTap(object TempObj)
+		public async void OnFeedbackTap(object tappedFeedback)
 		{
 			try
 			{
@@ -70,7 +70,7 @@ namespace VelbeTo.Views.Profile
 					// Casting to dynamic resolves the DetailedFeedbackMessage constructor overload
 					// at run time from the item's actual type, so a list item whose type matches
 					// no constructor throws here; the catch below lets the next tap try again.
-					await PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage((dynamic)TempObj));
+					await PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage((dynamic)tappedFeedback));
 					IsClicked = false;
 				}
 			}

@@ -13,11 +13,11 @@ namespace VelbeTo.Views.Profile {
         public bool IsPageOpen;
         
         /// <summary>
-        /// TempObj must be a string or null; any other type throws InvalidCastException here,
+        /// messageText must be a string or null; any other type throws InvalidCastException here,
         /// before the page is built.
         /// </summary>
-        public SwitchAccountPopup(object TempObj) {
-            this.message = ((string)(TempObj));
+        public SwitchAccountPopup(object messageText) {
+            this.message = ((string)(messageText));
             this.InitializeComponent();
         }
         

@@ -117,7 +117,7 @@ namespace VelbeTo.Views.Profile
             }
         }
 
-        private void BackItemTapped(object ObjTemp)
+        private void BackItemTapped(object tappedBackCard)
         {
             try
             {
@@ -126,8 +126,8 @@ namespace VelbeTo.Views.Profile
                 {
                     item.ImageOpacity2 = 0;
                 }
-                ((dynamic)ObjTemp).ImageOpacity2 = 1;
-                vm.SelectedBackCard = ((dynamic)ObjTemp).BackCardName;
+                ((dynamic)tappedBackCard).ImageOpacity2 = 1;
+                vm.SelectedBackCard = ((dynamic)tappedBackCard).BackCardName;
             }
             catch (Exception ex)
             {
@@ -135,7 +135,7 @@ namespace VelbeTo.Views.Profile
             }
         }
 
-        private void FaceItemTapped(object ObjTemp)
+        private void FaceItemTapped(object tappedFaceCard)
         {
             try
             {
@@ -144,8 +144,8 @@ namespace VelbeTo.Views.Profile
                 {
                     item.ImageOpacity2 = 0;
                 }
-                ((dynamic)ObjTemp).ImageOpacity2 = 1;
-                vm.SelectedFaceCard = ((dynamic)ObjTemp).CardName;
+                ((dynamic)tappedFaceCard).ImageOpacity2 = 1;
+                vm.SelectedFaceCard = ((dynamic)tappedFaceCard).CardName;
             }
             catch (Exception ex)
             {
@@ -158,7 +158,7 @@ namespace VelbeTo.Views.Profile
         /// item without ImageOpacity2 or TableName throws at run time, and the catch below only
         /// logs it.
         /// </summary>
-        private void TableItemTapped(object ObjTemp)
+        private void TableItemTapped(object tappedTable)
         {
             try
             {
@@ -166,8 +166,8 @@ namespace VelbeTo.Views.Profile
                 {
                     item.ImageOpacity2 = 0;
                 }
-                ((dynamic)ObjTemp).ImageOpacity2 = 1;
-                vm.SelectedTable = ((dynamic)ObjTemp).TableName;
+                ((dynamic)tappedTable).ImageOpacity2 = 1;
+                vm.SelectedTable = ((dynamic)tappedTable).TableName;
             }
             catch (Exception ex)
             {
